@@ -1,0 +1,29 @@
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Model;
+using UnityEngine;
+
+namespace Zaltanix.IdleMarket.People
+{
+
+    internal class PeopleStateCheckout : PeopleStateBase
+    {
+        public PeopleStateCheckout(PeopleModel model, PeopleView view, MarketSystem market)
+        : base(model, view, market)
+        {
+
+        }
+
+        public override void Enter()
+        {
+            _model.targetPosition = _model.checkoutController.GetPositionInQueue(_model.id);
+            _view.MoveToTargetPosition();
+
+        }
+
+        public override void Exit()
+        {
+            base.Exit();
+        }
+
+    }
+}

@@ -1,0 +1,40 @@
+namespace Zaltanix.IdleMarket.Quests
+{
+    /// <summary>
+    /// Holds the quest group id, the money reward id and the statistic keys. Per-zone keys are the
+    /// prefix followed by the zone, so GetBuildStatistic("A") gives "BUILD_A".
+    /// </summary>
+    public class QuestConstants
+    {
+        public const string GAME_QUEST_GROUP = "MARKET_QUESTS";
+        public const string MONEY_RESOURCE = "gold";
+
+        public const string BUILD_PREFIX = "BUILD_";
+        public const string REACHLEVEL_PREFIX = "REACHLEVEL_";
+        
+        public const string REACHPARKING_LEVEL = "REACHPARKING_LEVEL";
+        public const string ATTENDED_CUSTOMERS_PREFIX = "ATTENDEDCUSTOMERS_";
+
+
+        public const string TRUCKS_COLLECTED = "TRUCKS_COLLECTED";
+
+        public const string REACH_EVOLUTION = "REACH_EVOLUTION";
+
+        public const string REACH_MONEY = "REACH_MONEY"; // Reach a money amount
+        
+        public static string GetBuildStatistic(string zone)
+        {
+            return BUILD_PREFIX + zone;
+        }
+        
+        public static string GetReachLevelStatistic(string zone)
+        {
+            return REACHLEVEL_PREFIX + zone;
+        }
+
+        public static string GetAttendedCustomerStatistic(string zone)
+        {
+            return ATTENDED_CUSTOMERS_PREFIX + zone;
+        }
+    }
+}

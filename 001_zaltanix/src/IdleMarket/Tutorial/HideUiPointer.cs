@@ -1,0 +1,11 @@
+namespace Zaltanix.IdleMarket.Tutorial
+{
+    public class HideUiPointer : TutorialAction
+    {
+        public override void OnEnter()
+        {
+            TutorialSystem.HideUiPointer();
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Zaltanix.IdleMarket.Tutorial
+{
+    public class UnlockCameraFromSceneElement : TutorialAction
+    {
+        public override void OnEnter()
+        {
+            TutorialSystem.UnlockCameraFromSceneElement();
+
+            Finish();
+        }
+    }
+}

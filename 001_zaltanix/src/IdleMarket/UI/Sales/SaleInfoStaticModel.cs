@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+
+namespace Zaltanix.IdleMarket.UI.Sales
+{
+    /// <summary>
+    /// Display data for a sale, where popup_color selects the sale button icon.
+    /// </summary>
+    public class SaleInfoStaticModel
+    {
+
+        public int popup_color;
+        public string x_value;
+        public bool has_pro_license;
+        public int[] card_amounts;
+        public string[] card_ids;
+        public string[] boost_ids;
+    }
+}

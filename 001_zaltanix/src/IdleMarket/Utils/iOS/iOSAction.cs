@@ -1,0 +1,10 @@
+using HutongGames.PlayMaker;
+
+namespace Zaltanix.IdleMarket.Utils.iOS
+{
+    [ActionCategory("iOS")]
+    public abstract class iOSAction : FsmStateAction
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using zaltanix.corebase;
+
+namespace zaltanix.buildings
+{
+    public class BuildingWarehouse : DataWarehouse<Building>
+    {
+        protected override bool ResolveReferences(Building model)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Zenject;
+
+namespace zaltanix.buildings
+{
+    public class DIBuildingInstaller : MonoInstaller<DIBuildingInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<Building>();
+            Container.Bind<BuildingsController>().FromInstance(_buildings).AsSingle();
+
+            Container.Bind<BuildingSystem>().AsSingle();
+        }
+
+        BuildingsController _buildings = new BuildingsController();
+    }
+}

@@ -1,0 +1,19 @@
+using Zaltanix.Frameworks.Achievements.Model;
+using UnityEngine;
+
+namespace zaltanix.game.Achievements
+{
+    public class iOSAchievementsContainer : IAchievementsContainer
+    {
+        public string GetAchivementNativeId(string name)
+        {
+            switch(name)
+            {
+                case "ACHIEVEMENT_01":
+                    return "<AppStore Achievement Code here>";
+                default:
+                    return string.Empty;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace zaltanix.game.ui
+{
+	public class RemoveItemSlotWidget : MonoBehaviour
+	{
+	
+	}
+}

@@ -1,0 +1,34 @@
+using Zaltanix.Core.Game.Base.Model.Statistics;
+
+using Zaltanix.Frameworks.MVC;
+using Zenject;
+
+namespace Zaltanix.Frameworks.Statistics
+{
+    public class DIStatisticsSystemInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.BindAllInterfacesAndSelf<StatisticsSystem>().To<StatisticsSystem>().AsSingle();
+            Container.BindFactory<StatisticsDynamicModel, Statistic, Statistic.Factory>();
+        }
+    }
+    
+    
+    public class Statistic : IModel
+    {
+        public class Factory : Factory<StatisticsDynamicModel, Statistic>
+        {}
+
+        public Statistic(StatisticsDynamicModel data)
+        {
+            Id = data.id;
+            
+            Data = data;
+        }
+
+        public StatisticsDynamicModel Data { get; set; }
+
+        public string Id { get; set; }
+    }
+}

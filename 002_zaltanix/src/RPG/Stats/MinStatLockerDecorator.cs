@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
+using UniRx;
+using UnityEngine;
+
+namespace Zaltanix.RPG.Stats
+{
+    public class MinStatLockerDecorator : IStat
+    {
+        IStat statBase;
+
+        Dictionary<StatModifier, List<StatModifier>> modifiers = new Dictionary<StatModifier, List<StatModifier>>();
+        private float minValue;
+        private float absMinValue;
+
+        public StatType Type => statBase.Type;
+
+        public MinStatLockerDecorator(IStat statToDecorate, float minValue)
+        {
+            statBase = statToDecorate;
+            this.minValue = minValue;
+            this.absMinValue = Math.Abs(minValue);
+        }
+
+        public void AddModifier(StatModifier modifier)
+        {
+            if (modifier.IsNull())
+            {
+                statBase.AddModifier(modifier);
+                return;
+            }
+
+            var correctedModifier = modifier;
+            float clampedCurrentValue = statBase.GetCurrentValue() + absMinValue;
+
+            if (modifier is AddStatModifier)
+            {
+                if (statBase.GetCurrentValue() + modifier.GetValue() < minValue)
+                {
+                    correctedModifier = new AddStatModifier(modifier.type, modifier.ID, -clampedCurrentValue,
+                                        modifier.IsPermanent, EStatValueType.Modified);
+
+                    if (modifiers.ContainsKey(modifier))
+                        modifiers[modifier].Add(correctedModifier);
+                    else
+                        modifiers.Add(modifier, new List<StatModifier>() { correctedModifier });
+                }
+            }
+            else if (modifier is MultiplyStatModifier)
+            {            
+                if (statBase.GetCurrentValue() + statBase.GetCurrentValue() * modifier.GetValue() < minValue)
+                {
+                    correctedModifier = new AddStatModifier(modifier.type, modifier.ID, -clampedCurrentValue,
+                                        modifier.IsPermanent, EStatValueType.Modified);
+
+                    if (modifiers.ContainsKey(modifier))
+                        modifiers[modifier].Add(correctedModifier);
+                    else
+                        modifiers.Add(modifier, new List<StatModifier>() { correctedModifier });
+                }
+            }
+
+            statBase.AddModifier(correctedModifier);
+        }
+
+        public void ClearModifiers()
+        {
+            statBase.ClearModifiers();
+        }
+
+        public void DeleteModifier(StatModifier modifier)
+        {
+            if (modifiers.TryGetValue(modifier, out List<StatModifier> mods))
+            {
+                for (int i = 0; i < mods.Count; i++)
+                {
+                    statBase.DeleteModifier(mods[i]);
+                }
+                modifiers.Remove(modifier);
+            }
+        }
+
+        #region IStat implementation
+        public float GetValue(EStatValueType valueType)
+        {
+            return statBase.GetValue(valueType);
+        }
+        #endregion // IStat implementation
+
+        public float GetBaseValue()
+        {
+            return statBase.GetBaseValue();
+        }
+
+        public float GetCurrentValue()
+        {
+            return statBase.GetCurrentValue();
+        }
+
+        public UniRx.IObservable<float> OnValueDecreased()
+        {
+            return statBase.OnValueDecreased();
+        }
+
+        public UniRx.IObservable<float> SubscribeOnValueChange()
+        {
+            return statBase.SubscribeOnValueChange();
+        }
+
+        public UniRx.IObservable<float> Where(Func<float, bool> predicate)
+        {
+            return statBase.Where(predicate);
+        }
+    }
+}

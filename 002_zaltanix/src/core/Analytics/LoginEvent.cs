@@ -1,0 +1,4 @@
+namespace Zaltanix.Core.Analytics {
+	public class LoginEvent : IEvent {
+	}
+}

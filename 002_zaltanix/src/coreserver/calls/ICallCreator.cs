@@ -1,0 +1,6 @@
+namespace zaltanix.coreserver.calls{
+	public interface ICallCreator
+	{
+		CallBase CreateCall();
+	}
+}

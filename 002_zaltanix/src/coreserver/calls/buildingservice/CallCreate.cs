@@ -1,0 +1,36 @@
+using zaltanix.json;
+using zaltanix.corebase.user;
+using zaltanix.corebase;
+
+namespace zaltanix.coreserver.calls.buildingservice
+{
+	public class CallCreate : CallBuildingsBase
+	{
+		public string StaticId
+		{
+			set { AddParameter ("templateId", value); }
+		}
+
+		[Zenject.Inject]
+		public void OnInject()
+		{
+			this.AddParameter ("session", serverSettings.session);
+			this.command = "BuildingService/Create";
+		}
+
+		protected override void OnTerminatedOk ()
+		{
+			base.OnTerminatedOk ();
+		}
+
+		protected override void OnTerminatedFail ()
+		{
+			base.OnTerminatedFail ();
+		}
+
+		public string message = "";
+
+		//  Factory
+		public class Factory : CallCreator<CallCreate> {}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace zaltanix.kernel{
+	public interface ILogFilter{
+		void FilterLog(string logString, string stack, LogType type);
+	}
+}

@@ -1,0 +1,14 @@
+using zaltanix.taskmanager;
+using Zenject;
+
+namespace zaltanix.kernel {
+    public class TaskRestart : Task {
+        [Inject]
+        private RestartManager _restartManager;
+
+        protected override void DoStart() {
+            _restartManager.Restart();
+            Complete();
+        }
+    }
+}

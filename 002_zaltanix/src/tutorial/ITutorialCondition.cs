@@ -1,0 +1,5 @@
+namespace zaltanix.tutorial{
+	public interface ITutorialCondition{
+		bool CanEnableTutorial();
+	}
+}
