@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine (Unity engine): AssetBundle and Hash128; a bundle downloaded here holds no assets.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        internal AssetBundle() { }
+
+        public bool Contains(string name) { return false; }
+        public string[] GetAllAssetNames() { return new string[0]; }
+        public Object LoadAsset(string name) { return null; }
+        public Object LoadAsset(string name, Type type) { return null; }
+        public T LoadAsset<T>(string name) where T : Object { return null; }
+        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+        public Object[] LoadAllAssets() { return new Object[0]; }
+        public void Unload(bool unloadAllLoadedObjects) { _destroyed = true; }
+    }
+
+    [Serializable]
+    public struct Hash128 : IEquatable<Hash128>
+    {
+        [SerializeField] private uint m_u32_0, m_u32_1, m_u32_2, m_u32_3;
+
+        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { m_u32_0 = u32_0; m_u32_1 = u32_1; m_u32_2 = u32_2; m_u32_3 = u32_3; }
+
+        public bool isValid { get { return (m_u32_0 | m_u32_1 | m_u32_2 | m_u32_3) != 0; } }
+
+        public static Hash128 Parse(string hashString)
+        {
+            var s = (hashString ?? "").PadRight(32, '0').Substring(0, 32);
+            uint P(int i) { return uint.TryParse(s.Substring(i * 8, 8), System.Globalization.NumberStyles.HexNumber, null, out var v) ? v : 0u; }
+            return new Hash128(P(0), P(1), P(2), P(3));
+        }
+
+        public override string ToString() { return string.Concat(new[] { m_u32_0, m_u32_1, m_u32_2, m_u32_3 }.Select(u => u.ToString("x8"))); }
+        public bool Equals(Hash128 o) { return m_u32_0 == o.m_u32_0 && m_u32_1 == o.m_u32_1 && m_u32_2 == o.m_u32_2 && m_u32_3 == o.m_u32_3; }
+        public override bool Equals(object o) { return o is Hash128 h && Equals(h); }
+        public override int GetHashCode() { return (int)(m_u32_0 ^ m_u32_1 ^ m_u32_2 ^ m_u32_3); }
+        public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
+        public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.Events (Unity engine): UnityEvent, UnityEvent<T...> and UnityAction delegates.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal List<Delegate> m_Listeners = new List<Delegate>();
+
+        public int GetPersistentEventCount() { return 0; }
+
+        public void RemoveAllListeners() { m_Listeners.Clear(); }
+
+        // The listeners, e.g. for the host to see what a button does.
+        public int ListenerCount { get { return m_Listeners.Count; } }
+
+        protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
+
+        protected void Remove(Delegate d)
+        {
+            int i = m_Listeners.FindLastIndex(x => x.Equals(d));
+            if (i >= 0) m_Listeners.RemoveAt(i);
+        }
+
+        protected Delegate[] Snapshot() { return m_Listeners.ToArray(); }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Add(call); }
+        public void RemoveListener(UnityAction call) { Remove(call); }
+        public void Invoke() { foreach (UnityAction d in Snapshot()) d(); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Snapshot()) d(arg0); }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in Snapshot()) d(arg0, arg1); }
+    }
+}

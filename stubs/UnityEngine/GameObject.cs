@@ -1,0 +1,200 @@
+// Stand-in for UnityEngine (Unity engine): GameObject, a named holder of components in a hierarchy and a scene.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> _components = new List<Component>();
+        internal Transform _transform;
+        internal bool _activeSelf = true;
+        internal SceneData _scene;
+        internal bool _isPrefab;
+        internal readonly long _creationOrder;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, new Type[0]) { }
+        public GameObject(string name, params Type[] components)
+        {
+            base.name = name;
+            _creationOrder = Engine.NextCreationOrder();
+            bool rect = components != null && components.Contains(typeof(RectTransform));
+            _transform = rect ? new RectTransform() : new Transform();
+            _transform._gameObject = this;
+            _components.Add(_transform);
+            Engine.OnGameObjectCreated(this);
+            if (components != null)
+                foreach (var t in components)
+                    if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
+        }
+
+        public Transform transform { get { return _transform; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public Scene scene { get { return new Scene(_scene); } }
+
+        public bool activeSelf { get { return _activeSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (_destroyed || _isPrefab) return false;
+                for (var t = _transform; t != null; t = t._parent)
+                    if (!t._gameObject._activeSelf) return false;
+                return true;
+            }
+        }
+
+        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+        public void SetActive(bool value)
+        {
+            if (_destroyed || _activeSelf == value) return;
+            bool was = activeInHierarchy;
+            _activeSelf = value;
+            bool now = activeInHierarchy;
+            if (was != now) Engine.OnHierarchyActiveChanged(this, now);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        // ---- components ----
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform)) return _transform;
+            if (componentType == typeof(RectTransform))
+            {
+                if (_transform is RectTransform) return _transform;
+                var rt = new RectTransform();
+                rt.CopyFrom(_transform);
+                int i = _components.IndexOf(_transform);
+                _components[i] = rt;
+                _transform._destroyed = true;
+                _transform = rt;
+                return rt;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (r != null && GetComponent(r) == null) AddComponent(r);
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            c._gameObject = this;
+            _components.Add(c);
+            Engine.OnComponentAdded(c);
+            return c;
+        }
+
+        internal Component AddComponentUninitialized(Type componentType)
+        {
+            var c = (Component)Activator.CreateInstance(componentType, true);
+            c._gameObject = this;
+            _components.Add(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in _components) if (!c._destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+
+        public T[] GetComponents<T>() { return _components.Where(c => !c._destroyed && c is T).Cast<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray(); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            return Engine.Descendants(this, includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+        }
+
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return Engine.Descendants(this, includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+        }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return Engine.Descendants(this, includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
+        }
+
+        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+        public Component GetComponentInParent(Type type)
+        {
+            for (var t = _transform; t != null; t = t._parent)
+            {
+                if (!t._gameObject.activeInHierarchy) continue;
+                var c = t._gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (var t = _transform; t != null; t = t._parent)
+                if (includeInactive || t._gameObject.activeInHierarchy) list.AddRange(t._gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (var c in _components.ToArray())
+                if (c is MonoBehaviour mb && !mb._destroyed && Messages.Send(mb, methodName, value)) any = true;
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var g in Engine.Descendants(this, false).ToArray()) g.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+        }
+
+        // ---- find ----
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains("/"))
+            {
+                var path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                var rootName = slash < 0 ? path : path.Substring(0, slash);
+                foreach (var root in Engine.AllGameObjects().Where(g => g._transform._parent == null && g.activeInHierarchy && g.name == rootName))
+                {
+                    if (slash < 0) return root;
+                    var t = root.transform.Find(path.Substring(slash + 1));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return Engine.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
+    }
+
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+}

@@ -1,0 +1,59 @@
+// Stand-in for UnityEngine.Jobs (Unity engine): TransformAccessArray, TransformAccess writing straight to the Transform, IJobParallelForTransform run at Schedule.
+using System;
+using System.Collections.Generic;
+using Unity.Jobs;
+
+namespace UnityEngine.Jobs
+{
+    public struct TransformAccess
+    {
+        private readonly Transform _t;
+        internal TransformAccess(Transform t) { _t = t; }
+
+        public Vector3 position { get { return _t.position; } set { _t.position = value; } }
+        public Quaternion rotation { get { return _t.rotation; } set { _t.rotation = value; } }
+        public Vector3 localPosition { get { return _t.localPosition; } set { _t.localPosition = value; } }
+        public Quaternion localRotation { get { return _t.localRotation; } set { _t.localRotation = value; } }
+        public Vector3 localScale { get { return _t.localScale; } set { _t.localScale = value; } }
+    }
+
+    public struct TransformAccessArray : IDisposable
+    {
+        private List<Transform> _list;
+
+        public TransformAccessArray(int capacity, int desiredJobCount = -1) { _list = new List<Transform>(capacity); }
+        public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { _list = new List<Transform>(transforms); }
+
+        public bool isCreated { get { return _list != null; } }
+        public int length { get { return _list.Count; } }
+        public int capacity { get { return _list.Capacity; } set { _list.Capacity = value; } }
+
+        public Transform this[int index] { get { return _list[index]; } set { _list[index] = value; } }
+
+        public void Add(Transform transform) { _list.Add(transform); }
+        public void RemoveAtSwapBack(int index)
+        {
+            int last = _list.Count - 1;
+            _list[index] = _list[last];
+            _list.RemoveAt(last);
+        }
+        public void SetTransforms(Transform[] transforms) { _list.Clear(); _list.AddRange(transforms); }
+        public void Dispose() { _list = null; }
+    }
+
+    public interface IJobParallelForTransform { void Execute(int index, TransformAccess transform); }
+
+    public static class IJobParallelForTransformExtensions
+    {
+        // Destroyed transforms are skipped, as the engine does.
+        public static JobHandle Schedule<T>(this T jobData, TransformAccessArray transforms, JobHandle dependsOn = default(JobHandle)) where T : struct, IJobParallelForTransform
+        {
+            for (int i = 0; i < transforms.length; i++)
+            {
+                var t = transforms[i];
+                if (t != null) jobData.Execute(i, new TransformAccess(t));
+            }
+            return default(JobHandle);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine.Video (Unity engine): VideoPlayer with no decoder: Prepare reports an error on the next frame.
+namespace UnityEngine.Video
+{
+    public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
+
+    public enum VideoSource { VideoClip = 0, Url = 1 }
+
+    public class VideoClip : Object { }
+
+    public sealed class VideoPlayer : Behaviour
+    {
+        public delegate void EventHandler(VideoPlayer source);
+        public delegate void ErrorEventHandler(VideoPlayer source, string message);
+
+        public event EventHandler prepareCompleted;
+        public event EventHandler started;
+        public event EventHandler loopPointReached;
+        public event ErrorEventHandler errorReceived;
+
+        public VideoRenderMode renderMode { get; set; }
+        public VideoSource source { get; set; }
+        public string url { get; set; }
+        public VideoClip clip { get; set; }
+        public bool isLooping { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public RenderTexture targetTexture { get; set; }
+        public bool isPrepared { get { return false; } }
+        public bool isPlaying { get; private set; }
+
+        public void Prepare()
+        {
+            Engine.Poll(() =>
+            {
+                if (this == null) return true;
+                errorReceived?.Invoke(this, "No video decoder: cannot play " + (url ?? clip?.name));
+                return true;
+            }, null);
+        }
+
+        public void Play() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; }
+    }
+}
