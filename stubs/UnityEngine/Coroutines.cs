@@ -113,7 +113,12 @@ namespace UnityEngine
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Finish(co); return; }
                 if (co.Done) return;
-                if (!moved) { co.Stack.Pop(); continue; }
+                if (!moved)
+                {
+                    co.Stack.Pop();
+                    if (co.Stack.Count == 0) { Finish(co); ResumeWaiters(co); return; }
+                    continue;
+                }
                 var y = top.Current;
                 co.SetFrame = Time.frameCount;
                 switch (y)
@@ -129,6 +134,13 @@ namespace UnityEngine
                     default: co.Kind = WaitKind.NextFrame; return;
                 }
             }
+        }
+
+        // A coroutine that waits on one that just ended goes on in the same frame.
+        private static void ResumeWaiters(Coroutine finished)
+        {
+            foreach (var w in _all.ToArray())
+                if (!w.Done && w.Kind == WaitKind.Coroutine && w.WaitCoroutine == finished && IsRunnable(w)) Step(w);
         }
 
         private static bool Ready(Coroutine co)
