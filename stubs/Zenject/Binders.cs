@@ -20,6 +20,7 @@ namespace Zenject
         internal object Instance;
         internal bool NonLazy;
         internal Type FactoryType;
+        internal Type WhenInjectedInto;
         internal bool HasCached;
         internal object Cached;
         internal bool Resolving;
@@ -68,10 +69,23 @@ namespace Zenject
             return this;
         }
 
+        public ConcreteIdBinder AsTransient()
+        {
+            Binding.Scope = BindingScope.Transient;
+            return this;
+        }
+
         // One instance for this bind statement.
         public ConcreteIdBinder AsCached()
         {
             Binding.Scope = BindingScope.Cached;
+            return this;
+        }
+
+        // Matches only while injecting into T (or a subclass); a matching conditional binding wins over the others.
+        public ConcreteIdBinder WhenInjectedInto<T>()
+        {
+            Binding.WhenInjectedInto = typeof(T);
             return this;
         }
 

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Zenject
 {
@@ -106,7 +108,9 @@ namespace Zenject
         {
             for (var container = this; container != null; container = container._parent)
             {
-                var matches = container.LocalBindings(contract, id).ToList();
+                var matches = container.LocalBindings(contract, id, whileBuilding).ToList();
+                if (matches.Count > 1 && matches.Any(b => b.WhenInjectedInto != null))
+                    matches = matches.Where(b => b.WhenInjectedInto != null).ToList();
                 if (matches.Count > 1)
                     throw new ZenjectException($"Found multiple matches when resolving type '{contract}'{IdText(id)}{BuildingText(whileBuilding)}");
                 if (matches.Count == 1)
@@ -117,10 +121,11 @@ namespace Zenject
             throw new ZenjectException($"Unable to resolve type '{contract}'{IdText(id)}{BuildingText(whileBuilding)}");
         }
 
-        private IEnumerable<Binding> LocalBindings(Type contract, object id)
+        private IEnumerable<Binding> LocalBindings(Type contract, object id, Type injectedInto)
         {
             return _bindingsByContract.TryGetValue(contract, out var list)
-                ? list.Where(b => Equals(b.Id, id))
+                ? list.Where(b => Equals(b.Id, id) && (b.WhenInjectedInto == null
+                    || injectedInto != null && b.WhenInjectedInto.IsAssignableFrom(injectedInto)))
                 : Enumerable.Empty<Binding>();
         }
 
@@ -128,7 +133,7 @@ namespace Zenject
         internal List<T> ResolveLocalAll<T>()
         {
             var result = new List<T>();
-            foreach (var binding in LocalBindings(typeof(T), null).ToList())
+            foreach (var binding in LocalBindings(typeof(T), null, null).ToList())
             {
                 var instance = GetInstance(binding);
                 if (instance != null && !result.Any(x => ReferenceEquals(x, instance)))
@@ -206,12 +211,46 @@ namespace Zenject
             InjectMembers(injectable, null);
         }
 
+        // Every MonoBehaviour on the object and its children, inactive ones included.
+        public void InjectGameObject(GameObject gameObject)
+        {
+            foreach (var behaviour in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
+                Inject(behaviour);
+        }
+
+        // Clones the prefab inactive, injects the clone, then activates it as the prefab was, so Awake sees the injected members.
+        public GameObject InstantiatePrefab(Object prefab)
+        {
+            var prefabObject = prefab as GameObject ?? ((Component)prefab).gameObject;
+            bool wasActive = prefabObject.activeSelf;
+            prefabObject.SetActive(false);
+            GameObject clone;
+            try
+            {
+                clone = Object.Instantiate(prefabObject);
+            }
+            finally
+            {
+                prefabObject.SetActive(wasActive);
+            }
+            InjectGameObject(clone);
+            clone.SetActive(wasActive);
+            return clone;
+        }
+
+        public T InstantiatePrefabForComponent<T>(Object prefab)
+        {
+            return InstantiatePrefab(prefab).GetComponentInChildren<T>(true);
+        }
+
         // onCreated runs between the constructor and member injection, so that a re-entrant
         // resolve during member injection finds the (half-injected) instance.
         internal object InstantiateInternal(Type type, IList<TypeValuePair> args, Action<object> onCreated)
         {
             if (type.IsAbstract || type.IsInterface)
                 throw new ZenjectException($"Cannot instantiate abstract type or interface '{type}'");
+            if (typeof(Component).IsAssignableFrom(type))
+                throw new ZenjectException($"Cannot instantiate component '{type}' with new; bind it FromInstance");
             var used = new bool[args?.Count ?? 0];
             var info = TypeInfoFor(type);
             if (!_underConstruction.Add(type))
@@ -293,7 +332,7 @@ namespace Zenject
                     return true;
                 }
             }
-            if (optional && !HasBinding(type, id))
+            if (optional && !HasBinding(type, id, whileBuilding))
             {
                 value = null;
                 return false;
@@ -302,10 +341,10 @@ namespace Zenject
             return true;
         }
 
-        private bool HasBinding(Type contract, object id)
+        private bool HasBinding(Type contract, object id, Type injectedInto)
         {
             for (var container = this; container != null; container = container._parent)
-                if (container.LocalBindings(contract, id).Any())
+                if (container.LocalBindings(contract, id, injectedInto).Any())
                     return true;
             return false;
         }
