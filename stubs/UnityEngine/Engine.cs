@@ -79,6 +79,9 @@ namespace UnityEngine
             if (paused) PlayerPrefs.Save();
         }
 
+        /// <summary>Lets real time pass with no frame (the app in the background): Time.realtimeSinceStartup moves on.</summary>
+        public static void AdvanceRealTime(float seconds) { Time.AdvanceRealTime(seconds); }
+
         public static void Reset()
         {
             _suspend = 0;
@@ -166,10 +169,11 @@ namespace UnityEngine
         internal static void BeginPrefab() { _prefabMode++; }
         internal static void EndPrefab() { _prefabMode--; }
 
-        // Awake/OnEnable for every new active behaviour of a loaded scene, in execution order then creation order.
+        // After a scene's builder: Awake/OnEnable for every behaviour created while it ran that is active now
+        // (wherever it went, DontDestroyOnLoad included), in execution order, then creation order.
         internal static void AwakeScene(SceneData scene)
         {
-            var list = _behaviours.Where(b => !b._destroyed && !b._awoken && b._gameObject._scene == scene && b._gameObject.activeInHierarchy)
+            var list = _behaviours.Where(b => !b._destroyed && !b._awoken && b._gameObject.activeInHierarchy)
                 .OrderBy(ExecutionOrder).ThenBy(b => b._gameObject._creationOrder).ThenBy(b => b._instanceId).ToList();
             foreach (var mb in list)
                 if (!mb._destroyed && !mb._awoken && mb._gameObject.activeInHierarchy) AwakeAndEnable(mb);

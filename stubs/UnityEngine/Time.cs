@@ -25,6 +25,8 @@ namespace UnityEngine
             realtimeSinceStartup += dt;
         }
 
+        internal static void AdvanceRealTime(float seconds) { realtimeSinceStartup += seconds; }
+
         internal static void ResetState()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
