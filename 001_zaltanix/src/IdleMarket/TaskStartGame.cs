@@ -15,7 +15,7 @@ namespace Zaltanix.IdleMarket
         private GameplaySystem _gameplaySystem;
         
         [Inject] 
-        private Kernel _kernel;
+        private zaltanix.kernel.Kernel _kernel;
         
         protected override void DoStart()
         {

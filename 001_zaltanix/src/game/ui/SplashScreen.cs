@@ -8,7 +8,6 @@ using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using UnityEngine.UI;
 using zaltanix.inapp;
-using Zaltanix.Idleandroid.Model;
 
 namespace zaltanix.game.ui
 {

@@ -1,0 +1,156 @@
+// The start's API, shared by Program (one method per input line) and the tests: Boot, Wait, Tap, Screen, Quit.
+// (Step F adds Background(seconds): the app paused that long, as OnApplicationPause/OnApplicationFocus tell it.)
+//
+// How the Kernel outlives the splash scene, and how a restart boots again without a second Kernel:
+// - Boot loads the first scene of KernelSettings, "Splash" (build index 0, also the initial scene). Its builder
+//   (Scenes/SplashScene.cs) makes the kernel root when no Kernel exists yet: the GameObject "Kernel" with the root
+//   SceneContext (ContractNames "Kernel": KernelInstaller and the other areas' root installers), the Kernel with its
+//   boot tasks as children and the RestartManager with its restart tasks. The builder marks that root
+//   DontDestroyOnLoad, so it stays when TaskShowWelcomeBackMenu unloads build index 0 and when a Single load
+//   replaces the scenes; so does the root container. Each scene's objects get a SceneContext of their own whose
+//   ParentContractNames is "Kernel": they resolve the core bindings from the root container.
+// - Kernel.EnterScene does not load a scene that is loaded already: at the first boot TaskEnterInitialScene finds the
+//   splash scene there and runs its enter tasks.
+// - RestartManager.Restart runs its restart tasks: TaskStopKernel (clears the bus, stops the boot tasks) and
+//   TaskStartKernel (runs the boot tasks again; those that completed with dontRunAgain, like TaskInitLocale, are
+//   skipped). TaskEnterInitialScene then enters the splash scene again: the Kernel runs the game scene's exit
+//   tasks and loads the splash scene in Single mode, which unloads the game scene. The splash builder finds the
+//   Kernel and builds only the scene's own objects, so there is never a second Kernel.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using zaltanix.kernel;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host {
+    public static partial class Start {
+        // the game server stand-in, started by Boot and stopped by Quit (the server area's file)
+        static partial void StartGameServer();
+        static partial void StopGameServer();
+
+        // a fresh game: resets the engine (objects, scenes, time; PlayerPrefs read again from its folder, which
+        // persistentDataPath sets when given), starts the game server, registers the scene builders and loads the
+        // first scene; its Kernel starts the boot tasks on the first frame, which Boot runs
+        public static void Boot(string persistentDataPath = null) {
+            if(persistentDataPath != null) {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
+            }
+            Engine.Reset();
+            StartGameServer();
+
+            KernelSettings settings = Resources.Load<KernelSettings>("KernelSettings");
+            Dictionary<string, Action> builders = Scenes.Builders();
+            foreach(SceneModel scene in settings.scenes) {
+                Action builder;
+                if(!builders.TryGetValue(scene.sceneName, out builder)) {
+                    throw new InvalidOperationException("No builder for the scene \"" + scene.sceneName + "\" of KernelSettings");
+                }
+                Engine.RegisterScene(scene.sceneName, builder);
+                builders.Remove(scene.sceneName);
+            }
+            foreach(KeyValuePair<string, Action> other in builders) {
+                Engine.RegisterScene(other.Key, other.Value);
+            }
+
+            SceneManager.LoadScene(settings.scenes[0].sceneName);
+            Engine.RunFrame(0);
+        }
+
+        // runs that much game time
+        public static void Wait(float seconds) {
+            Engine.RunFor(seconds);
+        }
+
+        // clicks the active object of that name: its Button if interactable, else its pointer-click handler, else
+        // its OnMouseDown; false when there is no such object or nothing on it takes the click
+        public static bool Tap(string name) {
+            GameObject target = GameObject.Find(name);
+            if(target == null) {
+                return false;
+            }
+            Button button = target.GetComponent<Button>();
+            if(button != null) {
+                if(!button.interactable) {
+                    return false;
+                }
+                button.onClick.Invoke();
+                return true;
+            }
+            IPointerClickHandler clickHandler = target.GetComponent<IPointerClickHandler>();
+            if(clickHandler != null) {
+                clickHandler.OnPointerClick(new PointerEventData(EventSystem.current));
+                return true;
+            }
+            foreach(MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>()) {
+                if(behaviour.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) {
+                    target.SendMessage("OnMouseDown");
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // what the screen shows: under each active root object, its active texts and buttons by path
+        public static string Screen() {
+            StringBuilder screen = new StringBuilder();
+            screen.Append("== screen at ").Append(Time.time.ToString("0.##", CultureInfo.InvariantCulture)).Append("s, scenes:");
+            for(int i = 0; i < SceneManager.sceneCount; i++) {
+                screen.Append(" [").Append(SceneManager.GetSceneAt(i).name).Append(']');
+            }
+            screen.Append('\n');
+            foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+                if(transform.parent == null) {
+                    StringBuilder lines = new StringBuilder();
+                    foreach(Transform child in transform) {
+                        DescribeTree(child, child.name, lines);
+                    }
+                    DescribeObject(transform.gameObject, "", lines);
+                    if(lines.Length > 0) {
+                        screen.Append(transform.name).Append('\n').Append(lines);
+                    }
+                }
+            }
+            return screen.ToString();
+        }
+
+        public static void Quit() {
+            Application.Quit();
+            StopGameServer();
+        }
+
+        private static void DescribeTree(Transform transform, string path, StringBuilder lines) {
+            if(!transform.gameObject.activeSelf) {
+                return;
+            }
+            DescribeObject(transform.gameObject, path, lines);
+            foreach(Transform child in transform) {
+                DescribeTree(child, path + "/" + child.name, lines);
+            }
+        }
+
+        // texts: every component with a string property "text" (UI Text, TextMeshPro, …); buttons and clickables
+        private static void DescribeObject(GameObject gameObject, string path, StringBuilder lines) {
+            string label = path.Length == 0 ? "" : path + " ";
+            foreach(Component component in gameObject.GetComponents<Component>()) {
+                PropertyInfo textProperty = component.GetType().GetProperty("text", typeof(string));
+                if(textProperty != null && textProperty.CanRead) {
+                    string text = (string)textProperty.GetValue(component);
+                    if(!string.IsNullOrEmpty(text)) {
+                        lines.Append("  ").Append(label).Append('"').Append(text.Replace("\n", "\\n")).Append("\"\n");
+                    }
+                }
+            }
+            Button button = gameObject.GetComponent<Button>();
+            if(button != null) {
+                lines.Append("  ").Append(label).Append(button.interactable ? "[button]\n" : "[button, not interactable]\n");
+            } else if(gameObject.GetComponent<IPointerClickHandler>() != null) {
+                lines.Append("  ").Append(label).Append("[clickable]\n");
+            }
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using zaltanix.taskmanager;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+    public class TaskManagerTests {
+        [Fact]
+        public void RunsItsTasksInHierarchyOrderEachAfterThePreviousCompletes() {
+            using(BootedGame game = new BootedGame()) {
+                List<string> record = new List<string>();
+                GameObject managerObject = new GameObject("Tasks");
+                TaskManager manager = managerObject.AddComponent<TaskManager>();
+                RecordedTask.Add(managerObject, "A", record);
+                RecordedTask.Add(managerObject, "B", record).completeAfter = 1;
+                // the tasks of a nested manager are its own
+                GameObject nested = RecordedTask.Add(managerObject, "C", record).gameObject;
+                nested.AddComponent<TaskManager>();
+                RecordedTask.Add(nested, "Nested", record);
+                RecordedTask.Add(managerObject, "D", record);
+
+                manager.StartTasks();
+                Assert.Equal(new[] { "A", "A done", "B" }, record);
+                Assert.False(manager.bootCompleted);
+
+                game.Wait(0.5f);
+                Assert.Equal(3, record.Count);
+
+                game.Wait(1);
+                Assert.Equal(new[] { "A", "A done", "B", "B done", "C", "C done", "D", "D done" }, record);
+                Assert.True(manager.bootCompleted);
+            }
+        }
+
+        [Fact]
+        public void StopTasksAbortsAndStartTasksBeginsAgainSkippingTasksDoneForGood() {
+            using(BootedGame game = new BootedGame()) {
+                List<string> record = new List<string>();
+                GameObject managerObject = new GameObject("Tasks");
+                TaskManager manager = managerObject.AddComponent<TaskManager>();
+                RecordedTask once = RecordedTask.Add(managerObject, "Once", record);
+                once.setDontRunAgain = true;
+                RecordedTask waiting = RecordedTask.Add(managerObject, "Waiting", record);
+                waiting.completeAfter = 1;
+                waiting.setDontRunAgain = true;
+                RecordedTask callback = RecordedTask.Add(managerObject, "Callback", record);
+                callback.completeNever = true;
+                RecordedTask.Add(managerObject, "Last", record);
+
+                manager.StartTasks();
+                manager.StopTasks();
+                game.Wait(2);
+                // the stopped task's coroutine ended: it never completed and the next task never started
+                Assert.Equal(new[] { "Once", "Once done", "Waiting" }, record);
+                Assert.False(manager.bootCompleted);
+
+                record.Clear();
+                manager.StartTasks();
+                game.Wait(2);
+                // Once completed with dontRunAgain; Waiting set it too but never completed, so it runs again
+                Assert.Equal(new[] { "Waiting", "Waiting done", "Callback" }, record);
+
+                // a callback that arrives after StopTasks does not start the next task
+                manager.StopTasks();
+                callback.Complete();
+                game.Wait(1);
+                Assert.DoesNotContain("Last", record);
+                Assert.False(manager.bootCompleted);
+            }
+        }
+    }
+}
