@@ -1,5 +1,9 @@
 namespace Zaltanix.IdleMarket
 {
+    using Zaltanix.IdleMarket.Boosters;
+    using Zaltanix.IdleMarket.Boosters.Bus;
+    using Zaltanix.IdleMarket.Boosters.Checkouts;
+    using Zaltanix.IdleMarket.Boosters.Shops;
     using Zaltanix.IdleMarket.Cars;
     using Zaltanix.IdleMarket.Checkout;
     using Zaltanix.IdleMarket.Generators;
@@ -67,13 +71,18 @@ namespace Zaltanix.IdleMarket
             Container.Bind<PremiumResearchController>().AsSingle();
             Container.Bind<PremiumResearchRuntimeModel>().AsSingle();
 
+            Container.Bind<BoostersSystem>().AsSingle();
+            Container.BindAllInterfacesAndSelf<BusBoosterSystem>().To<BusBoosterSystem>().AsSingle();
+            Container.Bind<CheckoutsBoosterSystem>().AsSingle();
+            Container.Bind<ShopsBoosterSystem>().AsSingle();
+
             Container.BindFactory<CarModel, CarView, CarController, CarController.Factory>();
             Container.BindFactory<CarModel, CarVIPView, CarVIPController, CarVIPController.Factory>();
 
             Container.BindFactory<GeneratorStaticModel, MarketModel, GeneratorModel, GeneratorModel.Factory>();
 
             Container.Bind<CallLevelUpPremium>();
-            Container.Bind<CallDroneKill>();
+            Container.Bind<VIP.Calls.CallCalculateVIPGems>();
             Container.Bind<CallConsumeBoost>();
             Container.Bind<CallClaimVideoPrize>();
             Container.Bind<CallMultiplyEarnings>();

@@ -14,6 +14,10 @@ namespace zaltanix.localpushnotification {
         
         public bool isInDictionary;
 
+        public PendingNotification(string _title, string _subTitle, string _tickerText, string _trackingType, double _seconds)
+            : this(_title, _subTitle, _tickerText, _trackingType, _seconds, 0, false) {
+        }
+
         public PendingNotification(string _title, string _subTitle, string _tickerText, string _trackingType, double _seconds, int _dictionaryId, bool _isInDictionary) {
             title = _title;
             subTitle = _subTitle;

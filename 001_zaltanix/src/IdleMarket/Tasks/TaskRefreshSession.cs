@@ -2,7 +2,6 @@ using zaltanix.coreserver.calls;
 using zaltanix.taskmanager;
 using UnityEngine;
 using Zenject;
-using Zaltanix.IdleMarket.Ads;
 using Zaltanix.IdleMarket.Calls;
 using Zaltanix.IdleMarket.UI;
 

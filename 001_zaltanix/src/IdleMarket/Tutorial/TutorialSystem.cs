@@ -5,7 +5,6 @@ using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.input;
-using Zaltanix.Core.Game.World.Interaction;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
@@ -16,7 +15,6 @@ using UnityEngine;
 using static Zaltanix.IdleMarket.Selection.SelectController;
 using DG.Tweening;
 using Zenject;
-using Generator = Zaltanix.IdleMarket.Generators.Generator;
 
 namespace Zaltanix.IdleMarket.Tutorial
 {

@@ -354,9 +354,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 		
 		public Cars.CarController SpawnCar()
 		{
-			return  GameplaySystem.MarketSystem.CreateNormalCarWithPeople(
-				Zones.ZoneType.Checkout1
-			);
+			return  GameplaySystem.MarketSystem.CreateNormalCarWithPeople(1);
 		}
 
 		#endregion

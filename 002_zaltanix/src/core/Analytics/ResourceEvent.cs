@@ -13,6 +13,6 @@ namespace Zaltanix.Core.Analytics {
 		public ResourceEvent(EType eType, string itemType, string itemId, int resourceAmount, string resourceType) {
 			OperationType = eType; ItemType = itemType; ItemId = itemId; ResourceAmount = resourceAmount; ResourceType = resourceType;
 		}
-		public enum EType { Addition, Substraction }
+		public enum EType { Addition, Substraction, Generate = Addition, AddedResource = Addition, Spend = Substraction, EXPENDITURE = Substraction, RESOURCE_SPENT = Substraction }
 	}
 }

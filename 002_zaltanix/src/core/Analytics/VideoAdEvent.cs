@@ -12,6 +12,6 @@ namespace Zaltanix.Core.Analytics {
 			adProvider = newAdProvider;
 		}
 
-		public enum VIDEO_AD_EVENT_ACTION { Printed, Cancelled, Saw, Available, NoVideos, MaxVideos }
+		public enum VIDEO_AD_EVENT_ACTION { Printed, Cancelled, Saw, Available, NoVideos, MaxVideos, AD_PROVIDER_REQUESTED, QUIZ_ADS, GIFT_ADS, WATCH_MORE_ADS }
 	}
 }

@@ -8,6 +8,8 @@ using Zaltanix.Core.Analytics;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.Pool;
+using Zaltanix.IdleMarket.Generators;
+using zaltanix.corebase;
 
 
 using UnityEngine;

@@ -9,7 +9,10 @@ namespace Zaltanix.Core.Game.Analytics.Events
             Unknown,
             Start,
             Fail,
-            Completed
+            Completed,
+            REACHED = Start,
+            COMPLETED = Completed,
+            Complete = Completed
         }
 
         public readonly EStatus status;

@@ -1,0 +1,8 @@
+using Zaltanix.Messaging;
+
+namespace Game.Scripts.Events
+{
+    public class GameGoesToBackgroundEvent : IMessageBusEvent
+    {
+    }
+}

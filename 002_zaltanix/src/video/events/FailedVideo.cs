@@ -1,0 +1,8 @@
+using Zaltanix.Messaging;
+
+namespace zaltanix.video.events
+{
+    public struct FailedVideo : IMessageBusEvent
+    {
+    }
+}
