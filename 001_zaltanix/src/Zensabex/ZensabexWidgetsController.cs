@@ -4,6 +4,7 @@ namespace Zaltanix.Zensabex
     using zaltanix.ui;
     using Zaltanix.IdleMarket.Model;
     using Zenject;
+    using UnityEngine;
 
     public class ZensabexWidgetsController : UnityEngine.MonoBehaviour
     {

@@ -6,6 +6,8 @@ using Game.Scripts.Events;
 
 using Zenject;
 
+using UnityEngine;
+
 namespace Zaltanix.Core.Analytics
 {
     public class AnalyticsController : IAnalyticsProvider

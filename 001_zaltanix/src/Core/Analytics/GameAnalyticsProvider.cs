@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using GameAnalyticsSDK;
+using UnityEngine;
 
 namespace Zaltanix.Core.Analytics
 {
