@@ -6,6 +6,16 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
+    internal static class ListExtensions
+    {
+        // Removes by identity: destroyed engine objects compare equal to each other, as in the engine.
+        internal static void RemoveRef<T>(this List<T> list, T item)
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0) list.RemoveAt(i);
+        }
+    }
+
     public static class Engine
     {
         private static readonly List<GameObject> _objects = new List<GameObject>();
@@ -136,9 +146,9 @@ namespace UnityEngine
         {
             if (go._isPrefab != isPrefab)
             {
-                if (isPrefab) { _objects.Remove(go); _prefabObjects.Add(go); }
-                else { _prefabObjects.Remove(go); _objects.Add(go); }
-                foreach (var c in go._components) if (c is MonoBehaviour mb) { if (isPrefab) _behaviours.Remove(mb); else if (!_behaviours.Contains(mb)) _behaviours.Add(mb); }
+                if (isPrefab) { _objects.RemoveRef(go); _prefabObjects.Add(go); }
+                else { _prefabObjects.RemoveRef(go); _objects.Add(go); }
+                foreach (var c in go._components) if (c is MonoBehaviour mb) { if (isPrefab) _behaviours.RemoveRef(mb); else if (!_behaviours.Contains(mb)) _behaviours.Add(mb); }
                 go._isPrefab = isPrefab;
             }
             go._scene = scene;
@@ -331,7 +341,7 @@ namespace UnityEngine
         private static void RunDestroys()
         {
             var due = _destroyQueue.Where(d => d.time <= Time.time).ToList();
-            foreach (var d in due) _destroyQueue.Remove(d);
+            _destroyQueue.RemoveAll(d => d.time <= Time.time);
             foreach (var d in due) DestroyNow(d.obj);
         }
 
@@ -367,18 +377,18 @@ namespace UnityEngine
                         if (mb._awoken) Messages.Call(mb, "OnDestroy");
                     }
             var t = root._transform;
-            if (t._parent != null) t._parent._children.Remove(t);
-            else root._scene?.roots.Remove(root);
+            if (t._parent != null) t._parent._children.RemoveRef(t);
+            else root._scene?.roots.RemoveRef(root);
             foreach (var go in all)
             {
                 foreach (var c in go._components)
                 {
                     c._destroyed = true;
-                    if (c is MonoBehaviour mb) _behaviours.Remove(mb);
+                    if (c is MonoBehaviour mb) _behaviours.RemoveRef(mb);
                 }
                 go._destroyed = true;
-                _objects.Remove(go);
-                _prefabObjects.Remove(go);
+                _objects.RemoveRef(go);
+                _prefabObjects.RemoveRef(go);
             }
         }
 
@@ -389,9 +399,9 @@ namespace UnityEngine
                 if (c._gameObject.activeInHierarchy) Disable(mb);
                 Coroutines.StopAll(mb);
                 if (mb._awoken) Messages.Call(mb, "OnDestroy");
-                _behaviours.Remove(mb);
+                _behaviours.RemoveRef(mb);
             }
-            c._gameObject._components.Remove(c);
+            c._gameObject._components.RemoveRef(c);
             c._destroyed = true;
         }
 
@@ -408,7 +418,7 @@ namespace UnityEngine
             if (prefab != null && !prefab._isPrefab)
             {
                 if (prefab._transform._parent != null) prefab._transform.SetParent(null, false);
-                prefab._scene?.roots.Remove(prefab);
+                prefab._scene?.roots.RemoveRef(prefab);
                 SetSceneRecursive(prefab, null, true);
             }
             _prefabs[key] = prefab;

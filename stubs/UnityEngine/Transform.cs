@@ -40,8 +40,8 @@ namespace UnityEngine
             for (var a = p; a != null; a = a._parent) if (a == this) return;
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             bool wasActive = _gameObject.activeInHierarchy;
-            if (_parent != null) _parent._children.Remove(this);
-            else _gameObject._scene?.roots.Remove(_gameObject);
+            if (_parent != null) _parent._children.RemoveRef(this);
+            else _gameObject._scene?.roots.RemoveRef(_gameObject);
             _parent = p;
             if (p != null) { p._children.Add(this); Engine.SetSceneRecursive(_gameObject, p._gameObject._scene, p._gameObject._isPrefab); }
             else _gameObject._scene?.roots.Add(_gameObject);

@@ -55,7 +55,7 @@ namespace UnityEngine.SceneManagement
             if (root._isPrefab) return;
             if (_dontDestroy == null) _dontDestroy = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, isLoaded = true, dontDestroyOnLoad = true };
             if (root._scene == _dontDestroy) return;
-            root._scene?.roots.Remove(root);
+            root._scene?.roots.RemoveRef(root);
             _dontDestroy.roots.Add(root);
             Engine.SetSceneRecursive(root, _dontDestroy, false);
         }
@@ -153,9 +153,10 @@ namespace UnityEngine.SceneManagement
 
         private static AsyncOperation UnloadAsync(SceneData s)
         {
-            if (s == null || !s.isLoaded || _loaded.Count(x => x.isLoaded) <= 1)
+            // Unlike the engine, the last loaded scene may go too (the host always loads the next one).
+            if (s == null || !s.isLoaded)
             {
-                Debug.LogWarning("Unloading the last loaded scene or an invalid scene is not supported.");
+                Debug.LogWarning("Scene to unload is invalid or not loaded.");
                 return null;
             }
             return Engine.Schedule(new AsyncOperation(), () => Unload(s));
