@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Zenject
 {
-    internal enum BindingSource { New, Instance, Resolve, Factory }
+    internal enum BindingSource { New, Instance, Resolve, Method, Factory }
 
     internal enum BindingScope { Transient, Single, Cached }
 
@@ -18,6 +18,8 @@ namespace Zenject
         internal BindingSource Source = BindingSource.New;
         internal BindingScope Scope = BindingScope.Transient;
         internal object Instance;
+        internal object ResolveId;
+        internal Func<InjectContext, object> Method;
         internal bool NonLazy;
         internal Type FactoryType;
         internal Type WhenInjectedInto;
@@ -55,10 +57,19 @@ namespace Zenject
             return this;
         }
 
-        // Resolves the To<> type (with no id) each time.
-        public ConcreteIdBinder FromResolve()
+        // Resolves the To<> type with the given id (none by default) each time.
+        public ConcreteIdBinder FromResolve(object id = null)
         {
             Binding.Source = BindingSource.Resolve;
+            Binding.ResolveId = id;
+            return this;
+        }
+
+        // Calls the method each time (once with AsSingle or AsCached), with the container that resolves.
+        public ConcreteIdBinder FromMethod<TConcrete>(Func<InjectContext, TConcrete> method)
+        {
+            Binding.Source = BindingSource.Method;
+            Binding.Method = context => method(context);
             return this;
         }
 

@@ -103,8 +103,13 @@ namespace Zenject
             return (TContract)ResolveInternal(typeof(TContract), id, false, null);
         }
 
+        public TContract ResolveId<TContract>(object id)
+        {
+            return (TContract)ResolveInternal(typeof(TContract), id, false, null);
+        }
+
         // This container first; a parent only when this one has no binding for the contract and id.
-        internal object ResolveInternal(Type contract, object id, bool optional, Type whileBuilding)
+        internal object ResolveInternal(Type contract, object id, bool optional, Type whileBuilding, DiContainer requester = null)
         {
             for (var container = this; container != null; container = container._parent)
             {
@@ -114,7 +119,7 @@ namespace Zenject
                 if (matches.Count > 1)
                     throw new ZenjectException($"Found multiple matches when resolving type '{contract}'{IdText(id)}{BuildingText(whileBuilding)}");
                 if (matches.Count == 1)
-                    return container.GetInstance(matches[0]);
+                    return container.GetInstance(matches[0], requester ?? this);
             }
             if (optional)
                 return contract.IsValueType ? Activator.CreateInstance(contract) : null;
@@ -135,7 +140,7 @@ namespace Zenject
             var result = new List<T>();
             foreach (var binding in LocalBindings(typeof(T), null, null).ToList())
             {
-                var instance = GetInstance(binding);
+                var instance = GetInstance(binding, this);
                 if (instance != null && !result.Any(x => ReferenceEquals(x, instance)))
                     result.Add((T)instance);
             }
@@ -146,10 +151,11 @@ namespace Zenject
         internal void ResolveNonLazy()
         {
             foreach (var binding in _bindings.Where(b => b.NonLazy).ToList())
-                GetInstance(binding);
+                GetInstance(binding, this);
         }
 
-        private object GetInstance(Binding binding)
+        // requester: the container the resolve started in (a FromMethod binding gets it).
+        private object GetInstance(Binding binding, DiContainer requester)
         {
             switch (binding.Source)
             {
@@ -158,11 +164,11 @@ namespace Zenject
                     return binding.Instance;
                 case BindingSource.Resolve:
                     if (binding.Resolving)
-                        throw new ZenjectException($"Circular dependency: FromResolve of '{binding.ConcreteType}' resolves to itself");
+                        throw new ZenjectException($"Circular dependency: FromResolve of '{binding.ConcreteType}'{IdText(binding.ResolveId)} resolves to itself");
                     binding.Resolving = true;
                     try
                     {
-                        return ResolveInternal(binding.ConcreteType, null, false, null);
+                        return ResolveInternal(binding.ConcreteType, binding.ResolveId, false, null, requester);
                     }
                     finally
                     {
@@ -170,9 +176,19 @@ namespace Zenject
                     }
                 case BindingSource.Factory:
                     if (!binding.HasCached)
+                        InstantiateInternal(binding.FactoryType, null, factory =>
+                        {
+                            ((IFactoryConcreteType)factory).ConcreteType = binding.ConcreteType;
+                            binding.Cached = factory;
+                            binding.HasCached = true;
+                        });
+                    return binding.Cached;
+                case BindingSource.Method:
+                    if (binding.Scope == BindingScope.Transient)
+                        return binding.Method(new InjectContext(requester));
+                    if (!binding.HasCached)
                     {
-                        binding.Cached = InstantiateInternal(binding.FactoryType, null,
-                            factory => ((IFactoryConcreteType)factory).ConcreteType = binding.ConcreteType);
+                        binding.Cached = binding.Method(new InjectContext(requester));
                         binding.HasCached = true;
                     }
                     return binding.Cached;
@@ -221,13 +237,18 @@ namespace Zenject
         // Clones the prefab inactive, injects the clone, then activates it as the prefab was, so Awake sees the injected members.
         public GameObject InstantiatePrefab(Object prefab)
         {
+            return InstantiatePrefab(prefab, null);
+        }
+
+        public GameObject InstantiatePrefab(Object prefab, Transform parentTransform)
+        {
             var prefabObject = prefab as GameObject ?? ((Component)prefab).gameObject;
             bool wasActive = prefabObject.activeSelf;
             prefabObject.SetActive(false);
             GameObject clone;
             try
             {
-                clone = Object.Instantiate(prefabObject);
+                clone = Object.Instantiate(prefabObject, parentTransform);
             }
             finally
             {
