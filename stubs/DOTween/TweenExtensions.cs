@@ -1,0 +1,53 @@
+// Stand-in for DOTween (tweening library): control of one tween (Play, Pause, Kill, Complete, IsActive, IsPlaying, IsComplete).
+namespace DG.Tweening
+{
+    public static class TweenExtensions
+    {
+        public static T Play<T>(this T t) where T : Tween
+        {
+            if (t != null && !t.isKilled && !t.IsNested)
+                t.isPlaying = true;
+            return t;
+        }
+
+        public static T Pause<T>(this T t) where T : Tween
+        {
+            if (t != null && !t.isKilled && !t.IsNested)
+                t.isPlaying = false;
+            return t;
+        }
+
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null && !t.IsNested)
+                t.KillInternal(complete);
+        }
+
+        public static void Complete(this Tween t)
+        {
+            Complete(t, false);
+        }
+
+        /// <summary>Jumps to the end: OnComplete fires; a Sequence's inner callbacks fire only with withCallbacks.</summary>
+        public static void Complete(this Tween t, bool withCallbacks)
+        {
+            if (t != null && !t.IsNested)
+                t.CompleteNow(withCallbacks);
+        }
+
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && !t.isKilled;
+        }
+
+        public static bool IsPlaying(this Tween t)
+        {
+            return t != null && !t.isKilled && t.isPlaying && !t.isComplete;
+        }
+
+        public static bool IsComplete(this Tween t)
+        {
+            return t != null && t.isComplete;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in for PlayMaker (visual state machines): FsmStateAction, the base of the actions a state runs.
+using UnityEngine;
+
+namespace HutongGames.PlayMaker
+{
+    public abstract class FsmStateAction
+    {
+        public Fsm Fsm { get; internal set; }
+
+        public FsmState State { get; internal set; }
+
+        /// <summary>The GameObject that owns the FSM.</summary>
+        public GameObject Owner
+        {
+            get { return Fsm != null ? Fsm.GameObject : null; }
+        }
+
+        public bool Finished { get; private set; }
+
+        /// <summary>Sets the default field values (called once when the FSM starts).</summary>
+        public virtual void Reset()
+        {
+        }
+
+        public virtual void OnEnter()
+        {
+        }
+
+        /// <summary>Called every frame while the state is active and the action has not finished.</summary>
+        public virtual void OnUpdate()
+        {
+        }
+
+        public virtual void OnExit()
+        {
+        }
+
+        /// <summary>Marks the action done; when every action of the state is done, the state sends FINISHED.</summary>
+        public void Finish()
+        {
+            Finished = true;
+            if (Fsm != null)
+                Fsm.OnActionFinished(this);
+        }
+
+        internal void Activate()
+        {
+            Finished = false;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for TextMeshPro (text rendering): TMP_Dropdown, a list of options and the selected index.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public string text;
+            public Sprite image;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
+        }
+
+        [SerializeField]
+        private List<OptionData> m_Options = new List<OptionData>();
+
+        [SerializeField]
+        private int m_Value;
+
+        public List<OptionData> options
+        {
+            get { return m_Options; }
+            set { m_Options = value; }
+        }
+
+        public int value
+        {
+            get { return m_Value; }
+            set { m_Value = m_Options.Count == 0 ? 0 : Mathf.Clamp(value, 0, m_Options.Count - 1); }
+        }
+
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+        }
+
+        public void AddOptions(List<string> options)
+        {
+            foreach (string option in options)
+                m_Options.Add(new OptionData(option));
+        }
+    }
+}
