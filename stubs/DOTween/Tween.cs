@@ -84,7 +84,7 @@ namespace DG.Tweening
                 return;
 
             float duration = LoopDuration;
-            int loopCount = loops < 0 || duration <= 0f ? (loops < 0 && duration > 0f ? -1 : 1) : loops;
+            int loopCount = duration <= 0f ? 1 : loops;   // -1: loops for ever
 
             _position = position;
             float local = position - delay;
@@ -97,6 +97,8 @@ namespace DG.Tweening
                 Startup();
                 BeginLoop(0);
                 Fire(onStart);
+                if (isKilled)
+                    return;
             }
 
             bool reachesEnd = loopCount > 0 && local >= duration * loopCount;
@@ -114,7 +116,7 @@ namespace DG.Tweening
             if (sendUpdate)
                 Fire(onUpdate);
 
-            if (reachesEnd)
+            if (reachesEnd && !isKilled)
             {
                 isComplete = true;
                 Fire(onComplete);
