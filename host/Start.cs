@@ -66,13 +66,65 @@ namespace Host {
             Engine.RunFor(seconds);
         }
 
-        // clicks the active object of that name: its Button if interactable, else its pointer-click handler, else
-        // its OnMouseDown; false when there is no such object or nothing on it takes the click
+        // clicks the active object of that name that takes a click: its Button if interactable, else its
+        // pointer-click handler, else its OnMouseDown. An object under a CanvasGroup that is transparent (alpha 0)
+        // or not interactable takes none. False when no such object takes the click.
         public static bool Tap(string name) {
-            GameObject target = GameObject.Find(name);
-            if(target == null) {
+            foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+                if(transform.name == name && TapObject(transform.gameObject)) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // what the screen shows: under each active root object, its visible texts and buttons by path
+        public static string Screen() {
+            StringBuilder screen = new StringBuilder();
+            screen.Append("== screen at ").Append(Time.time.ToString("0.##", CultureInfo.InvariantCulture)).Append("s, scenes:");
+            for(int i = 0; i < SceneManager.sceneCount; i++) {
+                screen.Append(" [").Append(SceneManager.GetSceneAt(i).name).Append(']');
+            }
+            screen.Append('\n');
+            foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
+                if(transform.parent == null && Visible(transform)) {
+                    StringBuilder lines = new StringBuilder();
+                    foreach(Transform child in transform) {
+                        DescribeTree(child, child.name, lines);
+                    }
+                    DescribeObject(transform.gameObject, "", lines);
+                    if(lines.Length > 0) {
+                        screen.Append(transform.name).Append('\n').Append(lines);
+                    }
+                }
+            }
+            return screen.ToString();
+        }
+
+        public static void Quit() {
+            Application.Quit();
+            StopGameServer();
+        }
+
+        // the input filter of the game (a tutorial may hold the input): clears allowed when it refuses the object
+        static partial void FilterTap(GameObject target, ref bool allowed);
+
+        private static bool TapObject(GameObject target) {
+            bool allowed = true;
+            for(Transform transform = target.transform; transform != null && allowed; transform = transform.parent) {
+                CanvasGroup group = transform.GetComponent<CanvasGroup>();
+                if(group != null && group.enabled) {
+                    allowed = group.alpha > 0 && group.interactable;
+                    if(group.ignoreParentGroups) {
+                        break;
+                    }
+                }
+            }
+            FilterTap(target, ref allowed);
+            if(!allowed) {
                 return false;
             }
+
             Button button = target.GetComponent<Button>();
             if(button != null) {
                 if(!button.interactable) {
@@ -95,42 +147,20 @@ namespace Host {
             return false;
         }
 
-        // what the screen shows: under each active root object, its active texts and buttons by path
-        public static string Screen() {
-            StringBuilder screen = new StringBuilder();
-            screen.Append("== screen at ").Append(Time.time.ToString("0.##", CultureInfo.InvariantCulture)).Append("s, scenes:");
-            for(int i = 0; i < SceneManager.sceneCount; i++) {
-                screen.Append(" [").Append(SceneManager.GetSceneAt(i).name).Append(']');
-            }
-            screen.Append('\n');
-            foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
-                if(transform.parent == null) {
-                    StringBuilder lines = new StringBuilder();
-                    foreach(Transform child in transform) {
-                        DescribeTree(child, child.name, lines);
-                    }
-                    DescribeObject(transform.gameObject, "", lines);
-                    if(lines.Length > 0) {
-                        screen.Append(transform.name).Append('\n').Append(lines);
-                    }
-                }
-            }
-            return screen.ToString();
-        }
-
-        public static void Quit() {
-            Application.Quit();
-            StopGameServer();
-        }
-
+        // an inactive object, or one under a transparent CanvasGroup, shows nothing
         private static void DescribeTree(Transform transform, string path, StringBuilder lines) {
-            if(!transform.gameObject.activeSelf) {
+            if(!transform.gameObject.activeSelf || !Visible(transform)) {
                 return;
             }
             DescribeObject(transform.gameObject, path, lines);
             foreach(Transform child in transform) {
                 DescribeTree(child, path + "/" + child.name, lines);
             }
+        }
+
+        private static bool Visible(Transform transform) {
+            CanvasGroup group = transform.GetComponent<CanvasGroup>();
+            return group == null || !group.enabled || group.alpha > 0;
         }
 
         // texts: every component with a string property "text" (UI Text, TextMeshPro, …); buttons and clickables

@@ -14,10 +14,11 @@ namespace Tests {
                 RecordedTask.Add(managerObject, "A", record);
                 RecordedTask.Add(managerObject, "B", record).completeAfter = 1;
                 // the tasks of a nested manager are its own
-                GameObject nested = RecordedTask.Add(managerObject, "C", record).gameObject;
+                GameObject nested = new GameObject("Nested");
+                nested.transform.SetParent(managerObject.transform, false);
                 nested.AddComponent<TaskManager>();
-                RecordedTask.Add(nested, "Nested", record);
-                RecordedTask.Add(managerObject, "D", record);
+                RecordedTask.Add(nested, "Nested task", record);
+                RecordedTask.Add(managerObject, "C", record);
 
                 manager.StartTasks();
                 Assert.Equal(new[] { "A", "A done", "B" }, record);
@@ -27,7 +28,7 @@ namespace Tests {
                 Assert.Equal(3, record.Count);
 
                 game.Wait(1);
-                Assert.Equal(new[] { "A", "A done", "B", "B done", "C", "C done", "D", "D done" }, record);
+                Assert.Equal(new[] { "A", "A done", "B", "B done", "C", "C done" }, record);
                 Assert.True(manager.bootCompleted);
             }
         }

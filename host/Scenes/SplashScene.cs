@@ -28,6 +28,9 @@ namespace Host {
         static partial void FeaturesBootTasks(GameObject kernelRoot);
         // restart tasks before TaskStopKernel (SceneObjects.AddTask<T>(restartManager)): TaskStopWebCallEngine
         static partial void ServerRestartTasks(GameObject restartManager);
+        // tasks run when the game comes back from the background within KernelSettings' limits
+        // (SceneObjects.AddTask<T>(returnTasks)): TaskRefreshSession
+        static partial void FeaturesReturnTasks(GameObject returnTasks);
         // the splash screen and the enter tasks that read it (SplashScreenView.cs)
         static partial void BuildSplashScreen(GameObject enterTasks);
 
@@ -67,6 +70,9 @@ namespace Host {
             ServerRestartTasks(restartObject);
             SceneObjects.AddTask<TaskStopKernel>(restartObject);
             SceneObjects.AddTask<TaskStartKernel>(restartObject);
+            GameObject returnTasks = SceneObjects.AddChild(restartObject, "ReturnTasks");
+            restartManager.returnTasks = returnTasks.AddComponent<TaskManager>();
+            FeaturesReturnTasks(returnTasks);
 
             KernelInstaller installer = kernelRoot.AddComponent<KernelInstaller>();
             installer.kernel = kernel;

@@ -4,18 +4,22 @@ using Zenject;
 
 namespace zaltanix.kernel {
     // restarts the game by running its restart tasks (a TaskManager over its children): they stop the kernel and
-    // start its boot tasks again. It restarts by itself when the game comes back after being minimized (paused)
-    // longer than KernelSettings.maxMinimizedDuration or out of focus longer than maxInactivityDuration,
-    // unless the check is disabled.
+    // start its boot tasks again. When the game comes back after being minimized (paused) longer than
+    // KernelSettings.maxMinimizedDuration, or out of focus longer than maxInactivityDuration, it restarts by itself;
+    // back sooner, it runs its return tasks (refresh the session). Neither happens while the check is disabled.
     public class RestartManager : TaskManager {
+        public TaskManager returnTasks;
+
         [Inject]
         private KernelSettings _kernelSettings;
 
         // disabled until TaskEnableInactivityCheck runs once the game is entered; a restart disables it again
         public bool isInactivityCheckDisabled { get; set; } = true;
 
-        private float _minimizedSince = -1;
-        private float _unfocusedSince = -1;
+        private bool _paused;
+        private bool _unfocused;
+        private bool _minimized;
+        private float _awaySince = -1;
 
         public void Restart() {
             Debug.Log("RestartManager: restarting the game");
@@ -24,26 +28,39 @@ namespace zaltanix.kernel {
         }
 
         private void OnApplicationPause(bool paused) {
-            if(paused) {
-                _minimizedSince = Time.realtimeSinceStartup;
-            } else {
-                CheckTimeAway(ref _minimizedSince, _kernelSettings.maxMinimizedDuration);
-            }
+            _paused = paused;
+            _minimized |= paused;
+            OnAwayChanged();
         }
 
         private void OnApplicationFocus(bool focused) {
-            if(!focused) {
-                _unfocusedSince = Time.realtimeSinceStartup;
-            } else {
-                CheckTimeAway(ref _unfocusedSince, _kernelSettings.maxInactivityDuration);
-            }
+            _unfocused = !focused;
+            OnAwayChanged();
         }
 
-        private void CheckTimeAway(ref float awaySince, float maxDuration) {
-            float timeAway = awaySince < 0 ? 0 : Time.realtimeSinceStartup - awaySince;
-            awaySince = -1;
-            if(!isInactivityCheckDisabled && timeAway > maxDuration) {
+        private void OnAwayChanged() {
+            if(_paused || _unfocused) {
+                if(_awaySince < 0) {
+                    _awaySince = Time.realtimeSinceStartup;
+                }
+                return;
+            }
+            if(_awaySince < 0) {
+                return;
+            }
+
+            float timeAway = Time.realtimeSinceStartup - _awaySince;
+            float maxDuration = _minimized ? _kernelSettings.maxMinimizedDuration : _kernelSettings.maxInactivityDuration;
+            _awaySince = -1;
+            _minimized = false;
+
+            if(isInactivityCheckDisabled) {
+                return;
+            }
+            if(timeAway > maxDuration) {
                 Restart();
+            } else if(returnTasks != null) {
+                returnTasks.StartTasks();
             }
         }
     }

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using zaltanix.kernel;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+    public class RestartManagerTests {
+        [Fact]
+        public void BackFromTheBackgroundPastTheLimitItRestartsSoonerItRunsTheReturnTasksOnce() {
+            using(BootedGame game = new BootedGame()) {
+                game.Wait(1);
+                RestartManager restartManager = Object.FindObjectOfType<RestartManager>();
+                List<string> record = new List<string>();
+                RecordedTask.Add(restartManager.returnTasks.gameObject, "Return", record);
+                float maxMinimized = game.kernel.settings.maxMinimizedDuration;
+
+                // disabled until the game runs (TaskEnableInactivityCheck)
+                GoToBackground(game, maxMinimized + 1);
+                Assert.Empty(record);
+                Assert.DoesNotContain("RestartManager: restarting the game", game.log);
+
+                restartManager.isInactivityCheckDisabled = false;
+                GoToBackground(game, maxMinimized - 1);
+                Assert.Equal(new[] { "Return", "Return done" }, record);
+                Assert.DoesNotContain("RestartManager: restarting the game", game.log);
+
+                int before = game.log.Count;
+                GoToBackground(game, maxMinimized + 1);
+                Assert.Contains("RestartManager: restarting the game", game.LogFrom(before));
+                Assert.Contains("Kernel: TaskEnterInitialScene", game.LogFrom(before));
+                Assert.Equal(2, record.Count);
+                Assert.True(restartManager.isInactivityCheckDisabled);
+            }
+        }
+
+        private static void GoToBackground(BootedGame game, float seconds) {
+            Engine.SetApplicationPaused(true);
+            Engine.AdvanceRealTime(seconds);
+            Engine.SetApplicationPaused(false);
+            game.Wait(0.1f);
+        }
+    }
+}
