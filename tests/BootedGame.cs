@@ -11,14 +11,19 @@ using Zenject;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests {
-    // a game booted through the start in a fresh engine and a fresh PlayerPrefs folder, with the log it writes;
-    // dispose it at the end of the test (it quits and deletes the folder)
+    // a game booted through the start in a fresh engine, with the log it writes; dispose it at the end of the test
+    // (it quits). Its PlayerPrefs folder is a fresh one that Dispose deletes, or one the test gives and keeps.
     public sealed class BootedGame : IDisposable {
         public readonly string persistentDataPath;
         public readonly List<string> log = new List<string>();
+        private readonly bool _ownsFolder;
 
-        public BootedGame() {
-            persistentDataPath = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
+        public BootedGame() : this(Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"))) {
+            _ownsFolder = true;
+        }
+
+        public BootedGame(string persistentDataPath) {
+            this.persistentDataPath = persistentDataPath;
             Directory.CreateDirectory(persistentDataPath);
             Application.logMessageReceived += OnLogMessage;
             Start.Boot(persistentDataPath);
@@ -45,9 +50,11 @@ namespace Tests {
         public void Dispose() {
             Start.Quit();
             Application.logMessageReceived -= OnLogMessage;
-            try {
-                Directory.Delete(persistentDataPath, true);
-            } catch(IOException) {
+            if(_ownsFolder) {
+                try {
+                    Directory.Delete(persistentDataPath, true);
+                } catch(IOException) {
+                }
             }
         }
 

@@ -23,6 +23,7 @@ namespace Host {
         static partial void GameplayRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void UiRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FeaturesRoot(GameObject kernelRoot, SceneContext rootContext);
+        static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext);
         // boot tasks between TaskInitLocale and TaskEnterInitialScene (SceneObjects.AddTask<T>(kernelRoot)):
         // TaskInitAnalytics, TaskInitVideoAds
         static partial void FeaturesBootTasks(GameObject kernelRoot);
@@ -87,6 +88,7 @@ namespace Host {
             GameplayRoot(kernelRoot, rootContext);
             UiRoot(kernelRoot, rootContext);
             FeaturesRoot(kernelRoot, rootContext);
+            FrameworkRoot(kernelRoot, rootContext);
         }
     }
 }
