@@ -1,5 +1,6 @@
 // Stand-in for Photon Chat (chat service): the chat server, in process; it keeps each channel's history and hands published messages to the subscribers.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace ExitGames.Client.Photon.Chat
 {
@@ -14,9 +15,22 @@ namespace ExitGames.Client.Photon.Chat
         }
 
         private static readonly Dictionary<string, Channel> _channels = new Dictionary<string, Channel>();
+        private static GameObject _runMarker;
+
+        /// <summary>The server lives as long as one engine run: after an engine reset it starts empty.</summary>
+        private static void ForgetPreviousRun()
+        {
+            if (_runMarker != null)
+                return;
+
+            _channels.Clear();
+            _runMarker = new GameObject("[ChatServer]");
+            Object.DontDestroyOnLoad(_runMarker);
+        }
 
         private static Channel Get(string name)
         {
+            ForgetPreviousRun();
             Channel channel;
             if (!_channels.TryGetValue(name, out channel))
             {
@@ -53,6 +67,7 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Stores the message and queues it for every subscriber of the channel, the sender included.</summary>
         internal static bool Publish(ChatClient sender, string channelName, object message)
         {
+            ForgetPreviousRun();
             Channel channel;
             if (!_channels.TryGetValue(channelName, out channel) || !channel.Subscribers.Contains(sender))
                 return false;
