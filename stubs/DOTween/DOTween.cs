@@ -25,11 +25,6 @@ namespace DG.Tweening
                 (from, to, t) => (int)System.Math.Round(from + (to - from) * (double)t)), null);
         }
 
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Register(new ValueTweener<Vector3>(getter, setter, endValue, duration, Vector3.LerpUnclamped), null);
-        }
-
         internal static T Register<T>(T tween, object target) where T : Tween
         {
             tween.target = target;

@@ -17,7 +17,6 @@ namespace DG.Tweening
         internal TweenCallback onStart;
         internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
-        internal TweenCallback onKill;
 
         internal Sequence parent;
         internal bool isPlaying = true;
@@ -165,7 +164,6 @@ namespace DG.Tweening
             isKilled = true;
             isPlaying = false;
             TweenManager.Remove(this);
-            Fire(onKill);
         }
 
         internal static void Fire(TweenCallback callback)

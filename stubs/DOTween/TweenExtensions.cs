@@ -1,4 +1,4 @@
-// Stand-in for DOTween (tweening library): control of one tween (Play, Pause, Kill, Complete, IsActive, IsPlaying, IsComplete).
+// Stand-in for DOTween (tweening library): control of one tween (Play, Pause, Kill, Complete, IsComplete).
 namespace DG.Tweening
 {
     public static class TweenExtensions
@@ -23,26 +23,11 @@ namespace DG.Tweening
                 t.KillInternal(complete);
         }
 
-        public static void Complete(this Tween t)
-        {
-            Complete(t, false);
-        }
-
         /// <summary>Jumps to the end: OnComplete fires; a Sequence's inner callbacks fire only with withCallbacks.</summary>
-        public static void Complete(this Tween t, bool withCallbacks)
+        public static void Complete(this Tween t, bool withCallbacks = false)
         {
             if (t != null && !t.IsNested)
                 t.CompleteNow(withCallbacks);
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && !t.isKilled;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return t != null && !t.isKilled && t.isPlaying && !t.isComplete;
         }
 
         public static bool IsComplete(this Tween t)

@@ -60,13 +60,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-                t.onKill = action;
-            return t;
-        }
-
         public static Sequence Append(this Sequence s, Tween t)
         {
             if (s != null && t != null && s.CanBeChanged(t))

@@ -15,19 +15,12 @@ namespace ExitGames.Client.Photon.Chat
         public ChatClient(IChatClientListener listener, ConnectionProtocol protocol = ConnectionProtocol.Udp)
         {
             _listener = listener;
-            TransportProtocol = protocol;
             State = ChatState.Uninitialized;
         }
-
-        public ConnectionProtocol TransportProtocol { get; private set; }
 
         public ChatState State { get; private set; }
 
         public string UserId { get; private set; }
-
-        public string AppId { get; private set; }
-
-        public string AppVersion { get; private set; }
 
         public bool CanChat
         {
@@ -39,8 +32,6 @@ namespace ExitGames.Client.Photon.Chat
             if (State != ChatState.Uninitialized && State != ChatState.Disconnected)
                 return false;
 
-            AppId = appId;
-            AppVersion = appVersion;
             UserId = authValues != null ? authValues.UserId : null;
             State = ChatState.ConnectingToFrontEnd;
             _incoming.Enqueue(() =>

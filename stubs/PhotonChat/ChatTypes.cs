@@ -37,11 +37,6 @@ namespace ExitGames.Client.Photon.Chat
             Name = name;
         }
 
-        public int MessageCount
-        {
-            get { return Messages.Count; }
-        }
-
         public void Add(string[] senders, object[] messages)
         {
             Senders.AddRange(senders);

@@ -15,16 +15,12 @@ namespace HutongGames.PlayMaker
         {
             Name = "FSM";
             States = new FsmState[0];
-            GlobalTransitions = new FsmTransition[0];
             Variables = new FsmVariables();
         }
 
         public string Name { get; set; }
 
         public FsmState[] States { get; set; }
-
-        /// <summary>Transitions taken from whatever state is active.</summary>
-        public FsmTransition[] GlobalTransitions { get; set; }
 
         /// <summary>Name of the state entered when the FSM starts (the first state when empty).</summary>
         public string StartState { get; set; }
@@ -85,14 +81,13 @@ namespace HutongGames.PlayMaker
             Started = false;
         }
 
-        /// <summary>Sends an event: the active state's transition for it (or a global one) changes state.</summary>
+        /// <summary>Sends an event: the active state's transition for it changes state.</summary>
         public void Event(string eventName)
         {
             if (!Started || string.IsNullOrEmpty(eventName))
                 return;
 
-            FsmTransition transition = FindTransition(ActiveState != null ? ActiveState.Transitions : null, eventName)
-                ?? FindTransition(GlobalTransitions, eventName);
+            FsmTransition transition = FindTransition(ActiveState != null ? ActiveState.Transitions : null, eventName);
             if (transition == null)
                 return;
 

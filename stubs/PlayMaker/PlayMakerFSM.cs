@@ -23,12 +23,6 @@ public class PlayMakerFSM : MonoBehaviour
         get { return Fsm.Variables; }
     }
 
-    public string FsmName
-    {
-        get { return Fsm.Name; }
-        set { Fsm.Name = value; }
-    }
-
     public string ActiveStateName
     {
         get { return Fsm.ActiveStateName; }
