@@ -9,8 +9,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
         public static string persistentDataPath
         {
@@ -24,22 +22,11 @@ namespace UnityEngine
         }
 
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isFocused { get; internal set; } = true;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version { get { return "1.0.0"; } }
-        public static string unityVersion { get { return "2019.4.0f1"; } }
-        public static string identifier { get { return "com.zaltanix.idlemarket"; } }
-        public static string productName { get { return "Zaltanix"; } }
-        public static string companyName { get { return "Zaltanix"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
@@ -48,7 +35,6 @@ namespace UnityEngine
         public static void Quit(int exitCode)
         {
             Debug.Log("Application.Quit(" + exitCode + ")");
-            quitting?.Invoke();
             foreach (var mb in Engine.ActiveBehaviours()) if (mb.isActiveAndEnabled) Messages.Call(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
             Engine.QuitRequested = true;
@@ -57,13 +43,11 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
 
         internal static void ResetState()
         {
             targetFrameRate = -1;
-            isFocused = true;
         }
     }
 
@@ -71,8 +55,6 @@ namespace UnityEngine
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
     }
-
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
     public enum SystemLanguage
     {

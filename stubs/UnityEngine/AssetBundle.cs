@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { m_u32_0 = u32_0; m_u32_1 = u32_1; m_u32_2 = u32_2; m_u32_3 = u32_3; }
 
-        public bool isValid { get { return (m_u32_0 | m_u32_1 | m_u32_2 | m_u32_3) != 0; } }
-
         public static Hash128 Parse(string hashString)
         {
             var s = (hashString ?? "").PadRight(32, '0').Substring(0, 32);

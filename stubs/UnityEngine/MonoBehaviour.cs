@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool _onEnableCalled;
         internal bool _started;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutineInternal(routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -43,7 +41,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
         public void Invoke(string methodName, float time) { Coroutines.Start(this, InvokeRoutine(methodName, time, -1f), null); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.Start(this, InvokeRoutine(methodName, time, repeatRate), "Invoke:" + methodName); }
         public void CancelInvoke() { Coroutines.Stop(this, c => c.MethodName != null && c.MethodName.StartsWith("Invoke:")); }
         public void CancelInvoke(string methodName) { Coroutines.Stop(this, c => c.MethodName == "Invoke:" + methodName); }
 
@@ -57,7 +54,5 @@ namespace UnityEngine
                 yield return new WaitForSeconds(repeat);
             } while (true);
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         private static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
 
         // Art types load as blank placeholders named after the asset.
-        private static readonly Type[] ArtTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Mesh), typeof(Font), typeof(AnimationClip), typeof(Shader), typeof(RuntimeAnimatorController), typeof(U2D.SpriteAtlas) };
+        private static readonly Type[] ArtTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Mesh), typeof(Font), typeof(AnimationClip), typeof(U2D.SpriteAtlas) };
 
         internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -52,7 +52,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(TextAsset))
             {
                 var file = FindFile(path);
-                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file), Bytes = File.ReadAllBytes(file) };
+                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -83,20 +83,7 @@ namespace UnityEngine
             return Directory.GetFiles(dir, name + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(Root, Normalize(path));
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load<T>(Normalize(path) + "/" + n)).Where(o => o != null).ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets() { return Engine.Schedule(new AsyncOperation(), null); }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var k in _cache.Where(kv => kv.Value == (object)assetToUnload).Select(kv => kv.Key).ToList()) _cache.Remove(k);
-        }
     }
 
     // JSON in the shape the engine serializes: public and [SerializeField] fields (base classes included), no properties, no object references.

@@ -9,8 +9,6 @@ namespace Unity.Jobs
     {
         public bool IsCompleted { get { return true; } }
         public void Complete() { }
-        public static void ScheduleBatchedJobs() { }
-        public static JobHandle CombineDependencies(JobHandle job0, JobHandle job1) { return default(JobHandle); }
     }
 
     public static class IJobExtensions

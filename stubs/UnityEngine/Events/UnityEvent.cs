@@ -14,13 +14,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> m_Listeners = new List<Delegate>();
 
-        public int GetPersistentEventCount() { return 0; }
-
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
-
-        // The listeners, e.g. for the host to see what a button does.
-        public int ListenerCount { get { return m_Listeners.Count; } }
-
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
 
         protected void Remove(Delegate d)

@@ -24,20 +24,12 @@ namespace UnityEngine.Jobs
         public TransformAccessArray(int capacity, int desiredJobCount = -1) { _list = new List<Transform>(capacity); }
         public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { _list = new List<Transform>(transforms); }
 
-        public bool isCreated { get { return _list != null; } }
         public int length { get { return _list.Count; } }
         public int capacity { get { return _list.Capacity; } set { _list.Capacity = value; } }
 
         public Transform this[int index] { get { return _list[index]; } set { _list[index] = value; } }
 
         public void Add(Transform transform) { _list.Add(transform); }
-        public void RemoveAtSwapBack(int index)
-        {
-            int last = _list.Count - 1;
-            _list[index] = _list[last];
-            _list.RemoveAt(last);
-        }
-        public void SetTransforms(Transform[] transforms) { _list.Clear(); _list.AddRange(transforms); }
         public void Dispose() { _list = null; }
     }
 

@@ -40,8 +40,7 @@ namespace UnityEngine.Networking
 
         protected override void OnReceived(byte[] body, string url)
         {
-            _texture = new Texture2D(1, 1) { name = System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) };
-            _texture.LoadImage(body);
+            _texture = new Texture2D { name = System.IO.Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), Data = body };
         }
     }
 

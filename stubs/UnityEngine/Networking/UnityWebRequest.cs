@@ -12,9 +12,7 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
         public const string kHttpVerbDELETE = "DELETE";
-        public const string kHttpVerbHEAD = "HEAD";
 
         private static readonly HttpClient _client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true }) { Timeout = Timeout.InfiniteTimeSpan };
         private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
@@ -36,7 +34,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
@@ -46,7 +43,6 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
         public float downloadProgress { get { return isDone ? 1f : _task != null ? 0.5f : 0f; } }
-        public float uploadProgress { get { return isDone || _task != null ? 1f : 0f; } }
         public ulong downloadedBytes { get; private set; }
         public ulong uploadedBytes { get; private set; }
 
@@ -61,23 +57,9 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" });
         }
 
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(bodyData ?? "")));
-        }
-
         public static string EscapeURL(string s) { return s == null ? null : System.Net.WebUtility.UrlEncode(s); }
-        public static string UnEscapeURL(string s) { return s == null ? null : System.Net.WebUtility.UrlDecode(s); }
 
         public void SetRequestHeader(string name, string value) { _requestHeaders[name] = value; }
-        public string GetRequestHeader(string name) { return _requestHeaders.TryGetValue(name, out var v) ? v : null; }
-        public string GetResponseHeader(string name)
-        {
-            if (_responseHeaders == null) return null;
-            foreach (var kv in _responseHeaders) if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
-            return null;
-        }
-        public Dictionary<string, string> GetResponseHeaders() { return _responseHeaders; }
 
         [Obsolete("UnityWebRequest.Send is deprecated. Use SendWebRequest instead.")]
         public AsyncOperation Send() { return SendWebRequest(); }
@@ -155,14 +137,6 @@ namespace UnityEngine.Networking
             downloadedBytes = (ulong)(r.body?.Length ?? 0);
             uploadedBytes = (ulong)(uploadHandler?.data?.Length ?? 0);
             if (!isNetworkError) downloadHandler?.Receive(r.body, url);
-            isDone = true;
-        }
-
-        public void Abort()
-        {
-            if (isDone) return;
-            error = "Request aborted";
-            isNetworkError = true;
             isDone = true;
         }
 

@@ -5,8 +5,6 @@ namespace UnityEngine.Playables
 {
     public enum PlayState { Paused = 0, Playing = 1 }
 
-    public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
-
     public class PlayableAsset : ScriptableObject
     {
         public virtual double duration { get { return 0; } }
@@ -21,8 +19,6 @@ namespace UnityEngine.Playables
         public event Action<PlayableDirector> stopped;
 
         public PlayableAsset playableAsset { get; set; }
-        public DirectorWrapMode extrapolationMode { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public PlayState state { get; private set; }
         public double time { get; set; }
 

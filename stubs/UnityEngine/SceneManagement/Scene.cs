@@ -28,7 +28,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return _data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return _data != null && _data.isLoaded; } }
         public int handle { get { return _data?.handle ?? 0; } }
-        public int rootCount { get { return _data?.roots.Count(g => !g._destroyed) ?? 0; } }
 
         public bool IsValid() { return _data != null; }
 

@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return _loaded.Count(s => s.isLoaded); } }
-        public static int sceneCountInBuildSettings { get { return _registered.Count; } }
 
         internal static void Register(string name, Action builder, int buildIndex)
         {

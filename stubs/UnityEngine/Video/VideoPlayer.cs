@@ -5,40 +5,29 @@ namespace UnityEngine.Video
 
     public enum VideoSource { VideoClip = 0, Url = 1 }
 
-    public class VideoClip : Object { }
-
     public sealed class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
         public delegate void ErrorEventHandler(VideoPlayer source, string message);
 
         public event EventHandler prepareCompleted;
-        public event EventHandler started;
-        public event EventHandler loopPointReached;
         public event ErrorEventHandler errorReceived;
 
         public VideoRenderMode renderMode { get; set; }
         public VideoSource source { get; set; }
         public string url { get; set; }
-        public VideoClip clip { get; set; }
         public bool isLooping { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public RenderTexture targetTexture { get; set; }
-        public bool isPrepared { get { return false; } }
-        public bool isPlaying { get; private set; }
 
         public void Prepare()
         {
             Engine.Poll(() =>
             {
-                if (this == null) return true;
-                errorReceived?.Invoke(this, "No video decoder: cannot play " + (url ?? clip?.name));
+                if (this != null) errorReceived?.Invoke(this, "No video decoder: cannot play " + url);
                 return true;
             }, null);
         }
 
-        public void Play() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 }
