@@ -62,8 +62,10 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; foreach (var p in Children()) p.isPlaying = true; }
-        public void Stop() { isPlaying = false; foreach (var p in Children()) p.isPlaying = false; }
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in Children()) p.isPlaying = true; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { isPlaying = false; if (withChildren) foreach (var p in Children()) p.isPlaying = false; }
 
         private IEnumerable<ParticleSystem> Children()
         {
@@ -110,6 +112,8 @@ namespace UnityEngine
     // No physics step: moves write straight to the Transform.
     public sealed class Rigidbody : Component
     {
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion r) { transform.rotation = r; }
     }

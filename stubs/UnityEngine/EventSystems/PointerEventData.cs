@@ -14,6 +14,7 @@ namespace UnityEngine.EventSystems
 
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
         public Camera pressEventCamera { get; set; }
         public GameObject pointerEnter { get; set; }
     }
