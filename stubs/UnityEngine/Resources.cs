@@ -111,6 +111,8 @@ namespace UnityEngine
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
         {
             var p = base.CreateProperty(member, memberSerialization);
+            p.PropertyName = member.Name;
+            p.Ignored = false;
             p.Readable = true;
             p.Writable = true;
             return p;
