@@ -42,6 +42,4 @@ namespace UnityEngine.SceneManagement
     }
 
     public enum LoadSceneMode { Single = 0, Additive = 1 }
-
-    public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -16,10 +15,6 @@ namespace UnityEngine.SceneManagement
         private static SceneData _dontDestroy;
 
         internal static bool BuilderRunning;
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return _loaded.Count(s => s.isLoaded); } }
 
@@ -64,9 +59,7 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene)
         {
             if (scene.Data == null || !scene.isLoaded || scene.Data.dontDestroyOnLoad) return false;
-            var old = _active;
             _active = scene.Data;
-            if (old != _active) activeSceneChanged?.Invoke(new Scene(old), scene);
             return true;
         }
 
@@ -133,22 +126,16 @@ namespace UnityEngine.SceneManagement
                 Engine.AwakeScene(scene);
             }
             finally { Engine.LoadingScene = previousLoading; }
-            sceneLoaded?.Invoke(new Scene(scene), mode);
         }
 
         // ---------- unloading ----------
 
         [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
         public static bool UnloadScene(string sceneName) { var s = GetSceneByName(sceneName).Data; if (s == null) return false; Unload(s); return true; }
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
-        public static bool UnloadScene(int sceneBuildIndex) { var s = GetSceneByBuildIndex(sceneBuildIndex).Data; if (s == null) return false; Unload(s); return true; }
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
-        public static bool UnloadScene(Scene scene) { if (scene.Data == null) return false; Unload(scene.Data); return true; }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadAsync(GetSceneByName(sceneName).Data); }
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadAsync(GetSceneByBuildIndex(sceneBuildIndex).Data); }
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadAsync(scene.Data); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) { return UnloadAsync(scene.Data); }
 
         private static AsyncOperation UnloadAsync(SceneData s)
         {
@@ -169,7 +156,6 @@ namespace UnityEngine.SceneManagement
             if (_active == s) _active = _loaded.FirstOrDefault(x => x.isLoaded);
             foreach (var root in s.roots.ToArray()) Engine.DestroyNow(root);
             s.roots.Clear();
-            sceneUnloaded?.Invoke(new Scene(s));
         }
     }
 }
