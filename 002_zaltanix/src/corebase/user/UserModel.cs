@@ -96,6 +96,10 @@ namespace zaltanix.corebase.user
         }
         
         public string arena_rank = "notRanked";
+
+        // ids of the partner games installed on the device, and how many of their prizes wait
+        public List<int> installed_apps;
+        public int prizes_to_claim;
         
         public bool IsUserModelLinked => social_network_data.Values.Count > 0;
     }

@@ -11,7 +11,6 @@ using zaltanix.rest;
 using zaltanix.rest.reply;
 using Zaltanix.Frameworks.Assertion.Systems;
 using Zaltanix.Core.Analytics;
-using Zaltanix.Frameworks.UIManagement;
 
 namespace Zaltanix.Server.Engine.Events
 {
@@ -148,7 +147,7 @@ namespace Zaltanix.Server.Engine.Events
                 case ECallServerError.ZombiesImprovementNone:
                 case ECallServerError.ZombiesBattleNone:
                 case ECallServerError.ZombiesSquadNone:
-                case ECallServerError.ZombiesPveNone:
+                case ECallServerError.ZombiesPVENone:
                 case ECallServerError.KillshowCardsNone:
                     return;
                 default:

@@ -13,6 +13,15 @@ namespace zaltanix.coreserver.calls.inapp
 
         [Zenject.Inject(Id = "localplayer")] public IGameDynamicModel dynamicData;
 
+        // the values of result that the purchase callers switch on
+        public static class eState
+        {
+            public const int USER_CANCEL = -1;
+            public const int PURCHASED = 0;
+            public const int CHECKED = 1;
+            public const int ERROR = 2;
+        }
+
         public GachaPrizesModel[] prizes;
 
         public string tid;

@@ -1,0 +1,10 @@
+namespace Zaltanix.Frameworks.MVC
+{
+    /// <summary>
+    /// Something that holds a model.
+    /// </summary>
+    public interface IModelRelated
+    {
+        IModel BaseModel { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace zaltanix.corebase
+{
+	/// <summary>
+	/// A leveling curve: the factor of each level.
+	/// </summary>
+	public class LevelingStaticModel
+	{
+		public string id;
+		public float[] Curve;
+	}
+}

@@ -1,0 +1,204 @@
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The port and the signature salt come from the client's settings asset
+    /// (Resources/CoreServerSettings.json: serverURL, serverHash), the static data from
+    /// Resources/Bundles/<see cref="StaticData.BundleName"/>.json, and users are kept in
+    /// &lt;data folder&gt;/users.json (folder: the argument of Start, else env var GAME_SERVER_DATA_PATH,
+    /// else &lt;system temp&gt;/zaltanix-gameserver). Each reply carries result 1 (ResultOK), or result 2
+    /// (ResultCallError) with the errorCode of the failure.
+    /// </summary>
+    public static class GameServer
+    {
+        public const string DataPathVariable = "GAME_SERVER_DATA_PATH";
+        public const string SignHeader = "X-Sign";
+
+        private static readonly object Lock = new object();
+        private static HttpListener _listener;
+        private static Thread _thread;
+        private static Dictionary<string, CommandHandler> _commands;
+        private static string _serverHash;
+
+        public static UserStore Users { get; private set; }
+        public static StaticData Data { get; private set; }
+        public static bool IsRunning { get { return _listener != null; } }
+        public static string BaseUrl { get; private set; }
+
+        /// <summary>
+        /// Starts serving on the port of the settings' serverURL; a server that runs already is
+        /// stopped first, so the data is read again.
+        /// </summary>
+        public static void Start(string resourcesPath, string dataPath = null)
+        {
+            lock (Lock)
+            {
+                Stop();
+                JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(resourcesPath, "CoreServerSettings.json")));
+                Uri serverUrl = new Uri((string)settings["serverURL"]);
+                _serverHash = (string)settings["serverHash"] ?? "";
+
+                dataPath = dataPath ?? Environment.GetEnvironmentVariable(DataPathVariable)
+                    ?? Path.Combine(Path.GetTempPath(), "zaltanix-gameserver");
+                Data = new StaticData(Path.Combine(resourcesPath, "Bundles"));
+                Users = new UserStore(Path.Combine(dataPath, "users.json"));
+                _commands = FindCommands();
+
+                BaseUrl = "http://127.0.0.1:" + serverUrl.Port + "/";
+                _listener = new HttpListener();
+                _listener.Prefixes.Add(BaseUrl);
+                _listener.Start();
+                HttpListener listener = _listener;
+                _thread = new Thread(() => Serve(listener)) { IsBackground = true, Name = "GameServer" };
+                _thread.Start();
+                Console.WriteLine("[GameServer] listening on " + BaseUrl + " (" + _commands.Count + " commands, users in " + dataPath + ")");
+            }
+        }
+
+        public static void Stop()
+        {
+            lock (Lock)
+            {
+                if (_listener == null)
+                {
+                    return;
+                }
+                _listener.Close();
+                _listener = null;
+                _thread.Join();
+                _thread = null;
+            }
+        }
+
+        private static void Serve(HttpListener listener)
+        {
+            while (true)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return; // closed by Stop
+                }
+                Respond(context);
+            }
+        }
+
+        private static void Respond(HttpListenerContext context)
+        {
+            string body;
+            using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+            {
+                body = reader.ReadToEnd();
+            }
+            string command = context.Request.Url.AbsolutePath.Trim('/');
+            JObject reply;
+            lock (Lock)
+            {
+                reply = Answer(command, body, context.Request.Headers[SignHeader]);
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None));
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        // the reply to one call
+        public static JObject Answer(string command, string body, string sign)
+        {
+            try
+            {
+                CommandHandler handler;
+                if (!_commands.TryGetValue(command, out handler))
+                {
+                    throw new CommandError(ErrorCode.ResultCallError);
+                }
+                if (sign != Md5(body + _serverHash))
+                {
+                    throw new CommandError(ErrorCode.BadSign);
+                }
+                JObject parameters = string.IsNullOrEmpty(body) ? new JObject() : JObject.Parse(body);
+                CommandContext context = new CommandContext(parameters, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+                if (handler.Attribute.NeedsSession)
+                {
+                    context.User = Users.FindBySession((string)parameters["session"]);
+                    if (context.User == null)
+                    {
+                        throw new CommandError(ErrorCode.ResultSessionNotFound);
+                    }
+                }
+                JObject reply = handler.Method(context) ?? new JObject();
+                reply["result"] = ErrorCode.ResultOK;
+                Users.Save();
+                return reply;
+            }
+            catch (CommandError error)
+            {
+                return new JObject { ["result"] = ErrorCode.ResultCallError, ["errorCode"] = error.Code };
+            }
+            catch (JsonException)
+            {
+                return new JObject { ["result"] = ErrorCode.ResultCallError, ["errorCode"] = ErrorCode.BadParameters };
+            }
+        }
+
+        public static string Md5(string text)
+        {
+            using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text));
+                StringBuilder hex = new StringBuilder();
+                foreach (byte b in hash)
+                {
+                    hex.Append(b.ToString("x2"));
+                }
+                return hex.ToString();
+            }
+        }
+
+        // every static method marked [Command] in this assembly, by command name
+        private static Dictionary<string, CommandHandler> FindCommands()
+        {
+            Dictionary<string, CommandHandler> commands = new Dictionary<string, CommandHandler>();
+            foreach (Type type in typeof(GameServer).Assembly.GetTypes())
+            {
+                foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    CommandAttribute attribute = method.GetCustomAttribute<CommandAttribute>();
+                    if (attribute != null)
+                    {
+                        commands.Add(attribute.Name, new CommandHandler(attribute,
+                            (Func<CommandContext, JObject>)method.CreateDelegate(typeof(Func<CommandContext, JObject>))));
+                    }
+                }
+            }
+            return commands;
+        }
+
+        private class CommandHandler
+        {
+            public readonly CommandAttribute Attribute;
+            public readonly Func<CommandContext, JObject> Method;
+
+            public CommandHandler(CommandAttribute attribute, Func<CommandContext, JObject> method)
+            {
+                Attribute = attribute;
+                Method = method;
+            }
+        }
+    }
+}

@@ -1,0 +1,128 @@
+// Game server stand-in: the parts of the replies that show a user to the client: "player" (its UserModel) and "dynamicData" (its dynamic model).
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+    public static class Replies
+    {
+        // what register and login answer
+        public static JObject Login(UserRecord user, long now)
+        {
+            return new JObject
+            {
+                ["session"] = user.session,
+                ["time_reference"] = now,
+                ["gameDataBundle"] = new JObject
+                {
+                    ["bundleName"] = StaticData.BundleName,
+                    ["crc"] = GameServer.Data.Crc
+                },
+                ["chat_history"] = new JObject(),
+                ["player"] = Player(user),
+                ["dynamicData"] = DynamicData(user, now)
+            };
+        }
+
+        public static JObject Player(UserRecord user)
+        {
+            JObject socialNetworkData = new JObject();
+            foreach (KeyValuePair<string, UserRecord.SocialLink> link in user.social_network_data)
+            {
+                socialNetworkData[link.Key] = JObject.FromObject(link.Value);
+            }
+            return new JObject
+            {
+                ["id_user"] = user.id_user,
+                ["nick"] = user.nick,
+                ["device"] = user.device,
+                ["first_session"] = user.first_session,
+                ["data_save_time"] = user.data_save_time,
+                ["resources"] = Resources(user),
+                ["social_network_data"] = socialNetworkData,
+                ["installed_apps"] = new JArray(),
+                ["prizes_to_claim"] = 0
+            };
+        }
+
+        public static JObject Resources(UserRecord user)
+        {
+            return JObject.FromObject(user.resources);
+        }
+
+        public static JObject DynamicData(UserRecord user, long now)
+        {
+            JObject progress = new JObject();
+            foreach (string chapter in user.progress.Keys)
+            {
+                progress[chapter] = Progress(user, chapter);
+            }
+            JObject quests = new JObject();
+            JObject questGroups = new JObject();
+            foreach (JProperty group in GameServer.Data.Section("questGroups").Properties())
+            {
+                JArray ids = (JArray)group.Value["quests"] ?? new JArray();
+                questGroups[group.Name] = new JObject { ["id"] = group.Name, ["template_id"] = group.Name, ["quests"] = ids };
+                foreach (JToken id in ids)
+                {
+                    quests[(string)id] = Quest(user, (string)id);
+                }
+            }
+            return new JObject
+            {
+                ["progress"] = progress,
+                ["quests"] = quests,
+                ["questGroups"] = questGroups,
+                ["statistics"] = new JObject(),
+                ["sales"] = ActiveSales(now),
+                ["premiumResearches"] = new JObject(),
+                ["zensabex"] = new JObject()
+            };
+        }
+
+        public static JObject Progress(UserRecord user, string chapter)
+        {
+            return new JObject { ["id"] = chapter, ["templateId"] = chapter, ["currentLevel"] = user.progress[chapter] };
+        }
+
+        public static JObject Quest(UserRecord user, string id)
+        {
+            JObject template = (JObject)GameServer.Data.Section("quests")[id];
+            int goals = template != null && template["parameter"] is JArray parameters ? parameters.Count : 1;
+            JArray progress = new JArray();
+            JArray visualProgress = new JArray();
+            for (int i = 0; i < goals; i++)
+            {
+                progress.Add(0);
+                visualProgress.Add("");
+            }
+            bool claimed = user.claimed_quests.Contains(id);
+            return new JObject
+            {
+                ["id"] = id,
+                ["template_id"] = id,
+                ["progress"] = progress,
+                ["visual_progress"] = visualProgress,
+                ["completed"] = claimed,
+                ["claimed"] = claimed
+            };
+        }
+
+        // the static sales whose dates hold now
+        public static JObject ActiveSales(long now)
+        {
+            JObject sales = new JObject();
+            foreach (JProperty sale in GameServer.Data.Section("sales").Properties())
+            {
+                long start = ((DateTimeOffset)(DateTime)sale.Value["date_start"]).ToUnixTimeSeconds();
+                long end = ((DateTimeOffset)(DateTime)sale.Value["date_end"]).ToUnixTimeSeconds();
+                if (start <= now && now < end)
+                {
+                    sales[sale.Name] = new JObject { ["id"] = sale.Name, ["in_app"] = sale.Value["in_app"], ["end_time"] = end };
+                }
+            }
+            return sales;
+        }
+    }
+}
