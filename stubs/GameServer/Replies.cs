@@ -17,7 +17,7 @@ namespace GameServer
                 ["gameDataBundle"] = new JObject
                 {
                     ["bundleName"] = StaticData.BundleName,
-                    ["crc"] = GameServer.Data.Crc
+                    ["crc"] = Server.Data.Crc
                 },
                 ["chat_history"] = new JObject(),
                 ["player"] = Player(user),
@@ -60,7 +60,7 @@ namespace GameServer
             }
             JObject quests = new JObject();
             JObject questGroups = new JObject();
-            foreach (JProperty group in GameServer.Data.Section("questGroups").Properties())
+            foreach (JProperty group in Server.Data.Section("questGroups").Properties())
             {
                 JArray ids = (JArray)group.Value["quests"] ?? new JArray();
                 questGroups[group.Name] = new JObject { ["id"] = group.Name, ["template_id"] = group.Name, ["quests"] = ids };
@@ -88,7 +88,7 @@ namespace GameServer
 
         public static JObject Quest(UserRecord user, string id)
         {
-            JObject template = (JObject)GameServer.Data.Section("quests")[id];
+            JObject template = (JObject)Server.Data.Section("quests")[id];
             int goals = template != null && template["parameter"] is JArray parameters ? parameters.Count : 1;
             JArray progress = new JArray();
             JArray visualProgress = new JArray();
@@ -113,7 +113,7 @@ namespace GameServer
         public static JObject ActiveSales(long now)
         {
             JObject sales = new JObject();
-            foreach (JProperty sale in GameServer.Data.Section("sales").Properties())
+            foreach (JProperty sale in Server.Data.Section("sales").Properties())
             {
                 long start = ((DateTimeOffset)(DateTime)sale.Value["date_start"]).ToUnixTimeSeconds();
                 long end = ((DateTimeOffset)(DateTime)sale.Value["date_end"]).ToUnixTimeSeconds();

@@ -16,7 +16,7 @@ namespace GameServer
         public StaticData(string bundlesPath)
         {
             Text = File.ReadAllText(Path.Combine(bundlesPath, BundleName + ".json"));
-            Crc = GameServer.Md5(Text);
+            Crc = Server.Md5(Text);
             GameData = (JObject)JObject.Parse(Text)["gameData"];
         }
 
@@ -24,12 +24,6 @@ namespace GameServer
         public JObject Section(string name)
         {
             return GameData[name] as JObject ?? new JObject();
-        }
-
-        // what the server alone reads: gameData.server
-        public JObject Server
-        {
-            get { return Section("server"); }
         }
     }
 }

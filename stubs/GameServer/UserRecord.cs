@@ -1,9 +1,9 @@
-// Game server stand-in: what the server keeps for one user (saved in the users file).
+// Game server stand-in: what the server keeps for one user (saved in the users file); a service added later keeps its fields in a part of its own (partial class).
 using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class UserRecord
+    public partial class UserRecord
     {
         public string id_user;
         public string nick;

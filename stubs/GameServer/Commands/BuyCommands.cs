@@ -8,7 +8,7 @@ namespace GameServer.Commands
         [Command("Buy/InApp")]
         private static JObject InApp(CommandContext context)
         {
-            if (GameServer.Data.Section("inApps")[context.String("inApp")] == null)
+            if (Server.Data.Section("inApps")[context.String("inApp")] == null)
             {
                 throw new CommandError(ErrorCode.InAppNotFound);
             }

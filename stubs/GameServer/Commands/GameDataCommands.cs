@@ -8,7 +8,7 @@ namespace GameServer.Commands
         [Command("GameData/Refresh")]
         private static JObject Refresh(CommandContext context)
         {
-            return new JObject { ["gameData"] = GameServer.Data.GameData.DeepClone() };
+            return new JObject { ["gameData"] = Server.Data.GameData.DeepClone() };
         }
     }
 }

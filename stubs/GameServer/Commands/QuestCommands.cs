@@ -12,8 +12,8 @@ namespace GameServer.Commands
         private static JObject Claim(CommandContext context)
         {
             string questId = context.String("quest_id");
-            JObject group = GameServer.Data.Section("questGroups")[context.String("quest_group")] as JObject;
-            JObject quest = GameServer.Data.Section("quests")[questId] as JObject;
+            JObject group = Server.Data.Section("questGroups")[context.String("quest_group")] as JObject;
+            JObject quest = Server.Data.Section("quests")[questId] as JObject;
             if (group == null || quest == null || !((JArray)group["quests"]).ToObject<string[]>().Contains(questId))
             {
                 throw new CommandError(ErrorCode.QuestsNotFound);

@@ -8,23 +8,19 @@ namespace GameServer.Commands
     {
         private static readonly Random Random = new Random();
 
-        // a new user with the starting resources of the static data, and its first session
+        // a new user with the starting resources of the static data (resources.<id>.initial_amount), and its first session
         [Command("User/Register", NeedsSession = false)]
         private static JObject Register(CommandContext context)
         {
-            UserRecord user = GameServer.Users.Create();
+            UserRecord user = Server.Users.Create();
             user.first_session = context.Now;
             user.last_login = context.Now;
-            foreach (JProperty resource in GameServer.Data.Section("resources").Properties())
+            foreach (JProperty resource in Server.Data.Section("resources").Properties())
             {
-                user.resources[resource.Name] = 0;
-            }
-            foreach (JProperty resource in ((JObject)GameServer.Data.Server["initial_resources"] ?? new JObject()).Properties())
-            {
-                user.resources[resource.Name] = (int)resource.Value;
+                user.resources[resource.Name] = (int)(resource.Value["initial_amount"] ?? 0);
             }
             UpdateDevice(user, context);
-            GameServer.Users.OpenSession(user);
+            Server.Users.OpenSession(user);
             return Replies.Login(user, context.Now);
         }
 
@@ -32,7 +28,7 @@ namespace GameServer.Commands
         [Command("User/Login", NeedsSession = false)]
         private static JObject Login(CommandContext context)
         {
-            UserRecord user = GameServer.Users.Find(context.OptionalString("id_user"));
+            UserRecord user = Server.Users.Find(context.OptionalString("id_user"));
             if (user == null)
             {
                 throw new CommandError(ErrorCode.UnableToLoadUser);
@@ -40,7 +36,7 @@ namespace GameServer.Commands
             bool firstSessionOfDay = context.Now / 86400 != user.last_login / 86400;
             user.last_login = context.Now;
             UpdateDevice(user, context);
-            GameServer.Users.OpenSession(user);
+            Server.Users.OpenSession(user);
             JObject reply = Replies.Login(user, context.Now);
             reply["player"]["isfirstSessionOfDay"] = firstSessionOfDay;
             return reply;
@@ -57,7 +53,7 @@ namespace GameServer.Commands
         [Command("User/CheckLink")]
         private static JObject CheckLink(CommandContext context)
         {
-            if (GameServer.Users.FindBySocialId(context.String("id")) == null)
+            if (Server.Users.FindBySocialId(context.String("id")) == null)
             {
                 throw new CommandError(ErrorCode.SocialNetworkLinkDoesNotExist);
             }
@@ -70,7 +66,7 @@ namespace GameServer.Commands
         {
             string socialId = context.String("id");
             string socialNetwork = context.String("socialNetwork");
-            UserRecord owner = GameServer.Users.FindBySocialId(socialId);
+            UserRecord owner = Server.Users.FindBySocialId(socialId);
             if (owner != null && owner != context.User)
             {
                 if (!(bool)(context.Parameters["forceOverride"] ?? false))
@@ -98,13 +94,13 @@ namespace GameServer.Commands
             return null;
         }
 
-        // a VIP drone was shot down: draws its gems prize (gameData.server.drone_gems {min, max}), kept until claimed
+        // a VIP drone was shot down: draws its gems prize (bonusCars.VIP min_gems..max_gems), kept until claimed
         [Command("User/DroneKill")]
         private static JObject DroneKill(CommandContext context)
         {
-            JObject range = (JObject)GameServer.Data.Server["drone_gems"] ?? new JObject();
-            int min = (int)(range["min"] ?? 0);
-            int max = (int)(range["max"] ?? min);
+            JObject vip = Server.Data.Section("bonusCars")["VIP"] as JObject ?? new JObject();
+            int min = (int)(vip["min_gems"] ?? 0);
+            int max = (int)(vip["max_gems"] ?? min);
             context.User.pending_drone_gems = Random.Next(min, max + 1);
             return new JObject { ["prizeGems"] = context.User.pending_drone_gems };
         }

@@ -24,6 +24,7 @@ namespace zaltanix.coreserver.engine
 	public class WebCallJsonEngine : MonoBehaviour, IWebCallEngine
 	{
 		public const string SignHeader = "X-Sign";
+		private const int LoggedReplyLength = 400;
 
 		private class ReplyResult
 		{
@@ -103,7 +104,7 @@ namespace zaltanix.coreserver.engine
 			request.Dispose();
 			if (_settings.logCalls)
 			{
-				Debug.Log("Reply " + call.command + " " + reply);
+				Debug.Log("Reply " + call.command + " " + (reply.Length > LoggedReplyLength ? reply.Substring(0, LoggedReplyLength) + "…" : reply));
 			}
 			OnReply(call, reply);
 		}

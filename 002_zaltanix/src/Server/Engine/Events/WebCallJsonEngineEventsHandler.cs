@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RSG;
 using UnityEngine;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;

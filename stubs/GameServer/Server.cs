@@ -19,7 +19,7 @@ namespace GameServer
     /// else &lt;system temp&gt;/zaltanix-gameserver). Each reply carries result 1 (ResultOK), or result 2
     /// (ResultCallError) with the errorCode of the failure.
     /// </summary>
-    public static class GameServer
+    public static class Server
     {
         public const string DataPathVariable = "GAME_SERVER_DATA_PATH";
         public const string SignHeader = "X-Sign";
@@ -29,11 +29,24 @@ namespace GameServer
         private static Thread _thread;
         private static Dictionary<string, CommandHandler> _commands;
         private static string _serverHash;
+        private static double _clockOffset;
 
         public static UserStore Users { get; private set; }
         public static StaticData Data { get; private set; }
         public static bool IsRunning { get { return _listener != null; } }
         public static string BaseUrl { get; private set; }
+
+        // the server's clock (unix seconds): the wall clock, moved on by AdvanceClock
+        public static long Now
+        {
+            get { return (long)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() + _clockOffset); }
+        }
+
+        // lets that much time pass for the server (the start's background command)
+        public static void AdvanceClock(double seconds)
+        {
+            _clockOffset += seconds;
+        }
 
         /// <summary>
         /// Starts serving on the port of the settings' serverURL; a server that runs already is
@@ -132,7 +145,7 @@ namespace GameServer
                     throw new CommandError(ErrorCode.BadSign);
                 }
                 JObject parameters = string.IsNullOrEmpty(body) ? new JObject() : JObject.Parse(body);
-                CommandContext context = new CommandContext(parameters, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+                CommandContext context = new CommandContext(parameters, Now);
                 if (handler.Attribute.NeedsSession)
                 {
                     context.User = Users.FindBySession((string)parameters["session"]);
@@ -174,7 +187,7 @@ namespace GameServer
         private static Dictionary<string, CommandHandler> FindCommands()
         {
             Dictionary<string, CommandHandler> commands = new Dictionary<string, CommandHandler>();
-            foreach (Type type in typeof(GameServer).Assembly.GetTypes())
+            foreach (Type type in typeof(Server).Assembly.GetTypes())
             {
                 foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {

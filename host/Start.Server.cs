@@ -1,0 +1,15 @@
+// The start's part for the game server stand-in: each boot starts it on 127.0.0.1 (port of Resources/CoreServerSettings.json) with the static data bundle next to the program, quit stops it.
+using System;
+using System.IO;
+
+namespace Host {
+    public static partial class Start {
+        static partial void StartGameServer() {
+            GameServer.Server.Start(Path.Combine(AppContext.BaseDirectory, "Resources"));
+        }
+
+        static partial void StopGameServer() {
+            GameServer.Server.Stop();
+        }
+    }
+}
