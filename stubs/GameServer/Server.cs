@@ -1,4 +1,4 @@
-// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle.
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle, and serves that bundle (GET <base URL>/Bundles/<name>).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,16 +118,27 @@ namespace GameServer
                 body = reader.ReadToEnd();
             }
             string command = context.Request.Url.AbsolutePath.Trim('/');
-            JObject reply;
+            string text;
             lock (Lock)
             {
-                reply = Answer(command, body, context.Request.Headers[SignHeader]);
+                text = context.Request.HttpMethod == "GET" ? Download(command, context.Response) : Answer(command, body, context.Request.Headers[SignHeader]).ToString(Formatting.None);
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None));
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
             context.Response.ContentType = "application/json";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        // the bundle store the client downloads static data from (its S3URL): GET Bundles/<bundle name>
+        private static string Download(string path, HttpListenerResponse response)
+        {
+            if (path != "Bundles/" + StaticData.BundleName)
+            {
+                response.StatusCode = 404;
+                return "";
+            }
+            return Data.Text;
         }
 
         // the reply to one call

@@ -273,7 +273,7 @@ namespace zaltanix.corebase
 			return Find(_questGroups, id);
 		}
 
-		public TSale GetSale(string id)
+		public SaleDynamicModel GetSale(string id)
 		{
 			return Find(_sales, id);
 		}

@@ -4,6 +4,7 @@ using zaltanix.core.model.character;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Model.Statistics;
 
 namespace zaltanix.corebase
@@ -21,6 +22,7 @@ namespace zaltanix.corebase
 		IEnumerable<string> IncrementalSales { get; }
 		IEnumerable<string> PlayerChests { get; }
 		IEnumerable<string> FreeChests { get; }
+		IEnumerable<string> Sales { get; }
 
 		BuildingDynamicModel GetBuilding(string id);
 		ItemDynamicModel GetItem(string id);
@@ -38,5 +40,6 @@ namespace zaltanix.corebase
 		StatisticsDynamicModel GetStatistic(string id);
 		ProgressDynamicModel GetProgressByTemplateId(string templateId);
 		InBoxModel GetInbox();
+		SaleDynamicModel GetSale(string id);
 	}
 }
