@@ -153,6 +153,18 @@ namespace zaltanix.corebase
 			get { return _freeChests.Keys; }
 		}
 
+		[JsonIgnore]
+		public IEnumerable<string> Quests
+		{
+			get { return _quests.Keys; }
+		}
+
+		[JsonIgnore]
+		public IEnumerable<string> QuestGroups
+		{
+			get { return _questGroups.Keys; }
+		}
+
 		// every character but the user's main one
 		[JsonIgnore]
 		public IEnumerable<string> Characters
@@ -271,6 +283,16 @@ namespace zaltanix.corebase
 		public TQuestGroup GetQuestGroup(string id)
 		{
 			return Find(_questGroups, id);
+		}
+
+		public QuestDynamicModel GetQuest(string id)
+		{
+			return Find(_quests, id);
+		}
+
+		QuestGroupDynamicModel IGameDynamicModel.GetQuestGroup(string id)
+		{
+			return GetQuestGroup(id);
 		}
 
 		public SaleDynamicModel GetSale(string id)

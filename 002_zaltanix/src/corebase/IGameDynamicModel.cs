@@ -4,6 +4,7 @@ using zaltanix.core.model.character;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.Progress;
+using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Model.Statistics;
 
@@ -23,6 +24,8 @@ namespace zaltanix.corebase
 		IEnumerable<string> PlayerChests { get; }
 		IEnumerable<string> FreeChests { get; }
 		IEnumerable<string> Sales { get; }
+		IEnumerable<string> Quests { get; }
+		IEnumerable<string> QuestGroups { get; }
 
 		BuildingDynamicModel GetBuilding(string id);
 		ItemDynamicModel GetItem(string id);
@@ -41,5 +44,7 @@ namespace zaltanix.corebase
 		ProgressDynamicModel GetProgressByTemplateId(string templateId);
 		InBoxModel GetInbox();
 		SaleDynamicModel GetSale(string id);
+		QuestDynamicModel GetQuest(string id);
+		QuestGroupDynamicModel GetQuestGroup(string id);
 	}
 }
