@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RSG;
 using UnityEngine;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
@@ -11,7 +10,6 @@ using zaltanix.rest;
 using zaltanix.rest.reply;
 using Zaltanix.Frameworks.Assertion.Systems;
 using Zaltanix.Core.Analytics;
-using Zaltanix.Frameworks.UIManagement;
 
 namespace Zaltanix.Server.Engine.Events
 {
@@ -148,7 +146,7 @@ namespace Zaltanix.Server.Engine.Events
                 case ECallServerError.ZombiesImprovementNone:
                 case ECallServerError.ZombiesBattleNone:
                 case ECallServerError.ZombiesSquadNone:
-                case ECallServerError.ZombiesPveNone:
+                case ECallServerError.ZombiesPVENone:
                 case ECallServerError.KillshowCardsNone:
                     return;
                 default:
