@@ -8,7 +8,7 @@ using Animator = UnityEngine.Animator;
 
 namespace Zaltanix.IdleMarket.Selection
 {
-	public class SelectController : MonoBehaviour
+	public partial class SelectController : MonoBehaviour
 	{
 		public enum eType
 		{
