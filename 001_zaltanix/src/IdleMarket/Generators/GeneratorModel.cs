@@ -52,7 +52,7 @@ namespace Zaltanix.IdleMarket.Generators
         /// <summary>
         /// Time the parking has counted towards its next car.
         /// </summary>
-        public float _elapsedTime;
+        public double _elapsedTime;
 
         public List<EmployeeModel> shopEmployees = new List<EmployeeModel>();
         public List<PeopleController> queueCheckout = new List<PeopleController>();

@@ -8,7 +8,7 @@ using Zaltanix.Core.Game.Events;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Saves;
-using Zaltanix.IdleMarket.Saves.SaveSystem;
+using static Zaltanix.IdleMarket.Saves.SaveSystem;
 using Zaltanix.Messaging;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;

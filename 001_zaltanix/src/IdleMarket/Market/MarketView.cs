@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Zaltanix.IdleMarket.Evolution;
-using Zaltanix.IdleMarket.Cars.CarSystem;
+using static Zaltanix.IdleMarket.Cars.CarSystem;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.Utils;

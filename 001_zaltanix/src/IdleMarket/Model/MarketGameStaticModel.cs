@@ -12,6 +12,7 @@ using zaltanix.core.model.character;
 using zaltanix.corebase;
 using zaltanix.resources;
 using Newtonsoft.Json;
+using Debug = UnityEngine.Debug;
 
 namespace Zaltanix.IdleMarket.Model
 {

@@ -1,4 +1,3 @@
-using CarSystem;
 using Sirenix.OdinInspector;
 using UnityEngine;
 
