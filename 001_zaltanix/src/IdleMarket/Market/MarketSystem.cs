@@ -451,7 +451,6 @@ namespace Zaltanix.IdleMarket.Market
 
             Vector3 peoplePosition = PeopleSystem.GetWorldPosition(peopleId);
             VisualFeedback.ShowMoneyFeedback(money, peoplePosition);
-            AddToStatistic("REACH_MONEY", money);
         }
 
 
