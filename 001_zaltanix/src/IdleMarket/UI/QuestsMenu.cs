@@ -170,7 +170,7 @@ namespace Zaltanix.IdleMarket.UI
             UiSystem.GetMainMenu().RefreshNewQuestButton();
             
             QuestStaticModel questStaticModel = _questModel.Template;
-            // Only the first reward entry is applied. Gold is added to the market model here, but
+            // Only the first reward entry is applied. The flying money adds the gold when it lands;
             // the gems amount only goes to the animation.
             if (questStaticModel.reward_resource.Length > 0)
             {
@@ -184,7 +184,6 @@ namespace Zaltanix.IdleMarket.UI
                 else if (resourceId == "gold")
                 {
                     double amount = questStaticModel.reward_amount[0];
-                    _marketSystem.GetModel().money += amount;
                     UiSystem.Effects.ShowMoneyExplosion();
                     UiSystem.Effects.AddMoneyAnimated(amount, Vector2.zero);
                 }

@@ -99,6 +99,14 @@ namespace Zaltanix.IdleMarket.UI
 
         }
 
+        /// <summary>
+        /// Gems with no origin fly from the canvas centre, as the menus that pass Vector2.zero do.
+        /// </summary>
+        public void AddGemsAnimated(int amount)
+        {
+            AddGemsAnimated(amount, Vector2.zero);
+        }
+
         public void AddGemsAnimated(int amount, Vector3 worldOrigin)
         {
             var uiOrigin = ConvertWorldToCanvasPoint(worldOrigin);
