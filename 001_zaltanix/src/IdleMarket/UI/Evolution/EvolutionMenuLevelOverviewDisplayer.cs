@@ -1,4 +1,3 @@
-using zaltanix.messages;
 using zaltanix.ui;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.IdleMarket.Market;

@@ -1,6 +1,4 @@
 using System;
-using Zaltanix.IdleMarket.EventsSystem.EventModels;
-using Zaltanix.IdleMarket.EventsSystem.EventSystems;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI.Buttons;

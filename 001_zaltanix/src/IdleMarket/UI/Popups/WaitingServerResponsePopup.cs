@@ -1,5 +1,3 @@
-using Zaltanix.IdleMarket.Utils.Popups;
-
 namespace Zaltanix.IdleMarket.UI.Popups
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using Zaltanix.IdleMarket.Boosters;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Utils;
-using Zaltanix.IdleMarket.Utils.Popups;
 using TMPro;
 using UnityEngine;
 using Zenject;
