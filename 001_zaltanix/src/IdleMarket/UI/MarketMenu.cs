@@ -26,6 +26,8 @@ namespace Zaltanix.IdleMarket.UI
 
 		protected CanvasGroup CanvasGroup { get; private set; }
 
+		private Sequence _visibilitySequence;
+
 		public bool IsInitialized { get; private set; }
 		public bool IsSubscribedToEvents { get; private set; }
 		public bool HasFocus { get; private set; }
@@ -56,6 +58,9 @@ namespace Zaltanix.IdleMarket.UI
 			if (!IsInitialized)
 				Initialize();
 
+			// A hide still running would deactivate the menu at its end.
+			_visibilitySequence?.Kill(false);
+
 			// Active at once, so the menu is on screen (and its texts readable) from this call.
 			gameObject.SetActive(true);
 			CanvasGroup.blocksRaycasts = false;
@@ -64,6 +69,7 @@ namespace Zaltanix.IdleMarket.UI
 			sequence.Append(ShowAnimatedInternal(duration));
 			sequence.AppendCallback(() => CanvasGroup.blocksRaycasts = true);
 
+			_visibilitySequence = sequence;
 			return sequence;
 		}
 
@@ -72,6 +78,8 @@ namespace Zaltanix.IdleMarket.UI
 		/// </summary>
 		public Sequence HideAnimated(float duration = 0.2f)
 		{
+			_visibilitySequence?.Kill(false);
+
 			Sequence sequence = DOTween.Sequence().SetId("UI");
 			sequence.AppendCallback(() => CanvasGroup.blocksRaycasts = false);
 			sequence.Append(HideAnimatedInternal(duration));
@@ -81,6 +89,7 @@ namespace Zaltanix.IdleMarket.UI
 				gameObject.SetActive(false);
 			});
 
+			_visibilitySequence = sequence;
 			return sequence;
 		}
 

@@ -84,7 +84,9 @@ namespace Zaltanix.IdleMarket.UI
 
         /// <summary>
         /// Runs once the market is loaded, and again after every evolution. Everything starts
-        /// hidden, the HUD included, until ShowMainMenu.
+        /// hidden, the HUD included, until ShowMainMenu. The menus are initialized only the first
+        /// time: they read the market when they get the focus, and their displayers would
+        /// otherwise listen to their buttons twice.
         /// </summary>
         public void Initialize()
         {
@@ -93,11 +95,18 @@ namespace Zaltanix.IdleMarket.UI
             _popups.Initialize();
             _effects.Initialize();
 
-            _mainMenu.Initialize();
+            if (_mainMenu.HasFocus)
+                _mainMenu.LoseFocus();
+            if (!_mainMenu.IsInitialized)
+                _mainMenu.Initialize();
             _mainMenu.gameObject.SetActive(false);
+
             foreach (var menu in Menus)
             {
-                menu.Initialize();
+                if (menu.HasFocus)
+                    menu.LoseFocus();
+                if (!menu.IsInitialized)
+                    menu.Initialize();
                 menu.gameObject.SetActive(false);
             }
         }

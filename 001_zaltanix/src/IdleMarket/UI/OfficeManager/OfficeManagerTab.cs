@@ -19,6 +19,8 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
         public bool IsInitialized { get; private set; }
         public bool IsOpen { get; private set; }
 
+        private Sequence _visibilitySequence;
+
         public void Initialize()
         {
             InitializeInternal();
@@ -31,8 +33,11 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 MessageBus.Subscribe<ServerTimeController.SecondElapsedEvent>(OnSecondElapsedEvent);
             IsOpen = true;
 
+            // A close still running would deactivate the tab at its end.
+            _visibilitySequence?.Kill(false);
             gameObject.SetActive(true);
-            return ShowAnimated(duration);
+            _visibilitySequence = ShowAnimated(duration);
+            return _visibilitySequence;
         }
 
         public Sequence Close(float duration = 0.2f)
@@ -41,8 +46,10 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 MessageBus.UnSubscribe<ServerTimeController.SecondElapsedEvent>(OnSecondElapsedEvent);
             IsOpen = false;
 
+            _visibilitySequence?.Kill(false);
             Sequence sequence = HideAnimated(duration);
             sequence.AppendCallback(() => gameObject.SetActive(false));
+            _visibilitySequence = sequence;
             return sequence;
         }
 
