@@ -17,7 +17,7 @@ namespace Zaltanix.IdleMarket.UI
 {
     /// <summary>
     /// The HUD over the market: money and gems, and the buttons that open the quests, evolution,
-    /// general manager, shop, epic research and sale menus, and the booster offers while
+    /// general manager, shop, epic research and sale menus and the FAQ, and the booster offers while
     /// BoostersSystem makes one. It stays on screen under the other menus. The pause button lives
     /// here too but belongs to GameplaySystem.
     /// </summary>
@@ -36,6 +36,7 @@ namespace Zaltanix.IdleMarket.UI
         [SerializeField] private MarketButton _shopButton = null;
         [SerializeField] private MarketButton _epicResearchButton = null;
         [SerializeField] private SaleButton _saleButton = null;
+        [SerializeField] private MarketButton _faqButton = null;
 
         [Header("Boosters")]
         [SerializeField] private BoosterButton _busBoosterButton = null;
@@ -128,6 +129,7 @@ namespace Zaltanix.IdleMarket.UI
             _shopButton.onClick.AddListener(UiSystem.ShowShopMenu);
             _epicResearchButton.onClick.AddListener(UiSystem.ShowEpicResearchMenu);
             _saleButton.onClick.AddListener(OnSaleButtonClicked);
+            _faqButton.onClick.AddListener(UiSystem.Popups.ShowFAQPopup);
 
             _busBoosterButton.onClick.AddListener(OnBusBoosterButtonClicked);
             _shopsBoosterButton.onClick.AddListener(OnShopsBoosterButtonClicked);
@@ -145,6 +147,7 @@ namespace Zaltanix.IdleMarket.UI
             _shopButton.onClick.RemoveListener(UiSystem.ShowShopMenu);
             _epicResearchButton.onClick.RemoveListener(UiSystem.ShowEpicResearchMenu);
             _saleButton.onClick.RemoveListener(OnSaleButtonClicked);
+            _faqButton.onClick.RemoveListener(UiSystem.Popups.ShowFAQPopup);
 
             _busBoosterButton.onClick.RemoveListener(OnBusBoosterButtonClicked);
             _shopsBoosterButton.onClick.RemoveListener(OnShopsBoosterButtonClicked);
