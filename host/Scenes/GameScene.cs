@@ -25,8 +25,6 @@ namespace Host {
             SceneController controller = controllerObject.AddComponent<SceneController>();
             controller.enterTasks = SceneObjects.AddChild(controllerObject, "EnterTasks").AddComponent<TaskManager>();
             controller.exitTasks = SceneObjects.AddChild(controllerObject, "ExitTasks").AddComponent<TaskManager>();
-
-            GameSceneUI.Build();
         }
     }
 }
