@@ -1,5 +1,6 @@
 // The start: does the Unity host's part (scenes, frame loop, player input) and no more.
-// Boots the game, then reads standard input line by line: `tap NAME`, `wait SECONDS`, `screen`, `quit`.
+// Boots the game, then reads standard input line by line: `tap NAME`, `wait SECONDS`, `background SECONDS`,
+// `screen`, `quit`.
 // The end of the input quits.
 using System;
 using System.Globalization;
@@ -26,6 +27,13 @@ namespace Host {
                     }
                     Start.Wait(seconds);
                     break;
+                case "background":
+                    if(!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
+                        Console.WriteLine("background: SECONDS expected");
+                        break;
+                    }
+                    Start.Background(seconds);
+                    break;
                 case "tap":
                     if(!Start.Tap(argument)) {
                         Console.WriteLine("tap: no active button or clickable object named \"" + argument + "\"");
@@ -38,7 +46,7 @@ namespace Host {
                     Start.Quit();
                     return 0;
                 default:
-                    Console.WriteLine("unknown input line; expected tap NAME, wait SECONDS, screen or quit");
+                    Console.WriteLine("unknown input line; expected tap NAME, wait SECONDS, background SECONDS, screen or quit");
                     break;
                 }
             }
