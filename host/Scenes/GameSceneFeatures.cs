@@ -5,10 +5,12 @@ using Zaltanix.IdleMarket.LocalNotification;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.Utils;
+using Zaltanix.Zensabex;
 using zaltanix.ui;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using UnityEngine.Video;
 using Zenject;
 
 namespace Host {
@@ -18,8 +20,9 @@ namespace Host {
     // its steps on the events the game sends for the tutorial's goal (TutorialSystem's event names, the goals that
     // TutorialSystem.ShouldBeCompleted checks), locks the camera on the element the tutorial is about, and the
     // tutorials of the first-game chain (Basic … MoneyVans, ETutorial's order) start the next one as they end.
-    // Also the game's local notification generator.
-    public static class GameSceneTutorial {
+    // Also the game's local notification generator and the cross-promotion (Zensabex) widgets, which the
+    // "MoreGamesButton" shows as a menu button would.
+    public static class GameSceneFeatures {
         // the tutorial dialog's background button: ShowDialog locks the input to this name
         public const string DialogBackgroundButton = "TutorialBackgroundButton";
 
@@ -55,7 +58,33 @@ namespace Host {
             Inspector.Set(controller, "_settings", BuildTutorials(root));
 
             new GameObject("LocalNotifications").AddComponent<MarketLocalNotificationGenerator>();
+            BuildZensabex();
             return controller;
+        }
+
+        // the widgets controller with one widget; the button's click, as wired in the inspector, initializes the
+        // widgets and enables cross-promotion; a widget's click goes to ZensabexWidget.OnWidgetClick
+        private static void BuildZensabex() {
+            GameObject canvasObject = new GameObject("ZensabexCanvas");
+            canvasObject.AddComponent<Canvas>();
+            ZensabexWidgetsController widgetsController = canvasObject.AddComponent<ZensabexWidgetsController>();
+            widgetsController.widgets = new List<ZensabexWidget>();
+
+            GameObject widgetObject = SceneObjects.AddChild(canvasObject, "ZensabexWidget");
+            ZensabexWidget widget = widgetObject.AddComponent<ZensabexWidget>();
+            GameObject rawObject = SceneObjects.AddChild(widgetObject, "Image");
+            GameObject videoObject = SceneObjects.AddChild(widgetObject, "Video");
+            Inspector.Set(widget, "_rawObject", rawObject);
+            Inspector.Set(widget, "_image", rawObject.AddComponent<RawImage>());
+            Inspector.Set(widget, "_videoObject", videoObject);
+            Inspector.Set(widget, "_videoPlayer", videoObject.AddComponent<VideoPlayer>());
+            Inspector.Set(widget, "_videoName", SceneObjects.AddChild(videoObject, "GameName").AddComponent<TextMeshProUGUI>());
+            widgetObject.AddComponent<Button>().onClick.AddListener(widget.OnWidgetClick);
+            widgetsController.widgets.Add(widget);
+
+            Button moreGames = SceneObjects.AddChild(canvasObject, "MoreGamesButton").AddComponent<Button>();
+            moreGames.onClick.AddListener(widgetsController.Initialize);
+            moreGames.onClick.AddListener(widgetsController.EnableZensabex);
         }
 
         private static TutorialDialog BuildDialog(GameObject canvasObject) {
