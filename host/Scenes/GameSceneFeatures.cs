@@ -81,6 +81,7 @@ namespace Host {
             Inspector.Set(widget, "_videoName", SceneObjects.AddChild(videoObject, "GameName").AddComponent<TextMeshProUGUI>());
             widgetObject.AddComponent<Button>().onClick.AddListener(widget.OnWidgetClick);
             widgetsController.widgets.Add(widget);
+            widgetObject.SetActive(false);
 
             Button moreGames = SceneObjects.AddChild(canvasObject, "MoreGamesButton").AddComponent<Button>();
             moreGames.onClick.AddListener(widgetsController.Initialize);
