@@ -1,5 +1,6 @@
 using zaltanix.chests;
 using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zenject;
 
 namespace Zaltanix.Game.Installers
@@ -10,6 +11,7 @@ namespace Zaltanix.Game.Installers
 		{
 			Container.BindAllInterfacesAndSelf<ChestSystem>().To<ChestSystem>().AsSingle();
 			Container.BindFactory<ChestModel, ChestFactory>().To<ChestModel>();
+			Container.Bind<IWarehouse<ChestModel>>().To<ChestsWarehouse>().AsSingle();
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using Zaltanix.Core.Game.Base.Model.Statistics;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Game.Warehouses;
 
 using Zaltanix.Frameworks.MVC;
 using Zenject;
@@ -11,6 +13,7 @@ namespace Zaltanix.Frameworks.Statistics
         {
             Container.BindAllInterfacesAndSelf<StatisticsSystem>().To<StatisticsSystem>().AsSingle();
             Container.BindFactory<StatisticsDynamicModel, Statistic, Statistic.Factory>();
+            Container.Bind<IWarehouse<Statistic>>().To<StatisticsWarehouse>().AsSingle();
         }
     }
     

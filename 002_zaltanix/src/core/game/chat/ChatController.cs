@@ -329,6 +329,12 @@ namespace zaltanix.core.game.chat
             yield return null;
         }
         
+        void Update()
+        {
+            if (_chatClient != null)
+                _chatClient.Service();
+        }
+
         void OnApplicationQuit()
         {
             _reconnect = false;

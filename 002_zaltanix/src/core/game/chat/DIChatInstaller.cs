@@ -1,3 +1,4 @@
+using Zaltanix.Frameworks.Clans.Systems;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using zaltanix.json;
@@ -31,6 +32,8 @@ namespace zaltanix.core.game.chat
             Container
                 .BindFactory<IChatMessage, ChatMessageFactory>()
                 .To<ChatMessage>();
+
+            Container.Bind<ClanSystem>().AsSingle();
         }
     }
 }
