@@ -36,7 +36,7 @@ namespace Host {
                     break;
                 case "tap":
                     if(!Start.Tap(argument)) {
-                        Console.WriteLine("tap: no active button or clickable object named \"" + argument + "\"");
+                        Console.WriteLine("tap: no active button, clickable object or GUI button named \"" + argument + "\"");
                     }
                     break;
                 case "screen":

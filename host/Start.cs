@@ -1,5 +1,5 @@
-// The start's API, shared by Program (one method per input line) and the tests: Boot, Wait, Tap, Screen, Quit.
-// (Step F adds Background(seconds): the app paused that long, as OnApplicationPause/OnApplicationFocus tell it.)
+// The start's API, shared by Program (one method per input line) and the tests: Boot, Wait, Tap, Screen, Quit, and
+// Background (StartFeatures.cs).
 //
 // How the Kernel outlives the splash scene, and how a restart boots again without a second Kernel:
 // - Boot loads the first scene of KernelSettings, "Splash" (build index 0, also the initial scene). Its builder
@@ -68,14 +68,17 @@ namespace Host {
 
         // clicks the active object of that name that takes a click: its Button if interactable, else its
         // pointer-click handler, else its OnMouseDown. An object under a CanvasGroup that is transparent (alpha 0)
-        // or not interactable takes none. False when no such object takes the click.
+        // or not interactable takes none, nor one the game's input filter refuses. Else it presses the GUI button
+        // of that label. False when nothing takes the click.
         public static bool Tap(string name) {
             foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
                 if(transform.name == name && TapObject(transform.gameObject)) {
                     return true;
                 }
             }
-            return false;
+            bool tapped = false;
+            TapGui(name, ref tapped);
+            return tapped;
         }
 
         // what the screen shows: under each active root object, its visible texts and buttons by path
@@ -98,6 +101,7 @@ namespace Host {
                     }
                 }
             }
+            DescribeGui(screen);
             return screen.ToString();
         }
 
@@ -106,8 +110,10 @@ namespace Host {
             StopGameServer();
         }
 
-        // the input filter of the game (a tutorial may hold the input): clears allowed when it refuses the object
-        static partial void FilterTap(GameObject target, ref bool allowed);
+        // the immediate-mode GUI (the game editor's OnGUI menus): presses the button of that label if the last frame
+        // drew it; adds what the last frame drew to the screen (the others area's file)
+        static partial void TapGui(string label, ref bool tapped);
+        static partial void DescribeGui(StringBuilder screen);
 
         private static bool TapObject(GameObject target) {
             bool allowed = true;
@@ -120,8 +126,7 @@ namespace Host {
                     }
                 }
             }
-            FilterTap(target, ref allowed);
-            if(!allowed) {
+            if(!allowed || !InputFilterAllows(target)) {
                 return false;
             }
 

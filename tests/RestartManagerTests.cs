@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using zaltanix.corebase;
 using zaltanix.kernel;
+using Zaltanix.Kernel;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +32,24 @@ namespace Tests {
                 Assert.Contains("Kernel: TaskEnterInitialScene", game.LogFrom(before));
                 Assert.Equal(2, record.Count);
                 Assert.True(restartManager.isInactivityCheckDisabled);
+            }
+        }
+
+        [Fact]
+        public void ASyncErrorRestartsTheGameAlsoAfterARestartClearedTheBus() {
+            using(BootedGame game = new BootedGame()) {
+                game.Wait(1);
+                IMessageBusGlobalSubscriber bus = game.container.Resolve<IMessageBusGlobalSubscriber>();
+
+                bus.Notify<SyncErrorEvent>();
+                game.Wait(1);
+                int afterFirst = game.log.Count;
+                Assert.Contains("RestartManager: restarting the game", game.log);
+
+                bus.Notify<SyncErrorEvent>();
+                game.Wait(1);
+                Assert.Contains("RestartManager: restarting the game", game.LogFrom(afterFirst));
+                Assert.Contains("Kernel: TaskEnterInitialScene", game.LogFrom(afterFirst));
             }
         }
 

@@ -15,6 +15,6 @@ namespace zaltanix.coreserver {
 
         public bool ForceUserId;
         public bool ForceRegister;
-        public bool AvoidSocialLinking = true;
+        public bool AvoidSocialLinking;
     }
 }

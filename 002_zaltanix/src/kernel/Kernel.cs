@@ -1,6 +1,8 @@
 using System.Collections;
 using zaltanix.corebase;
 using zaltanix.taskmanager;
+using Zaltanix.Core.Game.Kernel.Event;
+using Zaltanix.Messaging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
@@ -11,6 +13,9 @@ namespace zaltanix.kernel {
     public partial class Kernel : TaskManager {
         [Inject]
         public KernelSettings settings { get; private set; }
+
+        [Inject]
+        private IMessageBus _messageBus;
 
         // true from EnterScene until the new scene has been entered
         public bool changingMainScene { get; private set; }
@@ -33,7 +38,7 @@ namespace zaltanix.kernel {
             _loadingScreenShown = true;
         }
 
-        // leaves the current scene (its SceneController's exit tasks), loads the scene unless it is loaded already,
+        // leaves the current scene (ExitSceneEvent, then its SceneController's exit tasks), loads the scene unless it is loaded already,
         // and enters it (its SceneController's enter tasks), under a loading screen: the given one, else the
         // default of the settings. A call made during a scene change takes the change over.
         public void EnterScene(SceneModel scene, LoadingScreen loadingScreen = null) {
@@ -58,6 +63,7 @@ namespace zaltanix.kernel {
             _loadingScreenShown = false;
 
             if(currentScene != null && IsLoaded(currentScene)) {
+                _messageBus.Notify(new ExitSceneEvent());
                 SceneController exitingController = currentScene.sceneController;
                 if(exitingController != null) {
                     yield return exitingController.ExitAndWait();

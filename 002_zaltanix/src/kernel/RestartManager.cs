@@ -1,4 +1,7 @@
+using zaltanix.corebase;
 using zaltanix.taskmanager;
+using Zaltanix.Kernel;
+using Zaltanix.Messaging;
 using UnityEngine;
 using Zenject;
 
@@ -7,11 +10,15 @@ namespace zaltanix.kernel {
     // start its boot tasks again. When the game comes back after being minimized (paused) longer than
     // KernelSettings.maxMinimizedDuration, or out of focus longer than maxInactivityDuration, it restarts by itself;
     // back sooner, it runs its return tasks (refresh the session). Neither happens while the check is disabled.
+    // A SyncErrorEvent (the local data disagrees with the server's) restarts it too.
     public class RestartManager : TaskManager {
         public TaskManager returnTasks;
 
         [Inject]
         private KernelSettings _kernelSettings;
+
+        [Inject]
+        private IMessageBusGlobalSubscriber _messageBus;
 
         // disabled until TaskEnableInactivityCheck runs once the game is entered; a restart disables it again
         public bool isInactivityCheckDisabled { get; set; } = true;
@@ -21,10 +28,26 @@ namespace zaltanix.kernel {
         private bool _minimized;
         private float _awaySince = -1;
 
+        [Inject]
+        private void OnInject() {
+            ListenForSyncErrors();
+        }
+
         public void Restart() {
             Debug.Log("RestartManager: restarting the game");
             isInactivityCheckDisabled = true;
             StartTasks();
+            // the restart tasks clear the bus (TaskStopKernel)
+            ListenForSyncErrors();
+        }
+
+        private void ListenForSyncErrors() {
+            _messageBus.UnSubscribeFromGlobalBus<SyncErrorEvent>(OnSyncError);
+            _messageBus.SubscribeToGlobalBus<SyncErrorEvent>(OnSyncError);
+        }
+
+        private void OnSyncError(IMessageBusEvent message) {
+            Restart();
         }
 
         private void OnApplicationPause(bool paused) {

@@ -1,4 +1,3 @@
-using Zaltanix.CallStack;
 using zaltanix.corebase;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
@@ -6,7 +5,6 @@ using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.plugins;
 using zaltanix.coreserver.plugins.gcm;
 using zaltanix.taskmanager;
-using Zaltanix.Core.Game.Log;
 using UnityEngine;
 using Zenject;
 
