@@ -56,6 +56,7 @@ namespace Host {
 
         static partial void ServerSplashTasks(GameObject enterTasks, SplashScreen splashScreen) {
             SceneObjects.AddTask<TaskAuthenticate>(enterTasks);
+            SceneObjects.AddTask<TaskInitRegionChat>(enterTasks);
             SceneObjects.AddTask<TaskLoginOrRegister>(enterTasks);
             SceneObjects.AddTask<TaskInjectStaticModels>(enterTasks);
             SceneObjects.AddTask<TaskTrackAppLaunch>(enterTasks);

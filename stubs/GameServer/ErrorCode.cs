@@ -1,7 +1,7 @@
-// Game server stand-in: the result and error codes it answers (the client's ErrorCodes table, same values).
+// Game server stand-in: the result and error codes it answers (the client's ErrorCodes table, same values); services added later put theirs in a part of their own.
 namespace GameServer
 {
-    public static class ErrorCode
+    public static partial class ErrorCode
     {
         public const int ResultOK = 1;
         public const int ResultCallError = 2;

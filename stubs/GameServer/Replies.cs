@@ -5,12 +5,16 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    public static class Replies
+    public static partial class Replies
     {
+        // the framework services' parts of the replies (their own file)
+        static partial void AddFrameworkLogin(UserRecord user, long now, JObject reply);
+        static partial void AddFrameworkDynamicData(UserRecord user, long now, JObject dynamicData);
+
         // what register and login answer
         public static JObject Login(UserRecord user, long now)
         {
-            return new JObject
+            JObject reply = new JObject
             {
                 ["session"] = user.session,
                 ["time_reference"] = now,
@@ -23,6 +27,8 @@ namespace GameServer
                 ["player"] = Player(user),
                 ["dynamicData"] = DynamicData(user, now)
             };
+            AddFrameworkLogin(user, now, reply);
+            return reply;
         }
 
         public static JObject Player(UserRecord user)
@@ -69,7 +75,7 @@ namespace GameServer
                     quests[(string)id] = Quest(user, (string)id);
                 }
             }
-            return new JObject
+            JObject dynamicData = new JObject
             {
                 ["progress"] = progress,
                 ["quests"] = quests,
@@ -77,8 +83,21 @@ namespace GameServer
                 ["statistics"] = new JObject(),
                 ["sales"] = ActiveSales(now),
                 ["premiumResearches"] = new JObject(),
-                ["zensabex"] = new JObject()
+                ["zensabex"] = Zensabex()
             };
+            AddFrameworkDynamicData(user, now, dynamicData);
+            return dynamicData;
+        }
+
+        // the cross-promotion campaigns of the static data (gameData.zensabex), their images on this server
+        public static JObject Zensabex()
+        {
+            JObject campaigns = (JObject)Server.Data.Section("zensabex").DeepClone();
+            foreach (JProperty campaign in campaigns.Properties())
+            {
+                campaign.Value["image"] = Server.BaseUrl + (string)campaign.Value["image"];
+            }
+            return campaigns;
         }
 
         public static JObject Progress(UserRecord user, string chapter)

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle, and serves that bundle (GET <base URL>/Bundles/<name>).
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle, and serves that bundle (GET <base URL>/Bundles/<name>) and the campaign images.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,28 +118,38 @@ namespace GameServer
                 body = reader.ReadToEnd();
             }
             string command = context.Request.Url.AbsolutePath.Trim('/');
-            string text;
+            byte[] bytes;
             lock (Lock)
             {
-                text = context.Request.HttpMethod == "GET" ? Download(command, context.Response) : Answer(command, body, context.Request.Headers[SignHeader]).ToString(Formatting.None);
+                bytes = context.Request.HttpMethod == "GET"
+                    ? Download(command, context.Response)
+                    : Encoding.UTF8.GetBytes(Answer(command, body, context.Request.Headers[SignHeader]).ToString(Formatting.None));
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            context.Response.ContentType = "application/json";
+            context.Response.ContentType = context.Request.HttpMethod == "GET" ? "application/octet-stream" : "application/json";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }
 
-        // the bundle store the client downloads static data from (its S3URL): GET Bundles/<bundle name>
-        private static string Download(string path, HttpListenerResponse response)
+        // files the client downloads: the static data bundle (its S3URL: Bundles/<bundle name>) and the
+        // images of the cross-promotion campaigns (Zensabex/Images/<campaign>.png, a blank picture)
+        private static byte[] Download(string path, HttpListenerResponse response)
         {
-            if (path != "Bundles/" + StaticData.BundleName)
+            if (path == "Bundles/" + StaticData.BundleName)
             {
-                response.StatusCode = 404;
-                return "";
+                return Encoding.UTF8.GetBytes(Data.Text);
             }
-            return Data.Text;
+            if (path.StartsWith("Zensabex/Images/") && Data.Section("zensabex")[Path.GetFileNameWithoutExtension(path)] != null)
+            {
+                return BlankPng;
+            }
+            response.StatusCode = 404;
+            return new byte[0];
         }
+
+        // a 1×1 transparent PNG
+        private static readonly byte[] BlankPng = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
         // the reply to one call
         public static JObject Answer(string command, string body, string sign)

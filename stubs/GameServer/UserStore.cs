@@ -19,6 +19,11 @@ namespace GameServer
                 : new Dictionary<string, UserRecord>();
         }
 
+        public IEnumerable<UserRecord> All
+        {
+            get { return _users.Values; }
+        }
+
         public UserRecord Find(string id)
         {
             UserRecord user;

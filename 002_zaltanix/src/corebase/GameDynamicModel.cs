@@ -103,6 +103,16 @@ namespace zaltanix.corebase
 		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Reuse, NullValueHandling = NullValueHandling.Ignore)]
 		public Dictionary<string, ChestDynamicModel> freeChests { set { _jsonSystem.PopulateDictionary(_freeChests, value); } get { return _freeChests; } }
 
+		protected Dictionary<string, TFriend> _friends = new Dictionary<string, TFriend>();
+
+		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Reuse, NullValueHandling = NullValueHandling.Ignore)]
+		public Dictionary<string, TFriend> friends { set { _jsonSystem.PopulateDictionary(_friends, value); } get { return _friends; } }
+
+		protected Dictionary<string, TSuggestedFriend> _suggestedFriends = new Dictionary<string, TSuggestedFriend>();
+
+		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Reuse, NullValueHandling = NullValueHandling.Ignore)]
+		public Dictionary<string, TSuggestedFriend> suggestedFriends { set { _jsonSystem.PopulateDictionary(_suggestedFriends, value); } get { return _suggestedFriends; } }
+
 		public TInbox inbox = new TInbox();
 
 		[JsonIgnore]
@@ -151,6 +161,12 @@ namespace zaltanix.corebase
 		public IEnumerable<string> FreeChests
 		{
 			get { return _freeChests.Keys; }
+		}
+
+		[JsonIgnore]
+		public IEnumerable<string> Friends
+		{
+			get { return _friends.Keys; }
 		}
 
 		[JsonIgnore]
@@ -293,6 +309,11 @@ namespace zaltanix.corebase
 		QuestGroupDynamicModel IGameDynamicModel.GetQuestGroup(string id)
 		{
 			return GetQuestGroup(id);
+		}
+
+		public FriendModel GetFriend(string id)
+		{
+			return Find(_friends, id);
 		}
 
 		public SaleDynamicModel GetSale(string id)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using zaltanix.buildings;
 using zaltanix.core.model.character;
+using zaltanix.coreserver.friends;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.Progress;
@@ -26,6 +27,7 @@ namespace zaltanix.corebase
 		IEnumerable<string> Sales { get; }
 		IEnumerable<string> Quests { get; }
 		IEnumerable<string> QuestGroups { get; }
+		IEnumerable<string> Friends { get; }
 
 		BuildingDynamicModel GetBuilding(string id);
 		ItemDynamicModel GetItem(string id);
@@ -46,5 +48,6 @@ namespace zaltanix.corebase
 		SaleDynamicModel GetSale(string id);
 		QuestDynamicModel GetQuest(string id);
 		QuestGroupDynamicModel GetQuestGroup(string id);
+		FriendModel GetFriend(string id);
 	}
 }

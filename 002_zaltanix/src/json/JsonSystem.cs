@@ -6,12 +6,14 @@ namespace zaltanix.json
 {
 	/// <summary>
 	/// JSON through Newtonsoft.Json, with ReactiveProperty values read and written as plain values.
-	/// PopulateObject pours JSON onto an object that exists: objects it holds are filled in place.
+	/// PopulateObject pours JSON onto an object that exists: objects it holds are filled in place,
+	/// and so are the models of its dictionaries whose keys the JSON names again.
 	/// </summary>
 	public class JsonSystem : IJsonSystem
 	{
-		private readonly JsonSerializerSettings _settings = new JsonSerializerSettings
+		private static readonly JsonSerializerSettings _settings = new JsonSerializerSettings
 		{
+			ContractResolver = new JsonContractResolver(),
 			Converters = new List<JsonConverter> { new ReactivePropertyConverter() }
 		};
 

@@ -6,5 +6,6 @@ namespace zaltanix.coreserver.friends
     public class FriendModel
     {
         public string id_user;
+        public string nick;
     }
 }
