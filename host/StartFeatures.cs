@@ -1,5 +1,7 @@
 using zaltanix.input;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host {
     // the features area's part of the start: the app going to the background, and the input filter that the
@@ -18,10 +20,17 @@ namespace Host {
             Engine.RunFrame(0);
         }
 
-        // whether a tap on a UI object passes the filter of the game's input module (true when there is none)
-        internal static bool InputFilterAllows(GameObject target) {
+        // a click on a UI object (a button or a pointer-click handler) goes through the game's input module, whose
+        // filter may drop it; a world object's OnMouseDown does not (the tappable world objects check the filter
+        // themselves)
+        static partial void FilterTap(GameObject target, ref bool allowed) {
+            if(!allowed || (target.GetComponent<Button>() == null && target.GetComponent<IPointerClickHandler>() == null)) {
+                return;
+            }
             FilteredInputModule inputModule = Object.FindObjectOfType<FilteredInputModule>();
-            return inputModule == null || inputModule.FilterClick(target);
+            if(inputModule != null && !inputModule.FilterClick(target)) {
+                allowed = false;
+            }
         }
     }
 }

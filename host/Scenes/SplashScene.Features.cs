@@ -1,6 +1,7 @@
 using Zaltanix.Analytics.Settings;
 using Zaltanix.Core.Analytics;
 using Zaltanix.Frameworks.Assertion.Installer;
+using Zaltanix.IdleMarket.Tasks;
 using Zaltanix.IdleMarket.Utils;
 using Zaltanix.Zensabex;
 using zaltanix.game.Achievements;
@@ -39,6 +40,11 @@ namespace Host {
             DIZensabexInstaller zensabexInstaller = kernelRoot.AddComponent<DIZensabexInstaller>();
             zensabexInstaller.zensabexSystem = SceneObjects.AddChild(kernelRoot, "Zensabex").AddComponent<ZensabexSystem>();
             rootContext.Installers.Add(zensabexInstaller);
+        }
+
+        // when the game comes back from the background within the limits, its session is refreshed
+        static partial void FeaturesReturnTasks(GameObject returnTasks) {
+            SceneObjects.AddTask<TaskRefreshSession>(returnTasks);
         }
 
         static partial void FeaturesBootTasks(GameObject kernelRoot) {
