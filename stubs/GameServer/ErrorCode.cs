@@ -11,8 +11,10 @@ namespace GameServer
         public const int ResultSessionNotFound = 100;
         public const int UnableToLoadUser = 400;
         public const int InAppNotFound = 800;
+        public const int InGameInsufficientResources = 802;
         public const int InAppInvalidReceipt = 803;
         public const int UserUnknownResource = 902;
+        public const int UserResourcePremiumNotFound = 903;
         public const int QuestsNotFound = 1100;
         public const int QuestsAlreadyClaimed = 1103;
         public const int SaleNotFound = 1302;

@@ -39,6 +39,7 @@ namespace GameServer
                 ["device"] = user.device,
                 ["first_session"] = user.first_session,
                 ["data_save_time"] = user.data_save_time,
+                ["video_reward_time"] = user.video_reward_time,
                 ["resources"] = Resources(user),
                 ["social_network_data"] = socialNetworkData,
                 ["installed_apps"] = new JArray(),
@@ -76,7 +77,7 @@ namespace GameServer
                 ["questGroups"] = questGroups,
                 ["statistics"] = new JObject(),
                 ["sales"] = ActiveSales(now),
-                ["premiumResearches"] = new JObject(),
+                ["premiumResearches"] = Commands.MarketCommands.PremiumResearches(user),
                 ["zensabex"] = new JObject()
             };
         }
