@@ -1,6 +1,5 @@
 using zaltanix.buildings;
 using zaltanix.corebase;
-using zaltanix.corebase.resources;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using UnityEngine;

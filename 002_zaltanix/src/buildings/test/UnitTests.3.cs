@@ -1,7 +1,6 @@
 using zaltanix.buildings;
 using zaltanix.resources;
 using zaltanix.buildings.test;
-using zaltanix.util;
 using haxe.lang;
 namespace zaltanix.buildings.test
 {

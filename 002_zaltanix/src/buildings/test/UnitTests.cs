@@ -3,7 +3,7 @@ using zaltanix.resources;
 
 namespace zaltanix.buildings.test
 {
-	 	public class UnitTests : haxe.unit.TestCase
+	 	public partial class UnitTests : haxe.unit.TestCase
 	{
 		public BuildingsController controller;
 		
