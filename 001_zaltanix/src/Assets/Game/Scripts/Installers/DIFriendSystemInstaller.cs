@@ -4,7 +4,7 @@ using Zenject;
 
 namespace Zaltanix.Assets.Game.Scripts.Installers
 {
-    class DIFriendSystemInstaller : MonoInstaller
+    public class DIFriendSystemInstaller : MonoInstaller
     {
         public override void InstallBindings()
         {
