@@ -13,3 +13,6 @@ namespace Zaltanix.Core.Game.World.Interaction { }
 namespace zaltanix.achievements { }
 namespace zaltanix.macrotech.events.custom { }
 namespace esUnity.engine.utils.unity { }
+namespace Zaltanix.Core.Game.Base.Quests { }
+namespace Zaltanix.Core.Game.Base.Rewards { }
+namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }

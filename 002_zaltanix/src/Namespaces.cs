@@ -8,3 +8,4 @@ namespace zaltanix.coreserver.inventory { }
 namespace zaltanix.coreserver.plugins.gcm { }
 namespace Zaltanix.coreserver { }
 namespace Zaltanix.Core.Game.Exceptions { }
+namespace Zaltanix.Extension { }
