@@ -16,3 +16,5 @@ namespace esUnity.engine.utils.unity { }
 namespace Zaltanix.Core.Game.Base.Quests { }
 namespace Zaltanix.Core.Game.Loader { }
 namespace Zaltanix.Frameworks.RestApi { }
+namespace Zaltanix.Core.Game.Base.Rewards { }
+namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }

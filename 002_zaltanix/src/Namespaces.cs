@@ -10,3 +10,4 @@ namespace Zaltanix.coreserver { }
 namespace Zaltanix.Core.Game.Exceptions { }
 namespace Zaltanix.CallStack { }
 namespace Zaltanix.Core.Game.Log { }
+namespace Zaltanix.Extension { }
