@@ -7,7 +7,8 @@ namespace zaltanix.inapp {
 		ERROR,
 		IN_PROCESS,
 		SUCCESS,
-		CANCEL
+		CANCEL,
+		CANCELED = CANCEL
 	}
 
 	public delegate void OnPurchase (PURCHASE_RESULT result);

@@ -167,7 +167,7 @@ namespace zaltanix.game.ui
         if (GUILayout.Button(inApp.code + "(" + inApp.id + ")"))
         {
           _currentInApp = inApp;
-          _inAppSystem.Purchase(_currentInApp, "STANDARD", (result) =>
+          _inAppSystem.Purchase(_currentInApp, "STANDARD", (PURCHASE_RESULT result) =>
           {
             Debug.Log("inapp result: " + result);
           });

@@ -6,6 +6,7 @@ using zaltanix.coreserver.engine;
 using zaltanix.corebase;
 using zaltanix.gameeditor;
 using Zaltanix.Game;
+using Zaltanix.IdleMarket.Model;
 using zaltanix.corebase.user;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
@@ -21,7 +22,7 @@ namespace zaltanix.game.ui
     private IWebCallEngine _webEngine;
     private ICallUserController _callUserController;
     private UserModel _player;
-    private GameStaticModel gameStaticModel;
+    private MarketGameStaticModel gameStaticModel;
     private UserController _userController;
     private UserView _userView;
     private IMessageBusGlobalSubscriber _messageBus;
@@ -64,7 +65,7 @@ namespace zaltanix.game.ui
         _container = GameObject.FindObjectOfType<SceneContext>().Container;
         _webEngine = _container.Resolve<IWebCallEngine>();
         _callUserController = _container.Resolve<ICallUserController>();
-        gameStaticModel = _container.Resolve<GameStaticModel>();
+        gameStaticModel = _container.Resolve<MarketGameStaticModel>();
         _userController = _container.Resolve<UserController>();
         _userView = _container.Resolve<UserView>("localUserView");
         _messageBus = _container.Resolve<IMessageBusGlobalSubscriber>();
