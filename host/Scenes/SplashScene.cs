@@ -23,11 +23,15 @@ namespace Host {
         static partial void GameplayRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void UiRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FeaturesRoot(GameObject kernelRoot, SceneContext rootContext);
+        static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext);
         // boot tasks between TaskInitLocale and TaskEnterInitialScene (SceneObjects.AddTask<T>(kernelRoot)):
         // TaskInitAnalytics, TaskInitVideoAds
         static partial void FeaturesBootTasks(GameObject kernelRoot);
         // restart tasks before TaskStopKernel (SceneObjects.AddTask<T>(restartManager)): TaskStopWebCallEngine
         static partial void ServerRestartTasks(GameObject restartManager);
+        // tasks run when the game comes back from the background within KernelSettings' limits
+        // (SceneObjects.AddTask<T>(returnTasks)): TaskRefreshSession
+        static partial void FeaturesReturnTasks(GameObject returnTasks);
         // the splash screen and the enter tasks that read it (SplashScreenView.cs)
         static partial void BuildSplashScreen(GameObject enterTasks);
 
@@ -67,6 +71,9 @@ namespace Host {
             ServerRestartTasks(restartObject);
             SceneObjects.AddTask<TaskStopKernel>(restartObject);
             SceneObjects.AddTask<TaskStartKernel>(restartObject);
+            GameObject returnTasks = SceneObjects.AddChild(restartObject, "ReturnTasks");
+            restartManager.returnTasks = returnTasks.AddComponent<TaskManager>();
+            FeaturesReturnTasks(returnTasks);
 
             KernelInstaller installer = kernelRoot.AddComponent<KernelInstaller>();
             installer.kernel = kernel;
@@ -81,6 +88,7 @@ namespace Host {
             GameplayRoot(kernelRoot, rootContext);
             UiRoot(kernelRoot, rootContext);
             FeaturesRoot(kernelRoot, rootContext);
+            FrameworkRoot(kernelRoot, rootContext);
         }
     }
 }
