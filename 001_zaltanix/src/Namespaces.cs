@@ -13,3 +13,8 @@ namespace Zaltanix.Core.Game.World.Interaction { }
 namespace zaltanix.achievements { }
 namespace zaltanix.macrotech.events.custom { }
 namespace esUnity.engine.utils.unity { }
+namespace Zaltanix.Frameworks.Services { }
+namespace Zaltanix.UI.Core { }
+namespace Zaltanix.UI.Core.Presentation { }
+namespace Zaltanix.ZaltanixLog { }
+namespace zaltanix.frameworks.advertisement { }

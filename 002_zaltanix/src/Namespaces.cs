@@ -8,3 +8,5 @@ namespace zaltanix.coreserver.inventory { }
 namespace zaltanix.coreserver.plugins.gcm { }
 namespace Zaltanix.coreserver { }
 namespace Zaltanix.Core.Game.Exceptions { }
+namespace Zaltanix.Core.Game.Builder { }
+namespace zaltanix.utils { }
