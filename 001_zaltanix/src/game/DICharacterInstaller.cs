@@ -1,4 +1,5 @@
 using zaltanix.core.model.character;
+using Zaltanix.Core.Game.Base.Warehouses;
 using UnityEngine;
 using Zenject;
 
@@ -10,6 +11,7 @@ namespace zaltanix.game
         {
             Container.Bind<Character>();
             Container.Bind<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>().To<CharacterFactory>();
+            Container.Bind<IWarehouse<Character>>().To<CharacterWarehouse>().AsSingle();
         }
     }
 }
