@@ -11,3 +11,5 @@ namespace Zaltanix.Core.Game.Exceptions { }
 namespace Zaltanix.CallStack { }
 namespace Zaltanix.Core.Game.Log { }
 namespace Zaltanix.Extension { }
+namespace Zaltanix.Core.Game.Builder { }
+namespace zaltanix.utils { }
