@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking (Unity engine): UnityWebRequest doing real HTTP through System.Net.Http; completes on a later frame.
+// Stand-in for UnityEngine.Networking (Unity engine): UnityWebRequest doing real HTTP through System.Net.Http; completes at the start of the next frame, which waits for the answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,6 +77,9 @@ namespace UnityEngine.Networking
             _task = Task.Run(() => Perform(target, verb, body, contentType, headers, seconds));
             Engine.Poll(() =>
             {
+                // Game time is simulated: the next frame waits for the answer (bounded by the timeout, else a minute),
+                // so a request sent in one frame completes at the start of the next.
+                if (!_task.IsCompleted) _task.Wait(TimeSpan.FromSeconds(seconds > 0 ? seconds : 60));
                 if (!_task.IsCompleted) return false;
                 Finish(_task.Result);
                 return true;
