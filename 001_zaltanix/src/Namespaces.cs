@@ -13,3 +13,10 @@ namespace Zaltanix.Core.Game.World.Interaction { }
 namespace zaltanix.achievements { }
 namespace zaltanix.macrotech.events.custom { }
 namespace esUnity.engine.utils.unity { }
+namespace Zaltanix.Core.Game.Base.Quests { }
+namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }
+namespace Zaltanix.Core.Game.Base.Rewards { }
+namespace Zaltanix.IdleMarket.GameLogic.Vehicles.Moves { }
+namespace Zaltanix.IdleMarket.PremiumSeals { }
+namespace Zaltanix.IdleMarket.Utils.Managers { }
+namespace zaltanix.frameworks.advertisement { }

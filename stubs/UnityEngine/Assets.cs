@@ -31,6 +31,9 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         internal AudioClip() { }
+
+        // seconds of sound: a blank placeholder holds none
+        public float length { get { return 0f; } }
     }
 
     public class Material : Object { }

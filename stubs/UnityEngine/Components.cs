@@ -77,6 +77,10 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+
+        private float _volume = 1f;
+        public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
         public AudioClip LastOneShot { get; private set; }
 
         public void Play() { isPlaying = clip != null; }

@@ -21,6 +21,11 @@ namespace UnityEngine.UI
         [SerializeField] private Sprite m_Sprite;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+
+        [SerializeField] private float m_FillAmount = 1f;
+
+        // the filled share of the image, kept between 0 and 1
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : MaskableGraphic

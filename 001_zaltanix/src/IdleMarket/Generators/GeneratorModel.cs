@@ -116,19 +116,26 @@ namespace Zaltanix.IdleMarket.Generators
         /// <summary>
         /// Customers a built shop serves per minute with all its employees.
         /// </summary>
-        public double ClientsPerMinute
+        public float ClientsPerMinute
         {
             get
             {
                 if (!isShop || !IsBuilt || TimeToProduce <= 0) return 0;
-                return TotalEmployees * 60d / TimeToProduce;
+                return (float)(TotalEmployees * 60d / TimeToProduce);
             }
         }
 
         /// <summary>
         /// Money a built shop makes per minute when its employees never wait for customers.
         /// </summary>
-        public double TotalProductionPerMinute => ClientsPerMinute * GetCurrentProduction();
+        public double TotalProductionPerMinute
+        {
+            get
+            {
+                if (!isShop || !IsBuilt || TimeToProduce <= 0) return 0;
+                return TotalEmployees * 60d / TimeToProduce * GetCurrentProduction();
+            }
+        }
 
         #region Products
 
