@@ -98,6 +98,7 @@ namespace Host {
 
             GameObject model = Node(body, vip ? "VIPCarModel" : "CarModel");
             Animator animator = model.AddComponent<Animator>();
+            animator.runtimeAnimatorController = CarAnimations();
             CarAnimatorBinder binder = model.AddComponent<CarAnimatorBinder>();
             binder.Animator = animator;
             model.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
@@ -123,6 +124,26 @@ namespace Host {
             }
             Inspector.Set(view, "_car", movement);
             return root;
+        }
+
+        // the car's animations as its binder hears them: parking in or out of a slot (triggers ParkIn, ParkOut) or of
+        // the VIP place (bool ParkedInVIP) ends after a second with the FinishParkIn or FinishParkOut event
+        public static RuntimeAnimatorController CarAnimations() {
+            return Animations(("ParkIn", "FinishParkIn"), ("ParkOut", "FinishParkOut"),
+                ("ParkedInVIP", "FinishParkIn"), ("ParkedInVIP_false", "FinishParkOut"));
+        }
+
+        // a controller whose clips each send one event a second after they start
+        public static RuntimeAnimatorController Animations(params (string clip, string finishEvent)[] clips) {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            List<AnimationClip> animationClips = new List<AnimationClip>();
+            foreach((string clip, string finishEvent) in clips) {
+                AnimationClip animationClip = new AnimationClip { name = clip };
+                animationClip.AddEvent(new AnimationEvent { functionName = finishEvent, time = 1f });
+                animationClips.Add(animationClip);
+            }
+            controller.animationClips = animationClips.ToArray();
+            return controller;
         }
 
         // PeopleView (root) with its Man on "Man", which walks (walk controller, seeker) and is shown and hidden

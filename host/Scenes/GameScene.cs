@@ -24,11 +24,11 @@ namespace Host {
     // builds the game scene "Market - Game" (KernelSettings id 1, loaded additively from the splash): its
     // SceneController with the enter tasks, its SceneContext (parent: the kernel's root container) with the
     // game's installers, the game systems wired as the inspector would, the pool "gameplay", the world camera,
-    // and the UI and tutorial parts (GameSceneUI, GameSceneTutorial). Also the scenes the game loads by name:
+    // and the UI and features parts (GameSceneUI, GameSceneFeatures). Also the scenes the game loads by name:
     // the decorations of an evolution (the static data's evolutions[].scene) and the evolution animation.
     public static class GameScene {
         public const string Name = "Market - Game";
-        public const string DecorationsScene = "Market - Decorations";
+        public const string DecorationsScene = "Market - Decoration";
         public const string EvolutionAnimationScene = "Market - Evolution Animation";
 
         // adds this scene's builder, and those of the scenes the game loads by name; registers the game's prefabs
@@ -94,7 +94,7 @@ namespace Host {
             audioInstaller.audioSystem = audioSystem;
             context.Installers.Add(audioInstaller);
 
-            GameSceneTutorial.Build(context, worldCamera);
+            GameSceneFeatures.Build(context, worldCamera);
         }
 
         // the orthographic world camera over the market and the parking, its movement bounded by two corners
@@ -135,7 +135,8 @@ namespace Host {
             return marketSystem;
         }
 
-        // the money vans: two vans that park on the road and are tapped by name ("MoneyVan0", "MoneyVan1")
+        // the money vans: two vans that park on the road (their animator parks in and out with the bool IsParked) and
+        // are tapped by name ("MoneyVan0", "MoneyVan1")
         private static MoneyVanSystem BuildMoneyVans(GameObject gameplay) {
             GameObject vansObject = SceneObjects.AddChild(gameplay, "MoneyVanSystem");
             MoneyVanSystem vans = vansObject.AddComponent<MoneyVanSystem>();
@@ -145,6 +146,7 @@ namespace Host {
                 views[i] = vanObject.AddComponent<MoneyVanView>();
                 GameObject model = SceneObjects.AddChild(vanObject, "MoneyVan" + i);
                 Animator animator = model.AddComponent<Animator>();
+                animator.runtimeAnimatorController = GamePrefabs.Animations(("IsParked", "FinishParkIn"), ("IsParked_false", "FinishParkOut"));
                 CarAnimatorBinder binder = model.AddComponent<CarAnimatorBinder>();
                 binder.Animator = animator;
                 model.AddComponent<BoxCollider>();
