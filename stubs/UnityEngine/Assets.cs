@@ -42,7 +42,40 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public sealed class AnimationClip : Object { }
+    // A clip holds no curves here, only its events; its length runs to its last event.
+    public sealed class AnimationClip : Object
+    {
+        private AnimationEvent[] _events = new AnimationEvent[0];
+
+        public AnimationEvent[] events
+        {
+            get { return _events; }
+            set { _events = (AnimationEvent[])(value ?? new AnimationEvent[0]).Clone(); Array.Sort(_events, (a, b) => a.time.CompareTo(b.time)); }
+        }
+
+        public float length { get { return _events.Length == 0 ? 0f : _events[_events.Length - 1].time; } }
+
+        public void AddEvent(AnimationEvent animationEvent)
+        {
+            var added = new AnimationEvent[_events.Length + 1];
+            _events.CopyTo(added, 0);
+            added[_events.Length] = animationEvent;
+            events = added;
+        }
+    }
+
+    // A call sent to the animator's object when its clip reaches time.
+    public sealed class AnimationEvent
+    {
+        public string functionName;
+        public float time;
+    }
+
+    // The clips an Animator can play.
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
 
     [Serializable]
     public struct Keyframe

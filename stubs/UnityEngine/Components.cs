@@ -3,21 +3,77 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Keeps the parameters and the state it was told to play.
+    // Keeps the parameters and the state it was told to play. With a controller, it plays the controller's clip of
+    // the name it was given (no state graph): SetTrigger(p) and SetBool(p, true) play clip "p", SetBool(p, false)
+    // plays clip "p_false", Play(state) plays clip "state"; while a clip plays on engine time, each of its events is
+    // sent once to the animator's object (SendMessage), as the engine's animation events are.
     public class Animator : Behaviour
     {
+        private static readonly List<Animator> _playing = new List<Animator>();
+
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
         private readonly HashSet<string> _triggers = new HashSet<string>();
+        [System.NonSerialized] private AnimationClip _clip;
+        [System.NonSerialized] private float _clipTime;
+        [System.NonSerialized] private int _nextEvent;
 
         public string CurrentState { get; private set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public void SetBool(string name, bool value) { _parameters[name] = value; }
+        public void SetBool(string name, bool value) { _parameters[name] = value; PlayClip(value ? name : name + "_false", 0f); }
         public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
-        public void SetTrigger(string name) { _triggers.Add(name); }
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
-        public void Rebind() { _parameters.Clear(); _triggers.Clear(); CurrentState = null; }
+        public void SetTrigger(string name) { _triggers.Add(name); PlayClip(name, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; PlayClip(stateName, normalizedTime); }
+        public void Rebind() { _parameters.Clear(); _triggers.Clear(); CurrentState = null; StopClip(); }
+
+        // a clip starts at normalizedTime of its length (its last event); from 1 on it has ended and sends nothing
+        private void PlayClip(string clipName, float normalizedTime)
+        {
+            AnimationClip clip = FindClip(clipName);
+            if (clip == null) return;
+            StopClip();
+            if (normalizedTime >= 1f) return;
+            _clip = clip;
+            _clipTime = Mathf.Max(0f, normalizedTime) * clip.length;
+            _nextEvent = 0;
+            _playing.Add(this);
+        }
+
+        private AnimationClip FindClip(string clipName)
+        {
+            if (runtimeAnimatorController == null || runtimeAnimatorController.animationClips == null) return null;
+            foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+                if (clip != null && clip.name == clipName) return clip;
+            return null;
+        }
+
+        private void StopClip()
+        {
+            _clip = null;
+            _playing.Remove(this);
+        }
+
+        private void Advance(float deltaTime)
+        {
+            if (Object.IsNull(this)) { StopClip(); return; }
+            if (!isActiveAndEnabled) return;
+            AnimationClip clip = _clip;
+            _clipTime += deltaTime;
+            AnimationEvent[] events = clip.events;
+            while (_clip == clip && _nextEvent < events.Length && events[_nextEvent].time <= _clipTime)
+                gameObject.SendMessage(events[_nextEvent++].functionName, SendMessageOptions.DontRequireReceiver);
+            if (_clip == clip && _clipTime >= clip.length) StopClip();
+        }
+
+        internal static void UpdateAll(float deltaTime)
+        {
+            foreach (Animator animator in _playing.ToArray())
+                if (animator._clip != null) animator.Advance(deltaTime);
+        }
+
+        internal static void ResetState() { _playing.Clear(); }
     }
 
     public sealed class AnimationState

@@ -65,6 +65,7 @@ namespace UnityEngine
             if (steps >= 10) _fixedAccumulator = 0f;
             Broadcast("Update");
             Coroutines.Tick();
+            Animator.UpdateAll(Time.deltaTime);
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
             GUI.EndFrame();
@@ -110,6 +111,7 @@ namespace UnityEngine
             _fixedAccumulator = 0f;
             QuitRequested = false;
             Coroutines.Clear();
+            Animator.ResetState();
             SceneManager.ResetState();
             Resources.ResetState();
             Time.ResetState();
