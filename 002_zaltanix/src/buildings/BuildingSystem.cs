@@ -16,8 +16,9 @@ namespace zaltanix.buildings
 	/// The player's buildings, run by the BuildingsController on the templates and resources of the
 	/// static data, the buildings of the player's dynamic data (read by the first Init), the amounts
 	/// the player holds and the server time. Each operation answers the controller's error code
-	/// (ErrorCodes.BuildingsNone when it went through); creating, cancelling, collecting and
-	/// boosting are sent to the server too, and a call that fails raises SyncErrorEvent.
+	/// (ErrorCodes.BuildingsNone when it went through); creating (instantly too), cancelling,
+	/// collecting and boosting are sent to the server too, and a call that fails raises
+	/// SyncErrorEvent.
 	/// </summary>
 	public class BuildingSystem
 	{
@@ -91,6 +92,7 @@ namespace zaltanix.buildings
 			if (error == ErrorCodes.BuildingsNone)
 			{
 				Add(id);
+				Send<CallCreate>(id, call => call.StaticId = templateId);
 			}
 			return error;
 		}

@@ -1,0 +1,69 @@
+// Game server stand-in: the BuildingService (the city builder's buildings, built by the client's rules): which buildings a user has, of which template, and their boosts.
+using Newtonsoft.Json.Linq;
+
+namespace GameServer.Commands
+{
+    public static class BuildingCommands
+    {
+        private const int BuildingsInvalidTemplateId = 211;
+        private const int BuildingsInvalidInstanceId = 213;
+        private const int BuildingUsedId = 215;
+
+        // a building of a template of the static data ("buildings"), under a new id
+        [Command("BuildingService/Create")]
+        private static JObject Create(CommandContext context)
+        {
+            string id = context.String("Id");
+            string templateId = context.String("templateId");
+            if (!(Server.Data.Section("buildings")[templateId] is JObject))
+            {
+                throw new CommandError(BuildingsInvalidTemplateId);
+            }
+            if (context.User.buildings.ContainsKey(id))
+            {
+                throw new CommandError(BuildingUsedId);
+            }
+            context.User.buildings[id] = new UserRecord.BuildingRecord { templateId = templateId, createTime = context.Int("Time") };
+            return null;
+        }
+
+        // a cancel before the building's first level is built (its template's build_duration[0]) takes the building away
+        [Command("BuildingService/CancelLevelUp")]
+        private static JObject CancelLevelUp(CommandContext context)
+        {
+            string id = context.String("Id");
+            UserRecord.BuildingRecord building = Find(context.User, id);
+            JToken durations = Server.Data.Section("buildings")[building.templateId]?["build_duration"];
+            int firstLevelDuration = durations is JArray && durations.HasValues ? (int)durations[0] : 0;
+            if (context.Int("Time") < building.createTime + firstLevelDuration)
+            {
+                context.User.buildings.Remove(id);
+            }
+            return null;
+        }
+
+        [Command("BuildingService/Collect")]
+        private static JObject Collect(CommandContext context)
+        {
+            Find(context.User, context.String("Id"));
+            return null;
+        }
+
+        [Command("BuildingService/Boost")]
+        private static JObject Boost(CommandContext context)
+        {
+            Find(context.User, context.String("Id")).boostStartTime = context.Int("Time");
+            return null;
+        }
+
+        private static UserRecord.BuildingRecord Find(UserRecord user, string id)
+        {
+            UserRecord.BuildingRecord building;
+            if (!user.buildings.TryGetValue(id, out building))
+            {
+                throw new CommandError(BuildingsInvalidInstanceId);
+            }
+            return building;
+        }
+    }
+}
