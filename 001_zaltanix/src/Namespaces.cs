@@ -13,3 +13,13 @@ namespace Zaltanix.Core.Game.World.Interaction { }
 namespace zaltanix.achievements { }
 namespace zaltanix.macrotech.events.custom { }
 namespace esUnity.engine.utils.unity { }
+namespace Zaltanix.Core.Game.Base.Quests { }
+namespace Zaltanix.Core.Game.Loader { }
+namespace Zaltanix.Frameworks.RestApi { }
+namespace Zaltanix.Core.Game.Base.Rewards { }
+namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }
+namespace Zaltanix.Frameworks.Services { }
+namespace Zaltanix.UI.Core { }
+namespace Zaltanix.UI.Core.Presentation { }
+namespace Zaltanix.ZaltanixLog { }
+namespace zaltanix.frameworks.advertisement { }
