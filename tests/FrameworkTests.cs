@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using zaltanix;
+using zaltanix.chests;
+using zaltanix.core.game.chat;
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls.gachas;
+using zaltanix.gacha;
+using zaltanix.game.remotepush;
+using zaltanix.inapp;
+using zaltanix.ranking;
+using Zaltanix.Core.Game.Base.Model.Quests;
+using Zaltanix.Core.Game.Base.Systems;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Frameworks.Quests.Warehouses;
+using Zaltanix.Kernel;
+using Xunit;
+using Zenject;
+
+namespace Tests {
+    // the framework's server features through the start: each public call made through the root container the
+    // start builds reaches the game server stand-in and changes the models
+    public sealed class FrameworkTests : IDisposable {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
+
+        public FrameworkTests() {
+            Directory.CreateDirectory(_folder);
+            Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, Path.Combine(_folder, "server"));
+        }
+
+        public void Dispose() {
+            Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, null);
+            Directory.Delete(_folder, true);
+        }
+
+        // boots a new device and runs the splash up to the end of the login
+        private BootedGame Boot(string playerPrefsFolder = null) {
+            if(playerPrefsFolder == null) {
+                playerPrefsFolder = Path.Combine(_folder, Guid.NewGuid().ToString("N"));
+            }
+            BootedGame game = new BootedGame(playerPrefsFolder);
+            game.Wait(3);
+            Assert.Contains("EnterTasks: TaskRefreshSplashScreen", game.log);
+            return game;
+        }
+
+        // a call of another player's device, answered by the same game server
+        private static JObject OtherDevice(BootedGame game, string command, JObject parameters) {
+            string body = parameters.ToString(Formatting.None);
+            string hash = game.container.Resolve<CoreServerSettings>().serverHash;
+            JObject reply = GameServer.Server.Answer(command, body, GameServer.Server.Md5(body + hash));
+            Assert.Equal(1, (int)reply["result"]);
+            return reply;
+        }
+
+        private static UserModel Player(BootedGame game) {
+            return game.container.ResolveId<UserModel>("localplayer");
+        }
+
+        private static int Resource(BootedGame game, string id) {
+            return Player(game).resources.ContainsKey(id) ? Player(game).resources[id].Value : 0;
+        }
+
+        [Fact]
+        public void TheQuestWarehousesHoldTheLoginsQuestsAndARefreshBringsTheServersState() {
+            using(BootedGame game = Boot()) {
+                IWarehouse<Quest> quests = game.container.Resolve<IWarehouse<Quest>>();
+                Quest quest = quests.Find("QUEST_BUILD_BAKERY");
+                Assert.False(quest.IsClaimed);
+                Assert.Equal(Quest.EContext.Accumulated, quest.GoalContext[0]);
+                Assert.Equal("BUILD_BAKERY", quest.GetParameter(0));
+                Assert.NotNull(game.container.Resolve<QuestsGroupsWarehouse>().Find("MARKET_QUESTS"));
+
+                // claimed on the server (as by another device of the user): the refresh brings it
+                OtherDevice(game, "Quests/Claim", new JObject {
+                    ["session"] = game.container.Resolve<CoreServerSettings>().session, ["quest_group"] = "MARKET_QUESTS", ["quest_id"] = "QUEST_BUILD_BAKERY"
+                });
+                bool refreshed = false;
+                game.container.Resolve<QuestsSystem>().Refresh(call => refreshed = true, call => Assert.Fail("quest refresh failed: " + call.errorCode));
+                game.Wait(0.5f);
+
+                Assert.True(refreshed);
+                Assert.True(quests.Find("QUEST_BUILD_BAKERY").IsClaimed);
+                Assert.False(quests.Find("QUEST_FRUIT_LEVEL_10").IsClaimed);
+            }
+        }
+
+        [Fact]
+        public void AFriendInvitedAndAcceptedShowsInTheListAndTheirGiftIsClaimedFromTheInbox() {
+            using(BootedGame game = Boot()) {
+                JObject other = OtherDevice(game, "User/Register", new JObject { ["device"] = "other" });
+                string otherSession = (string)other["session"];
+                string otherNick = (string)other["player"]["nick"];
+                string otherId = (string)other["player"]["id_user"];
+                FriendsSystem friends = game.container.Resolve<FriendsSystem>();
+                CoreInBoxSystem inbox = game.container.Resolve<CoreInBoxSystem>();
+
+                OtherDevice(game, "Friends/Invite", new JObject { ["session"] = otherSession, ["nick"] = Player(game).nick.Value });
+                inbox.Refresh(null, call => Assert.Fail("inbox refresh failed"));
+                game.Wait(0.5f);
+                Assert.Equal(1, inbox.GetMessageCount());
+                string invitation = inbox.GetMessagesIds().Single();
+
+                int claimError = 0;
+                inbox.Claim(invitation, null, call => claimError = call.errorCode);
+                bool accepted = false;
+                friends.AcceptFriend(otherNick, invitation, () => accepted = true, code => Assert.Fail("accept failed: " + code));
+                game.Wait(0.5f);
+
+                Assert.Equal(ErrorCodes.InBoxMessageHasNoRewards, claimError);
+                Assert.True(accepted);
+                Assert.Contains(otherId, ((Zaltanix.IdleMarket.Model.MarketGameDynamicModel)game.container.ResolveId<IGameDynamicModel>("localplayer")).friends.Keys);
+                Assert.Empty(inbox.GetMessagesIds());
+
+                int gems = Resource(game, "gems");
+                OtherDevice(game, "Friends/SendGift", new JObject { ["session"] = otherSession, ["nick"] = Player(game).nick.Value });
+                inbox.Refresh(null, null);
+                game.Wait(0.5f);
+                string gift = inbox.GetMessagesIds().Single();
+                inbox.Claim(gift, null, call => Assert.Fail("gift claim failed: " + call.errorCode));
+                game.Wait(0.5f);
+
+                Assert.Equal(gems + 1, Resource(game, "gems"));
+                Assert.Empty(inbox.GetMessagesIds());
+                Assert.Null(inbox.GetMessage(gift));
+            }
+        }
+
+        [Fact]
+        public void AFriendRequestToANickNobodyHasFailsWithTheServersCode() {
+            using(BootedGame game = Boot()) {
+                int failure = 0;
+                game.container.Resolve<FriendsSystem>().InviteFriend("NOBODY", () => Assert.Fail("invited nobody"), code => failure = code);
+                game.Wait(0.5f);
+
+                Assert.Equal(ErrorCodes.FriendsInvalidUser, failure);
+            }
+        }
+
+        [Fact]
+        public void AFreeChestOpenedOverTimeGivesItsPrizes() {
+            using(BootedGame game = Boot()) {
+                IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");
+                ChestSystem chests = game.container.Resolve<ChestSystem>();
+                string chestId = dynamicModel.FreeChests.Single();
+                int gems = Resource(game, "gems");
+
+                bool started = false;
+                chests.StartOpen(chestId, () => started = true, code => Assert.Fail("start open failed: " + code));
+                game.Wait(0.5f);
+                Assert.True(started);
+                Assert.True(dynamicModel.GetFreeChest(chestId).isOpening);
+
+                // before its time the chest stays shut
+                int early = 0;
+                chests.FinishOpenFree(chestId, prizes => Assert.Fail("opened early"), code => early = code);
+                Assert.Equal(ErrorCodes.ChestsInvalidTime, early);
+
+                GameServer.Server.AdvanceClock(31);
+                game.Wait(31);
+                GachaPrizesModel[] given = null;
+                chests.FinishOpenFree(chestId, prizes => given = prizes, code => Assert.Fail("finish open failed: " + code));
+                game.Wait(0.5f);
+
+                Assert.Equal(2, given.Length);
+                Assert.Equal(gems + 3, Resource(game, "gems"));
+                Assert.Equal("GOLDEN_CART", given[1].json);
+                Assert.Null(dynamicModel.GetFreeChest(chestId));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyReplyFailsTheCallAndTheChestStaysShut() {
+            using(BootedGame game = Boot()) {
+                IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");
+                string chestId = dynamicModel.FreeChests.Single();
+                // in place of the game server, a server that answers every call with an empty body
+                string url = GameServer.Server.BaseUrl;
+                GameServer.Server.Stop();
+                using(HttpListener emptyServer = new HttpListener()) {
+                    emptyServer.Prefixes.Add(url);
+                    emptyServer.Start();
+                    Thread answering = new Thread(() => {
+                        try {
+                            while(true) {
+                                emptyServer.GetContext().Response.Close();
+                            }
+                        } catch(Exception) {
+                        }
+                    });
+                    answering.Start();
+
+                    int failure = 0;
+                    game.container.Resolve<ChestSystem>().StartOpen(chestId, () => Assert.Fail("opened on an empty reply"), code => failure = code);
+                    game.Wait(0.5f);
+                    emptyServer.Stop();
+                    answering.Join();
+
+                    Assert.Equal(ErrorCodes.ResultCallError, failure);
+                    Assert.False(dynamicModel.GetFreeChest(chestId).isOpening);
+                }
+            }
+        }
+
+        [Fact]
+        public void ASpinPaidWithATicketBoughtInGameGivesItsPrize() {
+            using(BootedGame game = Boot()) {
+                GachaSpinSystem spins = game.container.Resolve<GachaSpinSystem>();
+                int noTicket = 0;
+                spins.Launch("LUCKY_SPIN", prizes => Assert.Fail("spun without a ticket"), code => noTicket = code);
+                game.Wait(0.5f);
+                Assert.Equal(ErrorCodes.SpinNotEnoughResources, noTicket);
+
+                int gems = Resource(game, "gems");
+                PURCHASE_RESULT bought = PURCHASE_RESULT.IN_PROCESS;
+                game.container.Resolve<IInGameSystem>().Purchase(game.container.Resolve<IGameStaticModel>().GetInGame("TICKET"), "test", result => bought = result);
+                game.Wait(0.5f);
+                Assert.Equal(PURCHASE_RESULT.SUCCESS, bought);
+                Assert.Equal(gems - 2, Resource(game, "gems"));
+                Assert.Equal(1, Resource(game, "tickets"));
+
+                GachaPrizesModel[] won = null;
+                spins.Launch("LUCKY_SPIN", prizes => won = prizes, code => Assert.Fail("spin failed: " + code));
+                game.Wait(0.5f);
+
+                GachaPrizesModel prize = won.Single();
+                Assert.Equal("gems", prize.json);
+                Assert.Equal(gems - 2 + prize.value, Resource(game, "gems"));
+                Assert.Equal(0, Resource(game, "tickets"));
+            }
+        }
+
+        [Fact]
+        public void ARankingRefreshedFromTheServerOrdersTheUsersByTheirResource() {
+            using(BootedGame game = Boot()) {
+                JObject other = OtherDevice(game, "User/Register", new JObject { ["device"] = "other" });
+                OtherDevice(game, "Buy/InGame", new JObject { ["session"] = other["session"], ["inGame"] = "TICKET" });
+                IRankingController rankings = game.container.Resolve<IRankingController>();
+                Assert.True(rankings.IsRankingExpired("gems"));
+
+                bool refreshed = false;
+                rankings.RefreshRanking("gems", () => refreshed = true, () => Assert.Fail("ranking refresh failed"));
+                bool unknownFailed = false;
+                rankings.RefreshRanking("NO_SUCH_RESOURCE", () => Assert.Fail("an unknown ranking refreshed"), () => unknownFailed = true);
+                game.Wait(0.5f);
+
+                Assert.True(refreshed);
+                Assert.True(unknownFailed);
+                Assert.False(rankings.IsRankingExpired("gems"));
+                IRankingModel ranking = rankings.GetRanking("gems");
+                Assert.Equal(2, ranking.GetRankingCount());
+                Assert.Equal(Player(game).id_user, ranking.GetRankingItem(0).id_user);
+                Assert.Equal(0, ranking.position);
+                Assert.Equal((string)other["player"]["id_user"], ranking.GetRankingItem(1).id_user);
+                Assert.True(ranking.GetRankingItem(0).ranking_score > ranking.GetRankingItem(1).ranking_score);
+            }
+        }
+
+        [Fact]
+        public void AChatMessagePublishedComesBackToTheChannelAndWithTheNextLogin() {
+            string playerPrefs = Path.Combine(_folder, Guid.NewGuid().ToString("N"));
+            using(BootedGame game = Boot(playerPrefs)) {
+                ChatController chat = game.container.Resolve<ChatController>();
+                Assert.True(chat.IsConnected);
+                Assert.True(chat.PublishMessage("hello market"));
+                game.Wait(0.5f);
+
+                Assert.Contains("hello market", chat.GetChannel(chat.chatRegion).Messages.Select(message => message.ToString()).Single());
+                Assert.Equal("hello market", chat.GetMessages().Single().Message.MessageText);
+            }
+            using(BootedGame game = Boot(playerPrefs)) {
+                ChatController chat = game.container.Resolve<ChatController>();
+                Assert.Equal("hello market", chat.GetMessages().Single().Message.MessageText);
+            }
+        }
+
+        [Fact]
+        public void ARequestedPushTokenReachesTheServer() {
+            using(BootedGame game = Boot()) {
+                game.container.Resolve<IMessageBusGlobalSubscriber>().Notify(new EventRequestToken());
+                game.Wait(0.5f);
+
+                Assert.StartsWith("stand-in-", GameServer.Server.Users.Find(Player(game).id_user).push_token);
+            }
+        }
+    }
+}
