@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace Zaltanix.Core.Game.Utils.ExtensionMethods
 {
@@ -16,6 +17,15 @@ namespace Zaltanix.Core.Game.Utils.ExtensionMethods
 				return defaultValue;
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The words of the text joined by dashes: each run of spaces and underscores becomes one
+		/// dash ("Video Watched" gives "Video-Watched").
+		/// </summary>
+		public static string ToDashSeparated(this string value)
+		{
+			return Regex.Replace(value.Trim(' ', '_'), "[ _]+", "-");
 		}
 	}
 }
