@@ -1,5 +1,6 @@
 using zaltanix.game;
 using zaltanix.gameeditor;
+using zaltanix.inapp;
 using zaltanix.ui;
 using Zaltanix.Frameworks.CombatLog.Installers;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Zenject;
 namespace Host {
     // the others area's part of the kernel root: the game editor (the debug overlay, drawn with the immediate-mode
     // GUI) and the register of its menus; the framework's menu stack (MenuController, MenuProvider and the container
-    // its menus move into); the characters (their warehouse and factory) and the combat log
+    // its menus move into); the in-game purchases, the characters (their warehouse and factory) and the combat log
     public static partial class SplashScene {
         static partial void OthersRoot(GameObject kernelRoot, SceneContext rootContext) {
             GameObject gameEditor = SceneObjects.AddChild(kernelRoot, "GameEditor");
@@ -22,6 +23,7 @@ namespace Host {
             menusInstaller.menuProvider.uiContainer = SceneObjects.AddChild(menus, "MenuContainer").AddComponent<Canvas>().transform;
             rootContext.Installers.Add(menusInstaller);
 
+            rootContext.Installers.Add(kernelRoot.AddComponent<DIInGameInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DICharacterInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DiCombatLogInstaller>());
         }
