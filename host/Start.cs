@@ -115,6 +115,9 @@ namespace Host {
         static partial void TapGui(string label, ref bool tapped);
         static partial void DescribeGui(StringBuilder screen);
 
+        // the game's input filter may drop a UI click (the features area's file)
+        static partial void FilterTap(GameObject target, ref bool allowed);
+
         private static bool TapObject(GameObject target) {
             bool allowed = true;
             for(Transform transform = target.transform; transform != null && allowed; transform = transform.parent) {
@@ -126,7 +129,8 @@ namespace Host {
                     }
                 }
             }
-            if(!allowed || !InputFilterAllows(target)) {
+            FilterTap(target, ref allowed);
+            if(!allowed) {
                 return false;
             }
 
