@@ -18,7 +18,7 @@ using Zenject;
 
 namespace Tests {
     // the game server's client through the start: login, the engine's error paths and the static data's check
-    public sealed class ServerTests : IDisposable {
+    public sealed partial class ServerTests : IDisposable {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
 
         public ServerTests() {
@@ -109,24 +109,6 @@ namespace Tests {
         }
 
         [Fact]
-        public void ALostSessionRestartsTheGameWhichLogsInAgain() {
-            using(BootedGame game = new BootedGame(NewPlayerPrefsFolder())) {
-                game.Wait(5);
-                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Zaltanix.IdleMarket.Tasks.TaskRestartOnSessionLost>());
-                CoreServerSettings settings = game.container.Resolve<CoreServerSettings>();
-                settings.session = "lost";
-                int from = game.log.Count;
-
-                game.container.Resolve<CallFactory>().Create<CallProgressSet>().Call();
-                game.Wait(3);
-
-                Assert.Contains(game.LogFrom(from), line => line.StartsWith("Call ") && line.Contains("/User/Login"));
-                Assert.Contains("EnterTasks: TaskRefreshSplashScreen", game.LogFrom(from));
-                Assert.NotEqual("lost", settings.session);
-            }
-        }
-
-        [Fact]
         public void ACachedBundleWhoseMd5DoesNotMatchIsRefused() {
             string playerPrefs = NewPlayerPrefsFolder();
             string bundle = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Bundles", "gamedata.json"));
@@ -140,7 +122,8 @@ namespace Tests {
             using(BootedGame game = BootToSplashRefresh(playerPrefs)) {
                 Assert.Contains(game.log, line => line.StartsWith("GameData cache file wrong CRC"));
                 MarketGameStaticModel staticData = game.container.Resolve<MarketGameStaticModel>();
-                Assert.Equal(new[] { "gems" }, staticData.Resources.ToArray());
+                Assert.DoesNotContain("forged", staticData.Resources);
+                Assert.Contains("gems", staticData.Resources);
                 Assert.Equal(bundle, PlayerPrefs.GetString("gdf"));
             }
         }

@@ -1,3 +1,4 @@
+using zaltanix.buildings;
 using zaltanix.core.game.chat;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
@@ -40,6 +41,8 @@ namespace Host {
             userInstaller.userController = user.AddComponent<UserController>();
             userInstaller.userController.InitialView = SceneObjects.AddChild(user, "UserView").AddComponent<UserView>();
             rootContext.Installers.Add(userInstaller);
+            // the user controller converts resources through the building system
+            rootContext.Installers.Add(user.AddComponent<DIBuildingInstaller>());
 
             GameObject chat = SceneObjects.AddChild(kernelRoot, "Chat");
             DIChatInstaller chatInstaller = chat.AddComponent<DIChatInstaller>();
