@@ -32,6 +32,7 @@ namespace zaltanix.coreserver
 			Container.Bind<IGenericDownloader>().FromInstance(genericDownloader);
 			Container.Bind<ServerTimeController>().FromInstance(serverTimeController);
 			Container.Bind<CallFactory>().AsSingle();
+			Container.Bind<CallEcho>();
 			Container.Bind<ICallGeoIp>().To<CallGeoIp>().AsSingle();
 			Container.Bind<ICallUserController>().To<CallUserController>().AsSingle();
 
