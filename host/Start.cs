@@ -115,6 +115,10 @@ namespace Host {
         static partial void TapGui(string label, ref bool tapped);
         static partial void DescribeGui(StringBuilder screen);
 
+        // the input filter of the game (a tutorial may hold the input): clears allowed when it refuses the object
+        // (StartFeatures.cs)
+        static partial void FilterTap(GameObject target, ref bool allowed);
+
         private static bool TapObject(GameObject target) {
             bool allowed = true;
             for(Transform transform = target.transform; transform != null && allowed; transform = transform.parent) {
@@ -126,7 +130,8 @@ namespace Host {
                     }
                 }
             }
-            if(!allowed || !InputFilterAllows(target)) {
+            FilterTap(target, ref allowed);
+            if(!allowed) {
                 return false;
             }
 
