@@ -92,10 +92,10 @@ namespace Host {
             foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
                 if(transform.parent == null && Visible(transform)) {
                     StringBuilder lines = new StringBuilder();
+                    DescribeObject(transform.gameObject, "", lines);
                     foreach(Transform child in transform) {
                         DescribeTree(child, child.name, lines);
                     }
-                    DescribeObject(transform.gameObject, "", lines);
                     if(lines.Length > 0) {
                         screen.Append(transform.name).Append('\n').Append(lines);
                     }
