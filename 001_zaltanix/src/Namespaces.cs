@@ -22,4 +22,7 @@ namespace Zaltanix.Frameworks.Services { }
 namespace Zaltanix.UI.Core { }
 namespace Zaltanix.UI.Core.Presentation { }
 namespace Zaltanix.ZaltanixLog { }
+namespace Zaltanix.IdleMarket.GameLogic.Vehicles.Moves { }
+namespace Zaltanix.IdleMarket.PremiumSeals { }
+namespace Zaltanix.IdleMarket.Utils.Managers { }
 namespace zaltanix.frameworks.advertisement { }
