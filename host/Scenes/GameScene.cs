@@ -30,6 +30,8 @@ namespace Host {
         public const string Name = "Market - Game";
         public const string DecorationsScene = "Market - Decoration";
         public const string EvolutionAnimationScene = "Market - Evolution Animation";
+        // the evolution cutscene's looks, one per evolution of the static data
+        private const int EvolutionLooks = 3;
 
         // adds this scene's builder, and those of the scenes the game loads by name; registers the game's prefabs
         public static void Register(Dictionary<string, Action> builders) {
@@ -168,7 +170,7 @@ namespace Host {
             GamePrefabs.Node(null, "cameraBound2", 25f, 0f, 20f);
         }
 
-        // the evolution cutscene: its timeline director, the sky and city rows it repaints and its labels
+        // the evolution cutscene: its timeline director, the sky and city rows it repaints for each evolution, its labels
         public static void BuildEvolutionAnimation() {
             GameObject root = new GameObject("EvolutionAnimation");
             root.AddComponent<PlayableDirector>();
@@ -178,7 +180,15 @@ namespace Host {
             Inspector.Set(controller, "_cityNameLabel", SceneObjects.AddChild(root, "CityNameLabel").AddComponent<TextMeshProUGUI>());
             Inspector.Set(controller, "_multiplierLabel", SceneObjects.AddChild(root, "MultiplierLabel").AddComponent<TextMeshProUGUI>());
             Inspector.Set(controller, "_openingLabel", SceneObjects.AddChild(root, "OpeningLabel").AddComponent<TextMeshPro>());
-            Inspector.Set(controller, "_visuals", new EvolutionAnimationController.EvolutionLevelVisuals[0]);
+            EvolutionAnimationController.EvolutionLevelVisuals[] visuals = new EvolutionAnimationController.EvolutionLevelVisuals[EvolutionLooks];
+            for(int level = 0; level < visuals.Length; level++) {
+                visuals[level] = new EvolutionAnimationController.EvolutionLevelVisuals {
+                    Level = level,
+                    Sky = Resources.Load<Sprite>("Evolution/sky_" + level),
+                    Mesh = Resources.Load<Mesh>("Evolution/city_" + level)
+                };
+            }
+            Inspector.Set(controller, "_visuals", visuals);
         }
     }
 }
