@@ -14,8 +14,14 @@ namespace zaltanix.achievements { }
 namespace zaltanix.macrotech.events.custom { }
 namespace esUnity.engine.utils.unity { }
 namespace Zaltanix.Core.Game.Base.Quests { }
-namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }
+namespace Zaltanix.Core.Game.Loader { }
+namespace Zaltanix.Frameworks.RestApi { }
 namespace Zaltanix.Core.Game.Base.Rewards { }
+namespace Zaltanix.Core.Game.Base.Model.Quests.Inputs { }
+namespace Zaltanix.Frameworks.Services { }
+namespace Zaltanix.UI.Core { }
+namespace Zaltanix.UI.Core.Presentation { }
+namespace Zaltanix.ZaltanixLog { }
 namespace Zaltanix.IdleMarket.GameLogic.Vehicles.Moves { }
 namespace Zaltanix.IdleMarket.PremiumSeals { }
 namespace Zaltanix.IdleMarket.Utils.Managers { }
