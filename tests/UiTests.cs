@@ -1,0 +1,333 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using Newtonsoft.Json.Linq;
+using zaltanix.corebase.user;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Generators;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Model;
+using Zaltanix.IdleMarket.UI;
+using Zaltanix.IdleMarket.UI.Buttons;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests {
+    // step D: the player's jobs on the market's screens, tapped through the start as a player would, and the rules
+    // they rest on (prices and the price button, the evolution reset, the quest claim, the welcome-back numbers)
+    public sealed class UiTests : IDisposable {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
+
+        public UiTests() {
+            Directory.CreateDirectory(_folder);
+            Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, Path.Combine(_folder, "server"));
+        }
+
+        public void Dispose() {
+            Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, null);
+            Directory.Delete(_folder, true);
+        }
+
+        // a new player who has done the tutorials (their last steps are in PlayerPrefs), booted until the HUD shows
+        private BootedGame BootToMarket() {
+            string playerPrefs = Path.Combine(_folder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(playerPrefs);
+            JObject prefs = new JObject();
+            JObject tutorials = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "TutorialSettings.json")));
+            foreach(JToken tutorial in tutorials["_settings"]["Tutorials"]) {
+                prefs[(string)tutorial["Id"]] = new JObject { ["int"] = (int)tutorial["Steps"] };
+            }
+            File.WriteAllText(Path.Combine(playerPrefs, "PlayerPrefs.json"), prefs.ToString());
+
+            BootedGame game = new BootedGame(playerPrefs);
+            for(int i = 0; i < 60 && !(Ui != null && Ui.GetMainMenu().HasFocus); i++) {
+                game.Wait(0.5f);
+            }
+            Assert.True(Ui != null && Ui.GetMainMenu().HasFocus, "the HUD never showed");
+            return game;
+        }
+
+        private static UISystem Ui {
+            get { return Object.FindObjectOfType<UISystem>(); }
+        }
+
+        private static MarketSystem Market {
+            get { return Object.FindObjectOfType<MarketSystem>(); }
+        }
+
+        private static void Tap(BootedGame game, string name) {
+            Assert.True(Start.Tap(name), "nothing took the tap on " + name);
+            game.Wait(0.5f);
+        }
+
+        private static void AssertOnScreen(string line) {
+            string screen = Start.Screen();
+            Assert.True(screen.Contains(line), "the screen lacks " + line + ":\n" + screen);
+        }
+
+        private static void AssertErrorPopup(BootedGame game) {
+            game.Wait(1f);
+            AssertOnScreen("Popups/LabelPopup/Title \"ERROR_TITLE\"");
+            Tap(game, "LabelPopupClose");
+            Assert.False(Ui.HasPopupVisible);
+        }
+
+        [Fact]
+        public void ThePauseButtonStopsTheMarketAndStartsItAgain() {
+            using(BootedGame game = BootToMarket()) {
+                GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
+                Tap(game, "PauseButton");
+                Assert.False(gameplay.IsRunning);
+                double money = Market.GetMoney();
+                game.Wait(10);
+                Assert.Equal(money, Market.GetMoney());
+
+                Tap(game, "PauseButton");
+                Assert.True(gameplay.IsRunning);
+            }
+        }
+
+        [Fact]
+        public void TappingAShopBuildsItAndUpgradesItForItsPrice() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
+                Assert.False(bakery.IsBuilt);
+                double buildCost = bakery.GetLevelUpPriceForLevel(0);
+                double upgradeCost = bakery.GetLevelUpPriceForLevel(1);
+                Market.GetModel().money = buildCost + upgradeCost;
+
+                Tap(game, "BAKERY");
+                Assert.Equal("SellingPointMenu", Ui.CurrentMenu.name);
+                Tap(game, "ShopLevelUpButton");
+                Assert.Equal(1, bakery.level);
+                Tap(game, "ShopLevelUpButton");
+                Assert.Equal(2, bakery.level);
+                Assert.Equal(0, Market.GetMoney(), 6);
+                AssertOnScreen("SellingPointMenu/Body/Level \"2\"");
+            }
+        }
+
+        [Fact]
+        public void HiringAnEmployeeAddsOneToTheShop() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel fruit = Market.GetGeneratorModel("FRUIT");
+                int employees = fruit.TotalEmployees;
+                Market.GetModel().money = fruit.GetCostNextEmployee() + 1;
+
+                Tap(game, "FRUIT");
+                Tap(game, "ShopHireButton");
+                Assert.Equal(employees + 1, fruit.TotalEmployees);
+                Assert.Equal(1, Market.GetMoney(), 6);
+                AssertOnScreen("SellingPointMenu/Body/Employees/EmployeeCount \"" + (employees + 1) + "\"");
+            }
+        }
+
+        [Fact]
+        public void TheParkingExpandsAndItsMarketingLevelsUp() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel parking = Market.GetParkingModel();
+                int slots = parking.TotalEmployees;
+                int marketing = parking.level;
+                Market.GetModel().money = parking.GetCostNextEmployee() + 1 + parking.GetLevelUpPrice();
+
+                Tap(game, "PARKING");
+                Assert.Equal("ParkingMenu", Ui.CurrentMenu.name);
+                Tap(game, "ParkingExpandButton");
+                Assert.Equal(slots + 1, parking.TotalEmployees);
+                Tap(game, "ParkingMarketingButton");
+                Assert.Equal(marketing + 1, parking.level);
+                Assert.Equal(1, Market.GetMoney(), 6);
+            }
+        }
+
+        [Fact]
+        public void ACheckoutLevelsUp() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel checkout = Market.GetGeneratorModel("CHECKOUT1");
+                int level = checkout.level;
+                Market.GetModel().money = checkout.GetLevelUpPrice();
+
+                Tap(game, "CHECKOUT1");
+                Assert.Equal("CheckoutMenu", Ui.CurrentMenu.name);
+                Tap(game, "CheckoutLevelUpButton");
+                Assert.Equal(level + 1, checkout.level);
+                AssertOnScreen("CheckoutMenu/Body/Level \"" + (level + 1) + "\"");
+            }
+        }
+
+        [Fact]
+        public void AShopResearchInTheOfficeRaisesItsLevel() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel fruit = Market.GetGeneratorModel("FRUIT");
+                Market.GetModel().money = fruit.NextLevelResearchCost;
+
+                Tap(game, "OFFICE");
+                Assert.Equal("OfficeManagerMenu", Ui.CurrentMenu.name);
+                Tap(game, "Research_FRUIT");
+                Assert.Equal(1, fruit.researchLevel);
+                Assert.Equal(0, Market.GetMoney(), 6);
+                AssertOnScreen("ResearchFRUIT/LevelArea/Level \"1\"");
+            }
+        }
+
+        [Fact]
+        public void EvolvingStartsTheMarketAgainAtTheNextLevel() {
+            using(BootedGame game = BootToMarket()) {
+                Market.GetModel().money = 1e12;
+                Tap(game, "FRUIT");
+                Tap(game, "ShopLevelUpButton");
+                Assert.Equal(2, Market.GetGeneratorModel("FRUIT").level);
+                Market.GetModel().money = Market.GetEvolutionCost(1) + 1;
+
+                Tap(game, "EvolutionButton");
+                Assert.Equal("EvolutionMenu", Ui.CurrentMenu.name);
+                Tap(game, "EvolveButton");
+                // the evolution animation plays, then the market starts again under the HUD
+                for(int i = 0; i < 60 && !(Market.GetGeneratorModel("FRUIT").level == 1 && Ui.GetMainMenu().HasFocus); i++) {
+                    game.Wait(0.5f);
+                }
+
+                Assert.Equal(1, Market.GetModel().evolution);
+                Assert.Equal(1, Market.GetGeneratorModel("FRUIT").level);
+                Assert.Equal(0, Market.GetGeneratorModel("BAKERY").level);
+                Assert.True(Market.GetMoney() < Market.GetEvolutionCost(1));
+                Assert.Null(Ui.CurrentMenu);
+            }
+        }
+
+        [Fact]
+        public void TheGeneralManagerGoesToTheStoreWhichAnswersUnpaid() {
+            using(BootedGame game = BootToMarket()) {
+                Tap(game, "GeneralManagerButton");
+                Tap(game, "GeneralManagerBuyButton");
+                AssertErrorPopup(game);
+                Assert.False(Market.HasGeneralManager);
+            }
+        }
+
+        [Fact]
+        public void AShopTileGoesToTheStoreWhichAnswersUnpaid() {
+            using(BootedGame game = BootToMarket()) {
+                UserModel user = game.container.ResolveId<UserModel>("localplayer");
+                int gems = user.resources["gems"].Value;
+                Tap(game, "ShopButton");
+                Tap(game, "Buy_GEMS_1");
+                AssertErrorPopup(game);
+                Assert.Equal(gems, user.resources["gems"].Value);
+            }
+        }
+
+        [Fact]
+        public void ASaleGoesToTheStoreWhichAnswersUnpaid() {
+            using(BootedGame game = BootToMarket()) {
+                Tap(game, "SaleButton");
+                Assert.Equal("SaleMenu", Ui.CurrentMenu.name);
+                Tap(game, "SaleBuyButton");
+                AssertErrorPopup(game);
+                Assert.Contains("SALE_1", game.container.ResolveId<MarketGameDynamicModel>("localplayer").Sales);
+            }
+        }
+
+        [Fact]
+        public void ClaimingAFinishedQuestAddsItsGoldOnce() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
+                Market.GetModel().money = bakery.GetLevelUpPrice();
+                Tap(game, "BAKERY");
+                Tap(game, "ShopLevelUpButton");
+                Tap(game, "SellingPointMenuClose");
+                game.Wait(1);
+                AssertOnScreen("MainMenu/QuestsButton/NewQuestBadge \"!\"");
+                // paused, the market earns nothing while the claim runs
+                Tap(game, "PauseButton");
+                double money = Market.GetMoney();
+
+                Tap(game, "QuestsButton");
+                AssertOnScreen("QuestsMenu/Body/QuestTitle \"QUEST_BUILD_BAKERY\"");
+                Tap(game, "QuestClaimButton");
+                game.Wait(3);
+
+                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Quests/Claim"));
+                Assert.Null(Ui.CurrentMenu);
+                Assert.Equal(money + 200, Market.GetMoney(), 6);
+                Assert.NotEqual("QUEST_BUILD_BAKERY", Market.GetModel().currentQuest.currentQuestId);
+            }
+        }
+
+        [Fact]
+        public void AnEpicResearchIsBoughtWithGemsOnTheServer() {
+            using(BootedGame game = BootToMarket()) {
+                UserModel user = game.container.ResolveId<UserModel>("localplayer");
+                // a new player has 10 gems on the server: the price of the cashier speed card's first level
+                Assert.Equal(10, (int)game.container.Resolve<MarketGameStaticModel>().GetResearch("CASHIER_SPEED_MULT").prices[0][0]);
+                Assert.Equal(10, user.resources["gems"].Value);
+
+                Tap(game, "EpicResearchButton");
+                Tap(game, "Upgrade_CASHIER_SPEED_MULT");
+                game.Wait(2);
+
+                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Premium/LevelUp"));
+                Assert.Equal(1, game.container.ResolveId<MarketGameDynamicModel>("localplayer").GetPremiumResearch("CASHIER_SPEED_MULT").level);
+                Assert.Equal(0, user.resources["gems"].Value);
+            }
+        }
+
+        // the price button follows the money, and a tap that reaches a purchase anyway leaves the money as it was
+        [Fact]
+        public void APriceButtonOpensAtItsPriceAndTheMarketRefusesWhatTheMoneyCannotPay() {
+            using(BootedGame game = BootToMarket()) {
+                GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
+                double price = bakery.GetLevelUpPrice();
+                Market.GetModel().money = price - 1;
+                Tap(game, "BAKERY");
+                MarketButton levelUp = GameObject.Find("ShopLevelUpButton").GetComponent<MarketButton>();
+                ButtonPriceReactive priceButton = levelUp.GetComponentInChildren<ButtonPriceReactive>();
+
+                Assert.False(levelUp.interactable);
+                Assert.False(Start.Tap("ShopLevelUpButton"));
+                levelUp.onClick.Invoke();
+                Assert.Equal(price - 1, Market.GetMoney());
+                Assert.Equal(0, bakery.level);
+
+                Market.GetModel().money = price;
+                game.Wait(1.5f);
+                Assert.True(levelUp.interactable);
+
+                priceButton.ShowAsMaxReached();
+                Assert.False(levelUp.interactable);
+                Assert.False(priceButton.interactable);
+            }
+        }
+
+        // the welcome-back menu shows the time away and the earnings; collect adds them once, the video doubles them
+        [Fact]
+        public void TheWelcomeBackMenuAddsTheEarningsOnceOrMultipliedAfterTheVideo() {
+            using(BootedGame game = BootToMarket()) {
+                int closed = 0;
+                Market.GetModel().money = 100;
+                Market.GetModel().moneyPending = 5000;
+                Ui.ShowWelcomeBackMenu(100, 7200, 5000, null, () => closed++);
+                game.Wait(0.5f);
+                AssertOnScreen("WelcomeBackMenu/Body/EarnedLabel \"5");
+                Tap(game, "WelcomeBackCollectButton");
+                Assert.Equal(5100, Market.GetMoney(), 6);
+                Assert.Equal(0, Market.GetModel().moneyPending);
+                Assert.Equal(1, closed);
+                Assert.Null(Ui.CurrentMenu);
+
+                Market.GetModel().money = 100;
+                Ui.ShowWelcomeBackMenu(100, 7200, 5000, null, () => closed++);
+                game.Wait(0.5f);
+                Tap(game, "WelcomeBackVideoButton");
+                for(int i = 0; i < 20 && Ui.CurrentMenu != null; i++) {
+                    game.Wait(0.5f);
+                }
+                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Video/MultiplyEarnings"));
+                Assert.Equal(100 + 2 * 5000, Market.GetMoney(), 6);
+                Assert.Equal(2, closed);
+            }
+        }
+    }
+}
