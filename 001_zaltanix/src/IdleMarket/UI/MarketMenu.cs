@@ -32,11 +32,6 @@ namespace Zaltanix.IdleMarket.UI
 		public bool IsSubscribedToEvents { get; private set; }
 		public bool HasFocus { get; private set; }
 
-		/// <summary>
-		/// As with popups, a menu partway through a fade counts as visible.
-		/// </summary>
-		public bool IsVisible => gameObject.activeSelf && CanvasGroup != null && CanvasGroup.alpha > 0;
-
 		public void Initialize()
 		{
 			// Re-initializing (after an evolution the whole UI is initialized again) disposes

@@ -37,16 +37,12 @@ namespace Zaltanix.IdleMarket.UI
         private double _earned;
         private Action _onClosed;
 
-        public double Earned => _earned;
-        public int TimeElapsed { get; private set; }
-
         /// <summary>
         /// Fills the menu before UISystem shows it.
         /// </summary>
         public void SetData(int timeElapsed, double earned, Action onClosed)
         {
             _earned = earned;
-            TimeElapsed = timeElapsed;
             _onClosed = onClosed;
 
             _timeElapsedLabel.text = timeElapsed.ToShortReadableTime();

@@ -20,7 +20,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
 
         private readonly List<UnityAction> _tabListeners = new List<UnityAction>();
 
-        public int CurrentTabIndex { get; private set; } = -1;
+        private int _currentTabIndex = -1;
 
         protected override void InitializeInternal()
         {
@@ -29,7 +29,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 tab.Initialize();
                 tab.gameObject.SetActive(false);
             }
-            CurrentTabIndex = -1;
+            _currentTabIndex = -1;
         }
 
         public override void GetFocus()
@@ -41,20 +41,20 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
         public override void LoseFocus()
         {
             base.LoseFocus();
-            if (CurrentTabIndex >= 0)
-                _tabs[CurrentTabIndex].Close(0f);
-            CurrentTabIndex = -1;
+            if (_currentTabIndex >= 0)
+                _tabs[_currentTabIndex].Close(0f);
+            _currentTabIndex = -1;
         }
 
         public void SelectTab(int index)
         {
-            if (index == CurrentTabIndex)
+            if (index == _currentTabIndex)
                 return;
 
-            if (CurrentTabIndex >= 0)
-                _tabs[CurrentTabIndex].Close(0f);
+            if (_currentTabIndex >= 0)
+                _tabs[_currentTabIndex].Close(0f);
 
-            CurrentTabIndex = index;
+            _currentTabIndex = index;
             _tabs[index].Open();
 
             // The selected tab's button is the one that cannot be pressed.

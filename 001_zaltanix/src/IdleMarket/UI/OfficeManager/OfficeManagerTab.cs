@@ -16,7 +16,6 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
     {
         [Inject] protected IMessageBus MessageBus { get; private set; }
 
-        public bool IsInitialized { get; private set; }
         public bool IsOpen { get; private set; }
 
         private Sequence _visibilitySequence;
@@ -24,7 +23,6 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
         public void Initialize()
         {
             InitializeInternal();
-            IsInitialized = true;
         }
 
         public Sequence Open(float duration = 0.2f)
