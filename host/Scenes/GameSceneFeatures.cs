@@ -33,21 +33,21 @@ namespace Host {
             TutorialsController controller = root.AddComponent<TutorialsController>();
             Inspector.Set(controller, "_worldCamera", worldCamera);
 
-            GameObject canvasObject = SceneObjects.AddChild(root, "TutorialCanvas");
+            GameObject canvasObject = UiChild(root, "TutorialCanvas");
             Canvas canvas = canvasObject.AddComponent<Canvas>();
             canvasObject.AddComponent<CanvasScaler>();
             Inspector.Set(controller, "_tutorialCanvas", canvas);
 
-            Image blackCover = SceneObjects.AddChild(canvasObject, "TutorialBlackCover").AddComponent<Image>();
+            Image blackCover = UiChild(canvasObject, "TutorialBlackCover").AddComponent<Image>();
             Inspector.Set(controller, "_blackCover", blackCover);
 
             Inspector.Set(controller, "_floatingDialog", BuildDialog(canvasObject));
 
-            GameObject pointerObject = SceneObjects.AddChild(canvasObject, "TutorialPointer");
+            GameObject pointerObject = UiChild(canvasObject, "TutorialPointer");
             TutorialPointer pointer = pointerObject.AddComponent<TutorialPointer>();
-            Inspector.Set(pointer, "_pointer", SceneObjects.AddChild(pointerObject, "Pointer").AddComponent<Animator>());
+            Inspector.Set(pointer, "_pointer", UiChild(pointerObject, "Pointer").AddComponent<Animator>());
             Inspector.Set(pointer, "_canvas", canvas);
-            Inspector.Set(pointer, "_icon", SceneObjects.AddChild(pointerObject, "Icon").AddComponent<Image>());
+            Inspector.Set(pointer, "_icon", UiChild(pointerObject, "Icon").AddComponent<Image>());
             Inspector.Set(controller, "_pointer", pointer);
 
             GameObject worldPointerObject = SceneObjects.AddChild(root, "TutorialWorldPointer");
@@ -65,44 +65,44 @@ namespace Host {
         // the widgets controller with one widget; the button's click, as wired in the inspector, initializes the
         // widgets and enables cross-promotion; a widget's click goes to ZensabexWidget.OnWidgetClick
         private static void BuildZensabex() {
-            GameObject canvasObject = new GameObject("ZensabexCanvas");
+            GameObject canvasObject = new GameObject("ZensabexCanvas", typeof(RectTransform));
             canvasObject.AddComponent<Canvas>();
             ZensabexWidgetsController widgetsController = canvasObject.AddComponent<ZensabexWidgetsController>();
             widgetsController.widgets = new List<ZensabexWidget>();
 
-            GameObject widgetObject = SceneObjects.AddChild(canvasObject, "ZensabexWidget");
+            GameObject widgetObject = UiChild(canvasObject, "ZensabexWidget");
             ZensabexWidget widget = widgetObject.AddComponent<ZensabexWidget>();
-            GameObject rawObject = SceneObjects.AddChild(widgetObject, "Image");
-            GameObject videoObject = SceneObjects.AddChild(widgetObject, "Video");
+            GameObject rawObject = UiChild(widgetObject, "Image");
+            GameObject videoObject = UiChild(widgetObject, "Video");
             Inspector.Set(widget, "_rawObject", rawObject);
             Inspector.Set(widget, "_image", rawObject.AddComponent<RawImage>());
             Inspector.Set(widget, "_videoObject", videoObject);
             Inspector.Set(widget, "_videoPlayer", videoObject.AddComponent<VideoPlayer>());
-            Inspector.Set(widget, "_videoName", SceneObjects.AddChild(videoObject, "GameName").AddComponent<TextMeshProUGUI>());
+            Inspector.Set(widget, "_videoName", UiChild(videoObject, "GameName").AddComponent<TextMeshProUGUI>());
             widgetObject.AddComponent<Button>().onClick.AddListener(widget.OnWidgetClick);
             widgetsController.widgets.Add(widget);
             widgetObject.SetActive(false);
 
-            Button moreGames = SceneObjects.AddChild(canvasObject, "MoreGamesButton").AddComponent<Button>();
+            Button moreGames = UiChild(canvasObject, "MoreGamesButton").AddComponent<Button>();
             moreGames.onClick.AddListener(widgetsController.Initialize);
             moreGames.onClick.AddListener(widgetsController.EnableZensabex);
         }
 
         private static TutorialDialog BuildDialog(GameObject canvasObject) {
-            GameObject dialogObject = SceneObjects.AddChild(canvasObject, "TutorialDialog");
+            GameObject dialogObject = UiChild(canvasObject, "TutorialDialog");
             TutorialDialog dialog = dialogObject.AddComponent<TutorialDialog>();
             Inspector.Set(dialog, "_charactersPerSecond", 40);
-            Inspector.Set(dialog, "_backgroundContainer", SceneObjects.AddChild(dialogObject, "Background").AddComponent<CanvasGroup>());
-            Inspector.Set(dialog, "_characterContainer", SceneObjects.AddChild(dialogObject, "Character").AddComponent<CanvasGroup>());
-            GameObject message = SceneObjects.AddChild(dialogObject, "Message");
+            Inspector.Set(dialog, "_backgroundContainer", UiChild(dialogObject, "Background").AddComponent<CanvasGroup>());
+            Inspector.Set(dialog, "_characterContainer", UiChild(dialogObject, "Character").AddComponent<CanvasGroup>());
+            GameObject message = UiChild(dialogObject, "Message");
             Inspector.Set(dialog, "_messageContainer", message.AddComponent<CanvasGroup>());
-            GameObject line = SceneObjects.AddChild(message, "Line");
+            GameObject line = UiChild(message, "Line");
             Inspector.Set(dialog, "_lineContainer", line.AddComponent<CanvasGroup>());
-            GameObject label = SceneObjects.AddChild(line, "Label");
+            GameObject label = UiChild(line, "Label");
             Inspector.Set(dialog, "_label", label.AddComponent<TextMeshProUGUI>());
             Inspector.Set(dialog, "_messageLabel", label.AddComponent<TextLocalize>());
-            Inspector.Set(dialog, "_backgroundButton", SceneObjects.AddChild(dialogObject, DialogBackgroundButton).AddComponent<Button>());
-            Inspector.Set(dialog, "_face", SceneObjects.AddChild(dialogObject, "Face").AddComponent<Image>());
+            Inspector.Set(dialog, "_backgroundButton", UiChild(dialogObject, DialogBackgroundButton).AddComponent<Button>());
+            Inspector.Set(dialog, "_face", UiChild(dialogObject, "Face").AddComponent<Image>());
             foreach(string face in new[] { "normal", "happy", "worried", "expectating" }) {
                 Inspector.Set(dialog, "_" + face + "FaceSprite", Resources.Load<Sprite>("Tutorial/face_" + face));
             }
@@ -188,6 +188,13 @@ namespace Host {
                 state.Transitions = new[] { new FsmTransition(eventName, toState) };
             }
             return state;
+        }
+
+        // a UI object: on a canvas, objects are laid out by their RectTransform
+        private static GameObject UiChild(GameObject parent, string name) {
+            GameObject child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child;
         }
 
         private static CompleteTutorialStep Step(ETutorial tutorial, int step) {
