@@ -1,3 +1,4 @@
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zenject;
 
 namespace zaltanix.buildings
@@ -10,6 +11,7 @@ namespace zaltanix.buildings
             Container.Bind<BuildingsController>().FromInstance(_buildings).AsSingle();
 
             Container.Bind<BuildingSystem>().AsSingle();
+            Container.Bind<IWarehouse<Building>>().To<BuildingWarehouse>().AsSingle();
         }
 
         BuildingsController _buildings = new BuildingsController();

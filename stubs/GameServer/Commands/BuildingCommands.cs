@@ -1,4 +1,6 @@
-// Game server stand-in: the BuildingService (the city builder's buildings, built by the client's rules): which buildings a user has, of which template, and their boosts.
+// Game server stand-in: the BuildingService (the city builder's buildings, built by the client's rules): which buildings a user has, of which template, and their boosts; and the premium price of resources (User/ConvertResource).
+using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer.Commands
@@ -8,6 +10,38 @@ namespace GameServer.Commands
         private const int BuildingsInvalidTemplateId = 211;
         private const int BuildingsInvalidInstanceId = 213;
         private const int BuildingUsedId = 215;
+        private const int UserUnknownResource = 902;
+        private const int UserFillWarehouseInsufficientPremium = 904;
+
+        // buys amount of a resource with the premium one: a premium unit for every units_per_premium (resources section) started
+        [Command("User/ConvertResource")]
+        private static JObject ConvertResource(CommandContext context)
+        {
+            string resource = context.String("resource");
+            int amount = context.Int("amount");
+            JObject resources = Server.Data.Section("resources");
+            string premium = resources.Properties().Where(entry => (bool?)entry.Value["premium"] == true).Select(entry => entry.Name).FirstOrDefault();
+            int unitsPerPremium = (int?)resources[resource]?["units_per_premium"] ?? 0;
+            if (amount <= 0)
+            {
+                throw new CommandError(ErrorCode.BadParameters);
+            }
+            if (premium == null || unitsPerPremium <= 0)
+            {
+                throw new CommandError(UserUnknownResource);
+            }
+            int price = (int)Math.Ceiling((double)amount / unitsPerPremium);
+            int held;
+            context.User.resources.TryGetValue(premium, out held);
+            if (held < price)
+            {
+                throw new CommandError(UserFillWarehouseInsufficientPremium);
+            }
+            context.User.resources[premium] = held - price;
+            context.User.resources.TryGetValue(resource, out held);
+            context.User.resources[resource] = held + amount;
+            return new JObject { ["player"] = new JObject { ["resources"] = Replies.Resources(context.User) } };
+        }
 
         // a building of a template of the static data ("buildings"), under a new id
         [Command("BuildingService/Create")]
