@@ -1,0 +1,21 @@
+using zaltanix.corebase.user;
+using Xunit;
+
+namespace Tests {
+    public class BuildingSystemTests {
+        // UserController prices a conversion from premium through BuildingSystem.GetPremiumForResource, on the
+        // resources of the static data: the market sells no resource for premium, so it is refused and costs nothing
+        [Fact(Skip = "runs once the start builds the login chain (host/Scenes/SplashScene.Server.cs) and installs DIBuildingInstaller in the root")]
+        public void ConvertingPremiumIntoAResourceThatIsNotForSaleIsRefusedAndSpendsNothing() {
+            using(BootedGame game = new BootedGame()) {
+                game.Wait(10);
+                UserController user = game.container.Resolve<UserController>();
+                int gems = user.GetResourceAmount("gems");
+                Assert.True(gems > 0);
+
+                Assert.False(user.ConvertResourcesFromPremium("gems", "wood", 1));
+                Assert.Equal(gems, user.GetResourceAmount("gems"));
+            }
+        }
+    }
+}
