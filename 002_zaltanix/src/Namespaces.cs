@@ -13,3 +13,4 @@ namespace Zaltanix.Core.Game.Log { }
 namespace Zaltanix.Extension { }
 namespace Zaltanix.Core.Game.Builder { }
 namespace zaltanix.utils { }
+namespace zaltanix.util { }

@@ -1,5 +1,6 @@
 using zaltanix.buildings;
 using zaltanix.corebase;
+using zaltanix.corebase.resources;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using UnityEngine;

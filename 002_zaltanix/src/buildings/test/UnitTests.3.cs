@@ -1,6 +1,7 @@
 using zaltanix.buildings;
 using zaltanix.resources;
 using zaltanix.buildings.test;
+using zaltanix.util;
 using haxe.lang;
 namespace zaltanix.buildings.test
 {
