@@ -117,7 +117,9 @@ namespace Tests {
 
                 Assert.Equal(ErrorCodes.InBoxMessageHasNoRewards, claimError);
                 Assert.True(accepted);
-                Assert.Contains(otherId, ((Zaltanix.IdleMarket.Model.MarketGameDynamicModel)game.container.ResolveId<IGameDynamicModel>("localplayer")).friends.Keys);
+                IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");
+                Assert.Equal(otherId, dynamicModel.Friends.Single());
+                Assert.Equal(otherNick, dynamicModel.GetFriend(otherId).nick);
                 Assert.Empty(inbox.GetMessagesIds());
 
                 int gems = Resource(game, "gems");
@@ -211,14 +213,8 @@ namespace Tests {
         }
 
         [Fact]
-        public void ASpinPaidWithATicketBoughtInGameGivesItsPrize() {
+        public void AnInGamePurchaseIsPaidInGameCurrencyAndASaleBoughtWithMoneyIsRefusedAsUnpaid() {
             using(BootedGame game = Boot()) {
-                GachaSpinSystem spins = game.container.Resolve<GachaSpinSystem>();
-                int noTicket = 0;
-                spins.Launch("LUCKY_SPIN", prizes => Assert.Fail("spun without a ticket"), code => noTicket = code);
-                game.Wait(0.5f);
-                Assert.Equal(ErrorCodes.SpinNotEnoughResources, noTicket);
-
                 int gems = Resource(game, "gems");
                 PURCHASE_RESULT bought = PURCHASE_RESULT.IN_PROCESS;
                 game.container.Resolve<IInGameSystem>().Purchase(game.container.Resolve<IGameStaticModel>().GetInGame("TICKET"), "test", result => bought = result);
@@ -227,14 +223,63 @@ namespace Tests {
                 Assert.Equal(gems - 2, Resource(game, "gems"));
                 Assert.Equal(1, Resource(game, "tickets"));
 
+                ISalesSystem sales = game.container.Resolve<ISalesSystem>();
+                sales.Refresh(null, null);
+                bool refused = false;
+                sales.Purchase("SALE_1", call => Assert.Fail("a sale was paid"), () => refused = true);
+                game.Wait(0.5f);
+                Assert.True(refused);
+                Assert.NotNull(game.container.Resolve<IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Find("SALE_1"));
+                Assert.Equal(gems - 2, Resource(game, "gems"));
+            }
+        }
+
+        [Fact]
+        public void ASpinPaidWithATicketGivesItsPrize() {
+            using(BootedGame game = Boot()) {
+                GachaSpinSystem spins = game.container.Resolve<GachaSpinSystem>();
+                int noTicket = 0;
+                spins.Launch("LUCKY_SPIN", prizes => Assert.Fail("spun without a ticket"), code => noTicket = code);
+                game.Wait(0.5f);
+                Assert.Equal(ErrorCodes.SpinNotEnoughResources, noTicket);
+
+                // a ticket bought on the server (as by another device of the user)
+                OtherDevice(game, "Buy/InGame", new JObject { ["session"] = game.container.Resolve<CoreServerSettings>().session, ["inGame"] = "TICKET" });
+                int gems = Resource(game, "gems") - 2;
                 GachaPrizesModel[] won = null;
                 spins.Launch("LUCKY_SPIN", prizes => won = prizes, code => Assert.Fail("spin failed: " + code));
                 game.Wait(0.5f);
 
                 GachaPrizesModel prize = won.Single();
+                Assert.Equal(zaltanix.coreserver.gachas.GachaType.RESOURCES, prize.Type);
                 Assert.Equal("gems", prize.json);
-                Assert.Equal(gems - 2 + prize.value, Resource(game, "gems"));
+                Assert.Equal(gems + prize.value, Resource(game, "gems"));
                 Assert.Equal(0, Resource(game, "tickets"));
+            }
+        }
+
+        [Fact]
+        public void AnItemMovedInItsInventoryIsMovedOnTheServer() {
+            string playerPrefs = Path.Combine(_folder, Guid.NewGuid().ToString("N"));
+            string userId;
+            using(BootedGame game = Boot(playerPrefs)) {
+                userId = Player(game).id_user;
+                // the free chest gives a GOLDEN_CART, which goes to the first slot of the storage
+                string chestId = game.container.ResolveId<IGameDynamicModel>("localplayer").FreeChests.Single();
+                OtherDevice(game, "ChestsService/OpenInstantly", new JObject { ["session"] = game.container.Resolve<CoreServerSettings>().session, ["id"] = chestId, ["time"] = "0" });
+            }
+            using(BootedGame game = Boot(playerPrefs)) {
+                Inventory storage = game.container.Resolve<IWarehouse<Inventory>>().Find("STORAGE");
+                string itemId = storage.GetItemBySlotPosition(0).Id;
+
+                Assert.Equal(ErrorCodes.ItemsNone, game.container.Resolve<ItemSystem>().MoveOrSwap("STORAGE", 0, "STORAGE", 2));
+                game.Wait(0.5f);
+
+                Assert.Equal(itemId, storage.GetItemBySlotPosition(2).Id);
+                Assert.Null(storage.GetItemBySlotPosition(0));
+                GameServer.UserRecord.SlotRecord slot = GameServer.Server.Users.Find(userId).inventories["STORAGE"].slots.Single();
+                Assert.Equal(2, slot.position);
+                Assert.Equal(itemId, slot.itemId);
             }
         }
 

@@ -10,7 +10,8 @@ using Zenject;
 
 namespace Host {
     // the framework area's part of the kernel root: the server features' systems (quests, chests, inbox,
-    // friends, seasons, statistics, funnel, gacha spins, social sign-in) and the remote push token request
+    // friends, seasons, statistics, funnel, gacha spins, social sign-in), the warehouses the splash's
+    // TaskInitWarehouses fills (items, inventories, players, arenas) and the remote push token request
     public static partial class SplashScene {
         static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext) {
             rootContext.Installers.Add(kernelRoot.AddComponent<DIQuestsSystemInstaller>());
@@ -21,6 +22,9 @@ namespace Host {
             rootContext.Installers.Add(kernelRoot.AddComponent<DIStatisticsSystemInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DIGachaInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DIAuthenticationSystemInstaller>());
+            rootContext.Installers.Add(kernelRoot.AddComponent<DIItemInstaller>());
+            rootContext.Installers.Add(kernelRoot.AddComponent<DIPlayerInstaller>());
+            rootContext.Installers.Add(kernelRoot.AddComponent<DIArenaInstaller>());
             rootContext.ScriptableObjectInstallers.Add(Resources.Load<FunnelSystemInstaller>("FunnelSettingsInstaller"));
 
             SceneObjects.AddChild(kernelRoot, "RemotePush").AddComponent<PushTokenRRequestService>();

@@ -1,4 +1,5 @@
 using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zenject;
 
 namespace zaltanix.game {
@@ -10,6 +11,8 @@ namespace zaltanix.game {
             Container.Bind<ItemSystem>().AsSingle();
 
             Container.Bind<Inventory>();
+            Container.Bind<IWarehouse<Item>>().To<ItemWarehouse>().AsSingle();
+            Container.Bind<IWarehouse<Inventory>>().To<InventoryWarehouse>().AsSingle();
         }
     }
 }

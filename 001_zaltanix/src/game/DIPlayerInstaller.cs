@@ -1,4 +1,5 @@
 using zaltanix.corebase;
+using Zaltanix.Core.Game.Base.Warehouses;
 using Zenject;
 
 namespace zaltanix.game
@@ -8,6 +9,7 @@ namespace zaltanix.game
         public override void InstallBindings()
         {
             Container.Bind<Player>();
+            Container.Bind<IWarehouse<Player>>().To<PlayerWarehouse>().AsSingle();
         }
     }
 }
