@@ -328,6 +328,20 @@ namespace Tests {
         }
 
         [Fact]
+        public void TheSocialSignInIsTriedOnceAndNotSignedInTheLoginGoesOnUnlinked() {
+            string playerPrefs = Path.Combine(_folder, Guid.NewGuid().ToString("N"));
+            using(BootedGame game = Boot(playerPrefs)) {
+                Assert.Contains("Social.localUser.Authenticate: not signed in", game.log);
+                Assert.True(PlayerPrefsX.GetBool("HasTriedAuthentication", false));
+                Assert.False(game.container.ResolveId<UserModel>("localplayer").IsUserModelLinked);
+                Assert.DoesNotContain(game.log, line => line.StartsWith("Call ") && line.Contains("User/CheckLink"));
+            }
+            using(BootedGame game = Boot(playerPrefs)) {
+                Assert.DoesNotContain("Social.localUser.Authenticate: not signed in", game.log);
+            }
+        }
+
+        [Fact]
         public void ARequestedPushTokenReachesTheServer() {
             using(BootedGame game = Boot()) {
                 game.container.Resolve<IMessageBusGlobalSubscriber>().Notify(new EventRequestToken());
