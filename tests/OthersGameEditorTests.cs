@@ -55,8 +55,9 @@ namespace Tests {
             Tap("CoreServer");
             Assert.Contains("Not sent", GUI.LastFrameLabels);
             Tap("Echo");
-            Assert.Contains(_game.log, line => line.StartsWith("Call ") && line.Contains("/Test/Echo") && line.Contains("Echo test string"));
+            Assert.Contains("Sent, not replied", GUI.LastFrameLabels);
             _game.Wait(0.5f);
+            Assert.Contains(_game.log, line => line.StartsWith("Call ") && line.Contains("/Test/Echo") && line.Contains("Echo test string"));
             Assert.Contains("echo success", GUI.LastFrameLabels);
 
             GameServer.Server.Stop();
@@ -80,21 +81,25 @@ namespace Tests {
         }
 
         [Fact]
-        public void ThePlayerMenuRegistersANewUserAndRelogsTheFormerOne() {
-            UserModel player = _game.container.ResolveId<UserModel>("localplayer");
-            string firstUser = player.id_user;
+        public void ThePlayerMenuRegistersANewUserThenLogsTheFormerOneInAgain() {
+            string firstUser = _game.container.ResolveId<UserModel>("localplayer").id_user;
             Tap("Player");
             Assert.Contains("ID: " + firstUser, GUI.LastFrameLabels);
 
+            int from = _game.log.Count;
             Tap("Register");
             _game.Wait(5);
+            Assert.Contains(_game.LogFrom(from), line => line.StartsWith("Call ") && line.Contains("/User/Register"));
             string secondUser = _game.container.ResolveId<UserModel>("localplayer").id_user;
             Assert.NotEqual(firstUser, secondUser);
-            Assert.Contains(_game.log, line => line.StartsWith("Call ") && line.Contains("/User/Register"));
-
-            Tap("Player");
-            Tap("Player");
             Assert.Contains("ID: " + secondUser, GUI.LastFrameLabels);
+
+            // the user id field still holds the id the menu showed when it opened
+            from = _game.log.Count;
+            Tap("Relogin");
+            _game.Wait(5);
+            Assert.Contains(_game.LogFrom(from), line => line.StartsWith("Call ") && line.Contains("/User/Login"));
+            Assert.Equal(firstUser, _game.container.ResolveId<UserModel>("localplayer").id_user);
         }
     }
 }

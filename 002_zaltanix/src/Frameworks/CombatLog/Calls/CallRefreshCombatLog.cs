@@ -21,6 +21,7 @@ namespace Zaltanix.Frameworks.CombatLog.Calls
         public string UserId { set { AddParameter("id_user", value); } }
         public int Time { set { AddParameter("time", value); } }
 
+        [Inject]
         public void Initialize()
         {
             command = "CombatLog/RefreshData";
