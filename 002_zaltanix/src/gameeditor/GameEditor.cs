@@ -18,7 +18,7 @@ namespace zaltanix.gameeditor
 		private readonly List<IGameEditorMenu> _menus = new List<IGameEditorMenu>();
 		private readonly Stack<IGameEditorMenu> _openMenus = new Stack<IGameEditorMenu>();
 
-		public IGameEditorMenu currentMenu
+		private IGameEditorMenu currentMenu
 		{
 			get { return _openMenus.Count > 0 ? _openMenus.Peek() : null; }
 		}

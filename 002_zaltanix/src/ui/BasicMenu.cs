@@ -49,8 +49,6 @@ namespace zaltanix.ui
 			get { return uiElement.isVisible; }
 		}
 
-		public bool hasFocus { get; private set; }
-
 		/// <summary>
 		/// Called by MenuController before the menu is shown as the main menu.
 		/// </summary>
@@ -82,13 +80,11 @@ namespace zaltanix.ui
 
 		public virtual void Hide()
 		{
-			hasFocus = false;
 			uiElement.Hide(false);
 		}
 
 		public virtual void HideNow()
 		{
-			hasFocus = false;
 			uiElement.Hide(true);
 		}
 
@@ -112,7 +108,6 @@ namespace zaltanix.ui
 
 		private void SetFocus(bool focus)
 		{
-			hasFocus = focus;
 			CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
 			if (canvasGroup != null)
 			{
