@@ -92,10 +92,10 @@ namespace Host {
             foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
                 if(transform.parent == null && Visible(transform)) {
                     StringBuilder lines = new StringBuilder();
+                    DescribeObject(transform.gameObject, "", lines);
                     foreach(Transform child in transform) {
                         DescribeTree(child, child.name, lines);
                     }
-                    DescribeObject(transform.gameObject, "", lines);
                     if(lines.Length > 0) {
                         screen.Append(transform.name).Append('\n').Append(lines);
                     }
@@ -115,7 +115,8 @@ namespace Host {
         static partial void TapGui(string label, ref bool tapped);
         static partial void DescribeGui(StringBuilder screen);
 
-        // the game's input filter may drop a UI click (the features area's file)
+        // the input filter of the game (a tutorial may hold the input): clears allowed when it refuses the object
+        // (StartFeatures.cs)
         static partial void FilterTap(GameObject target, ref bool allowed);
 
         private static bool TapObject(GameObject target) {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using zaltanix;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
@@ -8,17 +7,15 @@ using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.quests;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.controllers;
-using zaltanix.kernel;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.Kernel;
 using Zaltanix.Server.Engine.Events;
 using UnityEngine;
 using Xunit;
-using Zenject;
 
 namespace Tests {
     // the game server's client through the start: login, the engine's error paths and the static data's check
-    public sealed partial class ServerTests : IDisposable {
+    public sealed class ServerTests : IDisposable {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
 
         public ServerTests() {
@@ -105,6 +102,24 @@ namespace Tests {
                 Assert.True(failed);
                 Assert.Equal(ErrorCodes.ConnectionError, call.errorCode);
                 Assert.Equal(ErrorCodes.ConnectionError, serverError.ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void ALostSessionRestartsTheGameWhichLogsInAgain() {
+            using(BootedGame game = new BootedGame(NewPlayerPrefsFolder())) {
+                game.Wait(5);
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Zaltanix.IdleMarket.Tasks.TaskRestartOnSessionLost>());
+                CoreServerSettings settings = game.container.Resolve<CoreServerSettings>();
+                settings.session = "lost";
+                int from = game.log.Count;
+
+                game.container.Resolve<CallFactory>().Create<CallProgressSet>().Call();
+                game.Wait(3);
+
+                Assert.Contains(game.LogFrom(from), line => line.StartsWith("Call ") && line.Contains("/User/Login"));
+                Assert.Contains("EnterTasks: TaskRefreshSplashScreen", game.LogFrom(from));
+                Assert.NotEqual("lost", settings.session);
             }
         }
 
