@@ -64,6 +64,7 @@ namespace Host {
             SceneObjects.AddTask<TaskInjectStaticModels>(enterTasks);
             SceneObjects.AddTask<TaskTrackAppLaunch>(enterTasks);
             SceneObjects.AddTask<TaskLoadSave>(enterTasks);
+            SceneObjects.AddTask<TaskInitWarehouses>(enterTasks);
             Inspector.Set(SceneObjects.AddTask<TaskInitUserInfo>(enterTasks), "_splashScreen", splashScreen);
             TaskRefreshSplashScreen refreshSplashScreen = SceneObjects.AddTask<TaskRefreshSplashScreen>(enterTasks);
             refreshSplashScreen.splashScreen = splashScreen;
