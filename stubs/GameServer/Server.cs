@@ -54,9 +54,9 @@ namespace GameServer
         /// </summary>
         public static void Start(string resourcesPath, string dataPath = null)
         {
+            Stop();
             lock (Lock)
             {
-                Stop();
                 JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(resourcesPath, "CoreServerSettings.json")));
                 Uri serverUrl = new Uri((string)settings["serverURL"]);
                 _serverHash = (string)settings["serverHash"] ?? "";
@@ -68,10 +68,10 @@ namespace GameServer
                 _commands = FindCommands();
 
                 BaseUrl = "http://127.0.0.1:" + serverUrl.Port + "/";
-                _listener = new HttpListener();
-                _listener.Prefixes.Add(BaseUrl);
-                _listener.Start();
-                HttpListener listener = _listener;
+                HttpListener listener = new HttpListener();
+                listener.Prefixes.Add(BaseUrl);
+                listener.Start();
+                _listener = listener;
                 _thread = new Thread(() => Serve(listener)) { IsBackground = true, Name = "GameServer" };
                 _thread.Start();
                 Console.WriteLine("[GameServer] listening on " + BaseUrl + " (" + _commands.Count + " commands, users in " + dataPath + ")");
@@ -80,17 +80,22 @@ namespace GameServer
 
         public static void Stop()
         {
+            HttpListener listener;
+            Thread thread;
             lock (Lock)
             {
-                if (_listener == null)
-                {
-                    return;
-                }
-                _listener.Close();
+                listener = _listener;
+                thread = _thread;
                 _listener = null;
-                _thread.Join();
                 _thread = null;
             }
+            if (listener == null)
+            {
+                return;
+            }
+            // outside the lock: a call being answered may wait for it
+            listener.Close();
+            thread.Join();
         }
 
         private static void Serve(HttpListener listener)
@@ -106,7 +111,14 @@ namespace GameServer
                 {
                     return; // closed by Stop
                 }
-                Respond(context);
+                try
+                {
+                    Respond(context);
+                }
+                catch (Exception exception) when (exception is ObjectDisposedException || exception is HttpListenerException || exception is IOException)
+                {
+                    return; // stopped while answering
+                }
             }
         }
 
