@@ -66,11 +66,12 @@ namespace Tests {
         public void AfterTimeAwayTheMarketEarnsWhatItWouldHaveProduced() {
             using(BootedGame game = new BootedGame()) {
                 EnterGame(game);
-                // the welcome back waits for the tutorials, which a player ends by taps
+                // the welcome back waits for the tutorials, which a player ends by taps (the last one unlocks the input)
                 TutorialSystem tutorials = UnityEngine.Object.FindObjectOfType<GameplaySystem>().TutorialSystem;
                 foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
                     tutorials.Complete(tutorial);
                 }
+                tutorials.UnlockInput();
                 game.Wait(5);
 
                 // away for an hour: the game restarts and, on entering the market again, offers what it earned
