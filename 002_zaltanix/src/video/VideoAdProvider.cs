@@ -7,7 +7,7 @@ namespace zaltanix.video
     /// Base of the components that play rewarded videos through an ad network. The network's
     /// answers come back through the actions: OnVideoFinishedAction(provider, rewarded) when the
     /// video closes, OnVideoPlaybackFailed when it cannot play, and OnVideoReceivedAction or
-    /// OnVideoNotReceivedAction when the availability changes.
+    /// OnVideoNotReceivedAction when the availability changes. Destroying the component disposes it.
     /// </summary>
     public abstract class VideoAdProvider : MonoBehaviour, IVideoAdProvider
     {
@@ -35,5 +35,11 @@ namespace zaltanix.video
         public abstract bool ShowOfferWall();
 
         public abstract bool IsOfferwallAvailable();
+
+        // the network's callbacks end with the component
+        private void OnDestroy()
+        {
+            Dispose();
+        }
     }
 }
