@@ -15,6 +15,10 @@ namespace Host {
             // a label or box of that text takes no press: the press is still waiting
             tapped = !GUI.PendingPresses.Contains(label);
             GUI.PendingPresses.Clear();
+            if(tapped) {
+                // what the press changed shows on the next GUI pass
+                Engine.RunFrame(0);
+            }
         }
 
         static partial void DescribeGui(StringBuilder screen) {

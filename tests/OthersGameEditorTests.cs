@@ -40,13 +40,10 @@ namespace Tests {
             Assert.Contains("Current SceneController", GUI.LastFrameLabels);
             Assert.Contains(_game.kernel.currentScene.sceneControllerName, GUI.LastFrameLabels);
             Tap("TestUI2");
-            _game.Wait(0.1f);
             Assert.Contains("Test Settings 2", GUI.LastFrameLabels);
             Tap("Back");
-            _game.Wait(0.1f);
             Assert.Contains("Test Settings", GUI.LastFrameLabels);
             Tap("TestUI");
-            _game.Wait(0.1f);
             Assert.DoesNotContain("Test Settings", GUI.LastFrameLabels);
         }
 
@@ -70,7 +67,6 @@ namespace Tests {
         public void TheInAppMenuBuysThroughTheStoreWhichLeavesItUnpaid() {
             Tap("InApp");
             Tap("▷ InApps");
-            _game.Wait(0.1f);
             Tap("GEMS_1(GEMS_1)");
             _game.Wait(0.5f);
 
