@@ -5,7 +5,7 @@ namespace Tests {
     public class BuildingSystemTests {
         // UserController prices a conversion from premium through BuildingSystem.GetPremiumForResource, on the
         // resources of the static data: the market sells no resource for premium, so it is refused and costs nothing
-        [Fact(Skip = "runs once the start builds the login chain (host/Scenes/SplashScene.Server.cs) and installs DIBuildingInstaller in the root")]
+        [Fact]
         public void ConvertingPremiumIntoAResourceThatIsNotForSaleIsRefusedAndSpendsNothing() {
             using(BootedGame game = new BootedGame()) {
                 game.Wait(10);
