@@ -62,6 +62,19 @@ namespace Tests {
             game.Wait(0.5f);
         }
 
+        // opens the menu of a zone of the market, then pauses the market, so that no customer pays while the
+        // test counts the money (the HUD's pause button stays under the menu)
+        private static void OpenPaused(BootedGame game, string zone) {
+            Tap(game, zone);
+            Tap(game, "PauseButton");
+        }
+
+        // what the money pays for shows on the price buttons within a second
+        private static void SetMoney(BootedGame game, double money) {
+            Market.GetModel().money = money;
+            game.Wait(1.5f);
+        }
+
         private static void AssertOnScreen(string line) {
             string screen = Start.Screen();
             Assert.True(screen.Contains(line), "the screen lacks " + line + ":\n" + screen);
@@ -96,10 +109,10 @@ namespace Tests {
                 Assert.False(bakery.IsBuilt);
                 double buildCost = bakery.GetLevelUpPriceForLevel(0);
                 double upgradeCost = bakery.GetLevelUpPriceForLevel(1);
-                Market.GetModel().money = buildCost + upgradeCost;
 
-                Tap(game, "BAKERY");
+                OpenPaused(game, "BAKERY");
                 Assert.Equal("SellingPointMenu", Ui.CurrentMenu.name);
+                SetMoney(game, buildCost + upgradeCost);
                 Tap(game, "ShopLevelUpButton");
                 Assert.Equal(1, bakery.level);
                 Tap(game, "ShopLevelUpButton");
@@ -114,9 +127,9 @@ namespace Tests {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel fruit = Market.GetGeneratorModel("FRUIT");
                 int employees = fruit.TotalEmployees;
-                Market.GetModel().money = fruit.GetCostNextEmployee() + 1;
 
-                Tap(game, "FRUIT");
+                OpenPaused(game, "FRUIT");
+                SetMoney(game, fruit.GetCostNextEmployee() + 1);
                 Tap(game, "ShopHireButton");
                 Assert.Equal(employees + 1, fruit.TotalEmployees);
                 Assert.Equal(1, Market.GetMoney(), 6);
@@ -130,10 +143,10 @@ namespace Tests {
                 GeneratorModel parking = Market.GetParkingModel();
                 int slots = parking.TotalEmployees;
                 int marketing = parking.level;
-                Market.GetModel().money = parking.GetCostNextEmployee() + 1 + parking.GetLevelUpPrice();
 
-                Tap(game, "PARKING");
+                OpenPaused(game, "PARKING");
                 Assert.Equal("ParkingMenu", Ui.CurrentMenu.name);
+                SetMoney(game, parking.GetCostNextEmployee() + 1 + parking.GetLevelUpPrice());
                 Tap(game, "ParkingExpandButton");
                 Assert.Equal(slots + 1, parking.TotalEmployees);
                 Tap(game, "ParkingMarketingButton");
@@ -147,10 +160,10 @@ namespace Tests {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel checkout = Market.GetGeneratorModel("CHECKOUT1");
                 int level = checkout.level;
-                Market.GetModel().money = checkout.GetLevelUpPrice();
 
-                Tap(game, "CHECKOUT1");
+                OpenPaused(game, "CHECKOUT1");
                 Assert.Equal("CheckoutMenu", Ui.CurrentMenu.name);
+                SetMoney(game, checkout.GetLevelUpPrice());
                 Tap(game, "CheckoutLevelUpButton");
                 Assert.Equal(level + 1, checkout.level);
                 AssertOnScreen("CheckoutMenu/Body/Level \"" + (level + 1) + "\"");
@@ -161,10 +174,10 @@ namespace Tests {
         public void AShopResearchInTheOfficeRaisesItsLevel() {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel fruit = Market.GetGeneratorModel("FRUIT");
-                Market.GetModel().money = fruit.NextLevelResearchCost;
 
-                Tap(game, "OFFICE");
+                OpenPaused(game, "OFFICE");
                 Assert.Equal("OfficeManagerMenu", Ui.CurrentMenu.name);
+                SetMoney(game, fruit.NextLevelResearchCost);
                 Tap(game, "Research_FRUIT");
                 Assert.Equal(1, fruit.researchLevel);
                 Assert.Equal(0, Market.GetMoney(), 6);
@@ -280,8 +293,8 @@ namespace Tests {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
                 double price = bakery.GetLevelUpPrice();
-                Market.GetModel().money = price - 1;
-                Tap(game, "BAKERY");
+                OpenPaused(game, "BAKERY");
+                SetMoney(game, price - 1);
                 MarketButton levelUp = GameObject.Find("ShopLevelUpButton").GetComponent<MarketButton>();
                 ButtonPriceReactive priceButton = levelUp.GetComponentInChildren<ButtonPriceReactive>();
 
@@ -291,8 +304,7 @@ namespace Tests {
                 Assert.Equal(price - 1, Market.GetMoney());
                 Assert.Equal(0, bakery.level);
 
-                Market.GetModel().money = price;
-                game.Wait(1.5f);
+                SetMoney(game, price);
                 Assert.True(levelUp.interactable);
 
                 priceButton.ShowAsMaxReached();
@@ -305,6 +317,7 @@ namespace Tests {
         [Fact]
         public void TheWelcomeBackMenuAddsTheEarningsOnceOrMultipliedAfterTheVideo() {
             using(BootedGame game = BootToMarket()) {
+                Tap(game, "PauseButton");
                 int closed = 0;
                 Market.GetModel().money = 100;
                 Market.GetModel().moneyPending = 5000;
