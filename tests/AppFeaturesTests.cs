@@ -1,0 +1,368 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Scripts.Events;
+using Host;
+using HedgehogTeam.EasyTouch;
+using Zaltanix.Core.Game.Audio;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Tutorial;
+using Zaltanix.IdleMarket.Utils;
+using Zaltanix.Kernel;
+using Zaltanix.Messaging;
+using Zaltanix.Server.Engine.Events;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Tests {
+    // step F: the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
+    // cross-promotion from the start, and the rules of the tutorial and of the analytics of the server calls
+    public class AppFeaturesTests {
+        private const string GameEntered = "Kernel: scene Market - Game entered";
+
+        [Fact]
+        public void ANewGamePlaysTheBasicTutorialHoldingInputAndCameraThenSavesItAndGoesOn() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGame(game);
+                TutorialsController tutorials = UnityEngine.Object.FindObjectOfType<TutorialsController>();
+                CameraMovementController camera = UnityEngine.Object.FindObjectOfType<CameraMovementController>();
+                Assert.Equal(ETutorial.Basic, tutorials.CurrentTutorial);
+                Assert.True(camera.IsLocked);
+                Assert.False(Start.Tap("PauseButton"), "the input was not locked");
+
+                // the tutorial's customer pays: the last step is saved on the device and on the server
+                WaitFor(game, () => PlayerPrefs.GetInt("Basic") == 3, 180);
+                WaitFor(game, () => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"") && line.Contains("\"currentLevel\":3")), 5);
+                Assert.Equal(ETutorial.UpgradeShop, tutorials.CurrentTutorial);
+                Assert.True(Start.Tap("PauseButton"), "the input stayed locked");
+                Assert.True(Start.Tap("PauseButton"));
+
+                // the next start does not play it again
+                Start.Quit();
+                int from = game.log.Count;
+                Start.Boot(game.persistentDataPath);
+                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+                Assert.Contains("#Tutorial# Basic is already completed.", game.log.Skip(from));
+                Assert.Equal(ETutorial.UpgradeShop, UnityEngine.Object.FindObjectOfType<TutorialsController>().CurrentTutorial);
+            }
+        }
+
+        [Fact]
+        public void TutorialsStartInTheirOrderAReachedGoalCompletesOneAndOnlyItsLastStepGoesToTheServer() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = EnterGame(game);
+                TutorialSystem tutorials = Gameplay.TutorialSystem;
+
+                Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
+                Assert.Contains("#Tutorial# Tutorial UpgradeShop is not yet completed.", game.log);
+
+                // a fruit shop upgraded before its tutorial counts as the tutorial done
+                int from = game.log.Count;
+                market.zones["FRUIT"].level = 2;
+                Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeShop));
+                Assert.True(tutorials.IsCompleted(ETutorial.UpgradeShop));
+                Assert.True(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
+                game.Wait(1);
+                List<string> progressCalls = game.log.Skip(from).Where(line => line.Contains("/Progress/Set")).ToList();
+                Assert.Equal(new[] { "\"chapter\":\"UpgradeShop\",\"current_level\":2" }, progressCalls.Select(line => line.Substring(line.IndexOf("\"chapter\""), 41)));
+            }
+        }
+
+        [Fact]
+        public void TheServersProgressCompletesATutorialAndAnUnfinishedOneReplaysItsLastStep() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGame(game);
+                Gameplay.TutorialSystem.Complete(ETutorial.Basic);
+                WaitFor(game, () => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"")), 5);
+                Start.Quit();
+
+                // this device forgets Basic (the server has it), and has UpgradeShop half done (the server has not)
+                PlayerPrefs.DeleteKey("Basic");
+                PlayerPrefs.SetInt("UpgradeShop", 1);
+                PlayerPrefs.Save();
+                int from = game.log.Count;
+                Start.Boot(game.persistentDataPath);
+                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+
+                TutorialSystem tutorials = Gameplay.TutorialSystem;
+                Assert.True(tutorials.IsCompleted(ETutorial.Basic));
+                Assert.Contains("#Tutorial# Tutorial Basic progress is at 3", game.log.Skip(from));
+                Assert.Equal(ETutorial.UpgradeShop, UnityEngine.Object.FindObjectOfType<TutorialsController>().CurrentTutorial);
+                Assert.Contains("#Tutorial# Tutorial UpgradeShop as uncomplete.", game.log.Skip(from));
+            }
+        }
+
+        [Fact]
+        public void TheBakeryAndEvolutionTutorialsStartWhenTheMoneyReachesThem() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = EnterGame(game);
+                TutorialSystem tutorials = Gameplay.TutorialSystem;
+                foreach(ETutorial tutorial in new[] { ETutorial.Basic, ETutorial.UpgradeShop, ETutorial.UpgradeParking, ETutorial.UpgradeCheckout, ETutorial.MoneyVans }) {
+                    tutorials.Complete(tutorial);
+                }
+                tutorials.FinishTutorial(tutorials.Controller.CurrentTutorial);
+                TutorialsController controller = tutorials.Controller;
+
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["BAKERY"].BuildCost - market.money);
+                Assert.Equal(ETutorial.BuildBackery, controller.CurrentTutorial);
+
+                game.Wait(1);
+                Gameplay.MarketSystem.LevelUpGenerator("BAKERY");
+                Assert.True(tutorials.IsCompleted(ETutorial.BuildBackery));
+                Assert.False(controller.IsPlayingAnyTutorial);
+
+                Gameplay.MarketSystem.AddMoneyAmount(Resolve<Zaltanix.IdleMarket.Model.MarketGameStaticModel>().GetMarketEvolutionFor(1).price);
+                Assert.Equal(ETutorial.Evolution, controller.CurrentTutorial);
+            }
+        }
+
+        [Fact]
+        public void AStartAPurchaseAndABuildSendTheAnalyticsTheirCodeBuilds() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = EnterGameAfterTutorials(game);
+                string userId = Resolve<zaltanix.corebase.user.UserModel>("localplayer").Id;
+
+                // the start: the user and the first session of the day, and every server call
+                Assert.Contains("AppsFlyer.setCustomerUserID " + userId, game.log);
+                Assert.Contains("AppsFlyer.trackRichEvent SESSION {gems=10, tickets=0}", game.log);
+                Assert.Contains("GameAnalytics.NewDesignEvent Server:Calls:Success:USER_REGISTER", game.log);
+
+                // a purchase with gems: a premium research card
+                Assert.True(Start.Tap("EpicResearchButton"));
+                game.Wait(1);
+                Assert.True(Start.Tap("Upgrade_SHOP_SPEED_MULT"));
+                game.Wait(2);
+                Assert.Contains("GameAnalytics.NewResourceEvent Sink gems 10 EPIC_CARDS SHOP_SPEED_MULT", game.log);
+                Assert.Contains("AppsFlyer.trackRichEvent af_spent_credits {af_price=10, af_content_type=EPIC_CARDS, af_content_id=SHOP_SPEED_MULT}", game.log);
+
+                // a shop built: the market's progression and the achievement
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["BAKERY"].BuildCost);
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("BAKERY"));
+                Assert.Contains("GameAnalytics.NewProgressionEvent Start MARKET_0:BAKERY score=0", game.log);
+                Assert.Contains("GameAnalytics.NewDesignEvent Progress:Start:Shop:MARKET_0:BAKERY 0", game.log);
+                Assert.Contains("AppsFlyer.trackRichEvent af_achievement_unlocked {af_description=BAKERY}", game.log);
+                Assert.Contains("Social.ReportProgress(<GOOGLE_PLAY_ACHIEVEMENT_ID_BAKERY>, 100): not signed in", game.log);
+                Assert.True(Resolve<Zaltanix.Frameworks.Achievements.Systems.IAchievementSystem>().IsUnlocked("BAKERY"));
+            }
+        }
+
+        [Fact]
+        public void TheCallsAnalyticsSkipTheNoneCodesAndReportConnectionServerAndClientFailures() {
+            using(BootedGame game = new BootedGame()) {
+                game.Wait(1);
+                IMessageBusGlobalSubscriber bus = game.container.Resolve<IMessageBusGlobalSubscriber>();
+                CallBase call = game.container.Resolve<CallFactory>().Create<Zaltanix.IdleMarket.Calls.CallClaimVideoPrize>();
+                int from = game.log.Count;
+
+                bus.Notify(new CallServerErrorEvent(call, 200));
+                Assert.Empty(game.log.Skip(from));
+
+                bus.Notify(new CallServerErrorEvent(call, 4));
+                Assert.Equal(new[] {
+                    "GameAnalytics.NewErrorEvent Debug Failed to send call /Video/ClaimPrize to the server due to connection problems.",
+                    "GameAnalytics.NewDesignEvent Server:Calls:Connection Error:_Video_ClaimPrize" }, game.log.Skip(from));
+
+                from = game.log.Count;
+                bus.Notify(new CallServerErrorEvent(call, 803, "{\"result\":2,\"errorCode\":803}"));
+                Assert.Equal(new[] {
+                    "#Assertion# Server call /Video/ClaimPrize failed with error InAppInvalidReceipt. (expected 0, got 803)",
+                    "GameAnalytics.NewDesignEvent Server:Calls:Server Failure:VIDEO_CLAIMPRIZE:InAppInvalidReceipt" }, game.log.Skip(from));
+
+                from = game.log.Count;
+                bus.Notify(new CallClientErrorEvent(call, new Exception("no reply"), ""));
+                bus.Notify(new CallClientErrorEvent(call, new Exception("a proxy page"), "<html>proxy</html>"));
+                bus.Notify(new CallClientErrorEvent(call, new Exception("bad json"), "{oops"));
+                List<string> client = game.log.Skip(from).ToList();
+                Assert.Equal("GameAnalytics.NewErrorEvent Debug Client failed to process reply for call /Video/ClaimPrize. Empty reply received.", client[0]);
+                Assert.Equal("GameAnalytics.NewErrorEvent Debug Client failed to connect with server to send a call due to a proxy.", client[2]);
+                Assert.StartsWith("GameAnalytics.NewErrorEvent Critical Client failed to process reply for call /Video/ClaimPrize.\nException:bad json", client[4]);
+                Assert.Equal("GameAnalytics.NewDesignEvent Server:Calls:Client Critical Failure:VIDEO_CLAIMPRIZE", client[5]);
+            }
+        }
+
+        [Fact]
+        public void TheAppInTheBackgroundSchedulesItsNotificationsAndBackItRefreshesTheSessionOrPastTheLimitRestarts() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGameAfterTutorials(game);
+                List<string> events = new List<string>();
+                IMessageBus bus = Resolve<IMessageBus>();
+                bus.Subscribe<GameGoesToBackgroundEvent>(e => events.Add("background"));
+                bus.Subscribe<GameReturnsFromBackgroundEvent>(e => events.Add("back"));
+                CoreServerSettings serverSettings = Resolve<CoreServerSettings>();
+                string session = serverSettings.session;
+                int from = game.log.Count;
+
+                Start.Background(30);
+
+                Assert.Equal(new[] { "background", "back" }, events);
+                Assert.Contains(game.log.Skip(from), line => line.StartsWith("#LocalNotification# Scheduled MANAGER at "));
+                Assert.Contains("#LocalNotification# Cancelled 1 scheduled notifications.", game.log.Skip(from));
+                WaitFor(game, () => game.log.Skip(from).Contains("Sessions refreshed correctly."), 10);
+                Assert.NotEqual(session, serverSettings.session);
+                Assert.DoesNotContain("RestartManager: restarting the game", game.log);
+
+                // away longer than KernelSettings.maxMinimizedDuration (60 s): the game starts again
+                Start.Background(61);
+                Assert.Contains("RestartManager: restarting the game", game.log);
+                WaitFor(game, () => game.log.Count(line => line == GameEntered) == 2, 120);
+            }
+        }
+
+        [Fact]
+        public void AShopBuiltAsksForAReviewOnceAndAcceptingOpensTheStorePage() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = EnterGameAfterTutorials(game);
+                ReviewSystem review = Resolve<ReviewSystem>();
+                // as the tutorial's AskForGooglePlayReview action leaves it
+                review.HasToAskForReviewOnShopBuild = true;
+
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["BAKERY"].BuildCost);
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("BAKERY"));
+                game.Wait(1);
+                Assert.True(Start.Tap("BinaryChoiceAcceptButton"));
+
+                Assert.Contains("Application.OpenURL: market://details?id=YOUR_PACKAGE_NAME", game.log);
+                Assert.True(review.HasReviewed);
+                Assert.Equal(1, review.AskCount);
+
+                // reviewed: the next shop built asks no more
+                game.Wait(1);
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["MEAT"].BuildCost);
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("MEAT"));
+                Assert.Contains("#Review# User has already reviewed the game. Ignoring review request.", game.log);
+                Assert.Equal(1, review.AskCount);
+            }
+        }
+
+        [Fact]
+        public void SwipesPanAndPinchesZoomTheCameraInsideItsBoundsUnlessATutorialLocksIt() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGame(game);
+                CameraMovementController movement = UnityEngine.Object.FindObjectOfType<CameraMovementController>();
+                Camera camera = movement.GetComponent<Camera>();
+                game.Wait(1);
+
+                // the Basic tutorial holds the camera on its car
+                Vector3 held = movement.transform.position;
+                Swipe(400);
+                Assert.Equal(held, movement.transform.position);
+
+                Gameplay.TutorialSystem.Complete(ETutorial.Basic);
+                Gameplay.TutorialSystem.FinishTutorial(ETutorial.Basic);
+                Gameplay.TutorialSystem.UnlockCamera();
+                Assert.False(movement.IsLocked);
+                Vector3 start = movement.transform.position;
+                Swipe(20);
+                game.Wait(1);
+                Assert.True(movement.transform.position.x < start.x, "a swipe to the right did not move the view");
+                Assert.Equal(start.y, movement.transform.position.y, 4);
+
+                // a long swipe stops at the bounds
+                Swipe(100000);
+                game.Wait(1);
+                Assert.Equal(movement.BottomLeftPoint.position.x, movement.transform.position.x, 4);
+
+                float size = camera.orthographicSize;
+                EasyTouch.Raise(EasyTouch.GestureEvent.Pinch, new Gesture());
+                EasyTouch.Raise(EasyTouch.GestureEvent.PinchIn, new Gesture { deltaPinch = 100 });
+                EasyTouch.Raise(EasyTouch.GestureEvent.PinchEnd, new Gesture());
+                Assert.True(camera.orthographicSize > size, "pinching in did not zoom out");
+            }
+        }
+
+        [Fact]
+        public void MusicAndEffectsPlayOnTheirCategoriesAndAMutedCategoryStaysSilent() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGameAfterTutorials(game);
+                Assert.True(Start.Tap("FAQButton"));
+                Assert.Equal(1f, PlayingVolume("ui_open_popup"));
+                Assert.Equal(1f, PlayingVolume("music_market"));
+
+                // effects muted on this device: the next start plays them silent, the music still sounds
+                PlayerPrefs.SetInt("AUDIO_MUTE_" + (int)AudioSystem.ECategory.Effect, 1);
+                Start.Quit();
+                int from = game.log.Count;
+                Start.Boot(game.persistentDataPath);
+                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+                Gameplay.TutorialSystem.UnlockInput();
+                Assert.True(Resolve<AudioSystem>().IsMute(AudioSystem.ECategory.SFX));
+                Assert.True(Start.Tap("FAQButton"));
+                Assert.Equal(0f, PlayingVolume("ui_open_popup"));
+                Assert.Equal(1f, PlayingVolume("music_market"));
+            }
+        }
+
+        [Fact]
+        public void TheCrossPromotionWidgetShowsItsCampaignCountsImpressionAndClickAndOpensTheStore() {
+            using(BootedGame game = new BootedGame()) {
+                EnterGameAfterTutorials(game);
+                int from = game.log.Count;
+
+                Assert.True(Start.Tap("MoreGamesButton"));
+                WaitFor(game, () => GameObject.Find("ZensabexWidget") != null, 10);
+                WaitFor(game, () => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterImpression")), 5);
+                Assert.Contains(game.log.Skip(from), line => line.Contains("/Zensabex/RegisterImpression") && line.Contains("\"campaignId\":\"CAMPAIGN_1\""));
+
+                Assert.True(Start.Tap("ZensabexWidget"));
+                Assert.Contains("Application.OpenURL: market://details?id=com.example.othergame", game.log);
+                WaitFor(game, () => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterClick")), 5);
+            }
+        }
+
+        // helpers
+
+        // the volume of the audio source playing that clip
+        private static float PlayingVolume(string clip) {
+            return UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(source => source.isPlaying && source.clip.name.EndsWith(clip)).volume;
+        }
+
+        // a finger moving that many pixels to the right
+        private static void Swipe(float pixels) {
+            EasyTouch.Raise(EasyTouch.GestureEvent.SwipeStart, new Gesture { startPosition = Vector2.zero, position = Vector2.zero });
+            EasyTouch.Raise(EasyTouch.GestureEvent.Swipe, new Gesture { startPosition = Vector2.zero, position = new Vector2(pixels, 0) });
+            EasyTouch.Raise(EasyTouch.GestureEvent.SwipeEnd, new Gesture { startPosition = Vector2.zero, position = new Vector2(pixels, 0) });
+        }
+
+        private static GameplaySystem Gameplay {
+            get { return UnityEngine.Object.FindObjectOfType<GameplaySystem>(); }
+        }
+
+        private static MarketModel EnterGame(BootedGame game) {
+            WaitFor(game, () => game.log.Contains(GameEntered), 120);
+            return Gameplay.GetMarketModel();
+        }
+
+        // the market with the tutorials done
+        private static MarketModel EnterGameAfterTutorials(BootedGame game) {
+            MarketModel market = EnterGame(game);
+            foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
+                Gameplay.TutorialSystem.Complete(tutorial);
+            }
+            Gameplay.TutorialSystem.FinishTutorial(Gameplay.TutorialSystem.Controller.CurrentTutorial);
+            Gameplay.TutorialSystem.UnlockInput();
+            return market;
+        }
+
+        private static T WaitFor<T>(BootedGame game, Func<T> value, float seconds) {
+            for(float waited = 0; waited < seconds; waited += 0.5f) {
+                T current = value();
+                if(current != null && !current.Equals(false)) {
+                    return current;
+                }
+                game.Wait(0.5f);
+            }
+            Assert.Fail("waited " + seconds + " s in vain");
+            return default(T);
+        }
+
+        // a binding of the game scene's container
+        private static T Resolve<T>(string id = null) {
+            DiContainer container = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(context => context.gameObject.scene.name == "Market - Game").Container;
+            return id == null ? container.Resolve<T>() : container.ResolveId<T>(id);
+        }
+    }
+}
