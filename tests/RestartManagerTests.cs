@@ -10,28 +10,32 @@ namespace Tests {
         [Fact]
         public void BackFromTheBackgroundPastTheLimitItRestartsSoonerItRunsTheReturnTasksOnce() {
             using(BootedGame game = new BootedGame()) {
-                game.Wait(1);
                 RestartManager restartManager = Object.FindObjectOfType<RestartManager>();
                 List<string> record = new List<string>();
-                RecordedTask.Add(restartManager.returnTasks.gameObject, "Return", record);
                 float maxMinimized = game.kernel.settings.maxMinimizedDuration;
 
-                // disabled until the game runs (TaskEnableInactivityCheck)
-                GoToBackground(game, maxMinimized + 1);
-                Assert.Empty(record);
+                // disabled while the game boots (the splash scene logs in)
+                GoToBackground(maxMinimized + 1);
                 Assert.DoesNotContain("RestartManager: restarting the game", game.log);
+                // the game scene's TaskEnableInactivityCheck enables it
+                game.Wait(2);
+                Assert.False(restartManager.isInactivityCheckDisabled);
 
-                restartManager.isInactivityCheckDisabled = false;
-                GoToBackground(game, maxMinimized - 1);
+                // after the return tasks of the game (TaskRefreshSession: one server call)
+                RecordedTask.Add(restartManager.returnTasks.gameObject, "Return", record);
+                GoToBackground(maxMinimized - 1);
+                game.Wait(1);
                 Assert.Equal(new[] { "Return", "Return done" }, record);
                 Assert.DoesNotContain("RestartManager: restarting the game", game.log);
 
                 int before = game.log.Count;
-                GoToBackground(game, maxMinimized + 1);
+                GoToBackground(maxMinimized + 1);
+                // disabled again until the game runs again
+                Assert.True(restartManager.isInactivityCheckDisabled);
+                game.Wait(0.1f);
                 Assert.Contains("RestartManager: restarting the game", game.LogFrom(before));
                 Assert.Contains("Kernel: TaskEnterInitialScene", game.LogFrom(before));
                 Assert.Equal(2, record.Count);
-                Assert.True(restartManager.isInactivityCheckDisabled);
             }
         }
 
@@ -53,11 +57,11 @@ namespace Tests {
             }
         }
 
-        private static void GoToBackground(BootedGame game, float seconds) {
+        // paused that long (real time), then back; no frame runs
+        private static void GoToBackground(float seconds) {
             Engine.SetApplicationPaused(true);
             Engine.AdvanceRealTime(seconds);
             Engine.SetApplicationPaused(false);
-            game.Wait(0.1f);
         }
     }
 }

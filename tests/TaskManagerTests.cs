@@ -10,6 +10,8 @@ namespace Tests {
             using(BootedGame game = new BootedGame()) {
                 List<string> record = new List<string>();
                 GameObject managerObject = new GameObject("Tasks");
+                // beside the Kernel: the running game unloads the splash scene, where a new object would go
+                Object.DontDestroyOnLoad(managerObject);
                 TaskManager manager = managerObject.AddComponent<TaskManager>();
                 RecordedTask.Add(managerObject, "A", record);
                 RecordedTask.Add(managerObject, "B", record).completeAfter = 1;
@@ -38,6 +40,8 @@ namespace Tests {
             using(BootedGame game = new BootedGame()) {
                 List<string> record = new List<string>();
                 GameObject managerObject = new GameObject("Tasks");
+                // beside the Kernel: the running game unloads the splash scene, where a new object would go
+                Object.DontDestroyOnLoad(managerObject);
                 TaskManager manager = managerObject.AddComponent<TaskManager>();
                 RecordedTask once = RecordedTask.Add(managerObject, "Once", record);
                 once.setDontRunAgain = true;
