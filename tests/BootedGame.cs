@@ -12,19 +12,29 @@ using Zenject;
 
 namespace Tests {
     // a game booted through the start in a fresh engine, with the log it writes; dispose it at the end of the test
-    // (it quits). Its PlayerPrefs folder is a fresh one that Dispose deletes, or one the test gives and keeps.
+    // (it quits). Its PlayerPrefs folder is a fresh one that Dispose deletes, or one the test gives and keeps. The
+    // game server keeps its users in the folder the test sets (GameServer.Server.DataPathVariable), else in the
+    // fresh folder: a test never reads or writes the start's own users.
     public sealed class BootedGame : IDisposable {
         public readonly string persistentDataPath;
         public readonly List<string> log = new List<string>();
         private readonly bool _ownsFolder;
+        private readonly bool _setsServerFolder;
 
-        public BootedGame() : this(Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"))) {
-            _ownsFolder = true;
+        public BootedGame() : this(NewFolder(), true) {
         }
 
-        public BootedGame(string persistentDataPath) {
+        public BootedGame(string persistentDataPath) : this(persistentDataPath, false) {
+        }
+
+        private BootedGame(string persistentDataPath, bool ownsFolder) {
             this.persistentDataPath = persistentDataPath;
+            _ownsFolder = ownsFolder;
             Directory.CreateDirectory(persistentDataPath);
+            if(ownsFolder && Environment.GetEnvironmentVariable(GameServer.Server.DataPathVariable) == null) {
+                _setsServerFolder = true;
+                Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, Path.Combine(persistentDataPath, "server"));
+            }
             Application.logMessageReceived += OnLogMessage;
             Start.Boot(persistentDataPath);
         }
@@ -50,12 +60,19 @@ namespace Tests {
         public void Dispose() {
             Start.Quit();
             Application.logMessageReceived -= OnLogMessage;
+            if(_setsServerFolder) {
+                Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, null);
+            }
             if(_ownsFolder) {
                 try {
                     Directory.Delete(persistentDataPath, true);
                 } catch(IOException) {
                 }
             }
+        }
+
+        private static string NewFolder() {
+            return Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
         }
 
         private void OnLogMessage(string condition, string stackTrace, LogType type) {
