@@ -67,9 +67,10 @@ namespace Host {
         }
 
         // clicks the active object of that name that takes a click: its Button if interactable, else its
-        // pointer-click handler, else its OnMouseDown. An object under a CanvasGroup that is transparent (alpha 0)
-        // or not interactable takes none, nor one the game's input filter refuses. Else it presses the GUI button
-        // of that label. False when nothing takes the click.
+        // pointer-click handler, else, on an object with a collider, its OnMouseDown. An object under a CanvasGroup
+        // that is transparent (alpha 0) or not interactable takes none, nor one the game's input filter refuses.
+        // Else it presses the GUI button of that label. False when nothing takes the click. An exception of the
+        // game's click handler is logged, as Unity's event system does, and the click counts as taken.
         public static bool Tap(string name) {
             foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
                 if(transform.name == name && TapObject(transform.gameObject)) {
@@ -81,7 +82,8 @@ namespace Host {
             return tapped;
         }
 
-        // what the screen shows: under each active root object, its visible texts and buttons by path
+        // what the screen shows, as a player sees it: under each active root object, by path, every visible object
+        // that shows a text or takes a tap; then what the immediate-mode GUI drew
         public static string Screen() {
             StringBuilder screen = new StringBuilder();
             screen.Append("== screen at ").Append(Time.time.ToString("0.##", CultureInfo.InvariantCulture)).Append("s, scenes:");
@@ -92,7 +94,10 @@ namespace Host {
             foreach(Transform transform in UnityEngine.Object.FindObjectsOfType<Transform>()) {
                 if(transform.parent == null && Visible(transform)) {
                     StringBuilder lines = new StringBuilder();
-                    DescribeObject(transform.gameObject, "", lines);
+                    string shows = Describe(transform.gameObject);
+                    if(shows.Length > 0) {
+                        lines.Append(' ').Append(shows).Append('\n');
+                    }
                     foreach(Transform child in transform) {
                         DescribeTree(child, child.name, lines);
                     }
@@ -136,21 +141,32 @@ namespace Host {
             }
 
             Button button = target.GetComponent<Button>();
-            if(button != null) {
-                if(!button.interactable) {
-                    return false;
-                }
-                button.onClick.Invoke();
-                return true;
-            }
             IPointerClickHandler clickHandler = target.GetComponent<IPointerClickHandler>();
-            if(clickHandler != null) {
-                clickHandler.OnPointerClick(new PointerEventData(EventSystem.current));
-                return true;
+            bool takesMouseDown = TakesMouseDown(target);
+            if(button != null ? !button.interactable : clickHandler == null && !takesMouseDown) {
+                return false;
+            }
+            try {
+                if(button != null) {
+                    button.onClick.Invoke();
+                } else if(clickHandler != null) {
+                    clickHandler.OnPointerClick(new PointerEventData(EventSystem.current));
+                } else {
+                    target.SendMessage("OnMouseDown");
+                }
+            } catch(Exception exception) {
+                Debug.LogException(exception);
+            }
+            return true;
+        }
+
+        // Unity sends OnMouseDown to the behaviours of an object whose collider is tapped
+        private static bool TakesMouseDown(GameObject target) {
+            if(target.GetComponent<Collider>() == null) {
+                return false;
             }
             foreach(MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>()) {
                 if(behaviour.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) {
-                    target.SendMessage("OnMouseDown");
                     return true;
                 }
             }
@@ -162,7 +178,10 @@ namespace Host {
             if(!transform.gameObject.activeSelf || !Visible(transform)) {
                 return;
             }
-            DescribeObject(transform.gameObject, path, lines);
+            string shows = Describe(transform.gameObject);
+            if(shows.Length > 0) {
+                lines.Append("  ").Append(path).Append(shows).Append('\n');
+            }
             foreach(Transform child in transform) {
                 DescribeTree(child, path + "/" + child.name, lines);
             }
@@ -173,24 +192,29 @@ namespace Host {
             return group == null || !group.enabled || group.alpha > 0;
         }
 
-        // texts: every component with a string property "text" (UI Text, TextMeshPro, …); buttons and clickables
-        private static void DescribeObject(GameObject gameObject, string path, StringBuilder lines) {
-            string label = path.Length == 0 ? "" : path + " ";
+        // what an object shows, each part after a space: the texts of its components with a string property
+        // "text" (UI Text, TextMeshPro, …), then [button] (or [button, not interactable]), [clickable] (a
+        // pointer-click handler) or [tappable] (a world object that takes OnMouseDown)
+        private static string Describe(GameObject gameObject) {
+            StringBuilder shows = new StringBuilder();
             foreach(Component component in gameObject.GetComponents<Component>()) {
                 PropertyInfo textProperty = component.GetType().GetProperty("text", typeof(string));
                 if(textProperty != null && textProperty.CanRead) {
                     string text = (string)textProperty.GetValue(component);
                     if(!string.IsNullOrEmpty(text)) {
-                        lines.Append("  ").Append(label).Append('"').Append(text.Replace("\n", "\\n")).Append("\"\n");
+                        shows.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
                     }
                 }
             }
             Button button = gameObject.GetComponent<Button>();
             if(button != null) {
-                lines.Append("  ").Append(label).Append(button.interactable ? "[button]\n" : "[button, not interactable]\n");
+                shows.Append(button.interactable ? " [button]" : " [button, not interactable]");
             } else if(gameObject.GetComponent<IPointerClickHandler>() != null) {
-                lines.Append("  ").Append(label).Append("[clickable]\n");
+                shows.Append(" [clickable]");
+            } else if(TakesMouseDown(gameObject)) {
+                shows.Append(" [tappable]");
             }
+            return shows.ToString();
         }
     }
 }

@@ -42,6 +42,8 @@ namespace UnityEngine
             {
                 string prefix = type == LogType.Log ? "" : "[" + type + "] ";
                 Console.Out.WriteLine(prefix + text);
+                // as Unity's player log: an exception with where it was thrown
+                if (type == LogType.Exception && stackTrace.Length > 0) Console.Out.WriteLine(stackTrace);
             }
             Application.RaiseLog(text, stackTrace, type);
         }
