@@ -58,10 +58,8 @@ namespace Tests {
         [Fact]
         public void RestartRunsTheBootAgainWithTheSameKernel() {
             using(BootedGame game = new BootedGame()) {
-                game.Wait(1);
-                // the splash scene goes away once the game runs (TaskShowWelcomeBackMenu unloads build index 0)
-                SceneManager.UnloadSceneAsync(0);
-                game.Wait(0.5f);
+                game.Wait(2);
+                // the game runs: TaskShowWelcomeBackMenu unloaded the splash scene (build index 0)
                 Assert.False(SceneManager.GetSceneByName("Splash").isLoaded);
                 Kernel kernel = game.kernel;
                 int restartAt = game.log.Count;

@@ -20,7 +20,6 @@ namespace Host {
         // installers of the root container (AddComponent them on kernelRoot and add them to rootContext.Installers,
         // or add ScriptableObjectInstallers): what every scene resolves and what outlives the splash scene
         static partial void ServerRoot(GameObject kernelRoot, SceneContext rootContext);
-        static partial void GameplayRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void UiRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FeaturesRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext);
@@ -86,7 +85,6 @@ namespace Host {
             rootContext.Installers.Add(installer);
 
             ServerRoot(kernelRoot, rootContext);
-            GameplayRoot(kernelRoot, rootContext);
             UiRoot(kernelRoot, rootContext);
             FeaturesRoot(kernelRoot, rootContext);
             FrameworkRoot(kernelRoot, rootContext);
