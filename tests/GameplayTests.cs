@@ -4,10 +4,12 @@ using System.Linq;
 using Host;
 using Newtonsoft.Json;
 using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Checkout;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
+using Zaltanix.IdleMarket.Parking;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.PremiumResearch;
 using Zaltanix.IdleMarket.PremiumResearch.Applicators;
@@ -147,6 +149,36 @@ namespace Tests {
                 Assert.Equal(1, market.money, 6);
                 Assert.True(parking.GetCostNextEmployee() > firstHire);
                 Assert.True(market.parkingController.TotalSlotsCount > slots, "the parking did not grow");
+            }
+        }
+
+        [Fact]
+        public void AsTheParkingGrowsEachCarKeepsAPlaceOfItsOwnAndLeavesThroughIt() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = EnterGame(game);
+                MarketSystem marketSystem = UnityEngine.Object.FindObjectOfType<GameplaySystem>().MarketSystem;
+                ParkingController parking = market.parkingController;
+                int logStart = game.log.Count;
+                market.money = 1e15;
+                for(int i = 0; i < 40; i++) {
+                    marketSystem.LevelUpGenerator("PARKING");
+                }
+
+                // each expansion builds the parking anew (the underground from the ninth on) while cars park, wait
+                // in the queue or leave
+                for(int expansion = 0; expansion < 12; expansion++) {
+                    marketSystem.BuyEmployeeToGenerator("PARKING");
+                    for(int second = 0; second < 40; second += 5) {
+                        game.Wait(5);
+                        CarMovementView[] cars = UnityEngine.Object.FindObjectsOfType<CarMovementView>();
+                        int surface = cars.Count(car => car.TravelPhase == CarMovementView.Phase.Parked);
+                        Assert.True(surface <= parking.SurfaceTotalSlotsCount, surface + " cars parked in " + parking.SurfaceTotalSlotsCount + " places");
+                        Assert.True(cars.Count(car => car.IsUnderGround) <= parking.UndergroundTotalSlotsCount, "the underground parking holds more cars than places");
+                        List<CarMovementView> queued = Enumerable.Range(0, 10).Select(parking.GetQueueSlot).Where(slot => slot != null && slot.IsUsed).Select(slot => slot.Car).ToList();
+                        Assert.All(cars.Where(car => car.TravelPhase == CarMovementView.Phase.WaitingOnParkingQueue), car => Assert.Contains(car, queued));
+                    }
+                }
+                Assert.DoesNotContain(game.LogFrom(logStart), line => line.Contains("Exception"));
             }
         }
 

@@ -344,6 +344,9 @@ namespace Host {
             if(level >= 9) {
                 GameObject undergroundObject = Node(root, "Underground");
                 ParkingUndergroundLane underground = undergroundObject.AddComponent<ParkingUndergroundLane>();
+                // room for every underground place the parking can open (ParkingView keeps the usage of 256): a new
+                // layout takes over the places in use before ParkingView sizes it to the level
+                underground.Capacity = 256;
                 underground.EntryPath = new[] { Node(undergroundObject, "Entry", -8f, -2f, -3f).transform };
                 underground.ExitPath = new[] { Node(undergroundObject, "Exit", 8f, -2f, -3f).transform };
                 underground.Walkway = new[] { Node(undergroundObject, "Walk0", -8f, 0f, -2f).transform, Node(undergroundObject, "Walk1", 0f, 0f, 9f).transform };

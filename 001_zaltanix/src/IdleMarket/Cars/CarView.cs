@@ -119,11 +119,15 @@ namespace Zaltanix.IdleMarket.Cars
                 _car.LeaveParkingFromUndergroundParking(OnLeaveParkingFinished);
             else
                 _car.LeaveParking(OnLeaveParkingFinished);
+            // the car pulls out of its place now, which frees it for the next car (not once it has left)
+            OnParkOutOfSlotFinised?.Invoke();
         }
 
         /// <summary>
         /// Ends at once whatever the car is doing: it parks in the place it was heading for, takes
-        /// its queue place, or is out of the parking.
+        /// its queue place, or is out of the parking. The parking's layout may just have been
+        /// rebuilt (a new level), so a surface car takes the slot of its global index in the new one
+        /// and a waiting car its queue place there.
         /// </summary>
         public virtual void ForcePark()
         {
@@ -132,7 +136,11 @@ namespace Zaltanix.IdleMarket.Cars
                 case CarMovementView.Phase.TravelingToParking:
                 case CarMovementView.Phase.ParkingIn:
                     _car.FinishCurrentTravelInstantly();
-                    _car.ParkInstantly(_model.UsedSlot);
+                    _car.ParkInstantly(ParkingController.GetSlot(_model.parkingSlotIndex));
+                    break;
+
+                case CarMovementView.Phase.Parked:
+                    _car.PlaceParkedInSlot(ParkingController.GetSlot(_model.parkingSlotIndex));
                     break;
 
                 case CarMovementView.Phase.TravelingToUndergroundParking:
@@ -140,6 +148,7 @@ namespace Zaltanix.IdleMarket.Cars
                     break;
 
                 case CarMovementView.Phase.TravelingToParkingQueue:
+                case CarMovementView.Phase.WaitingOnParkingQueue:
                     _car.PlaceWaitingInQueue(_model.QueueSlotIndex);
                     break;
 
@@ -192,7 +201,6 @@ namespace Zaltanix.IdleMarket.Cars
 
         protected void OnLeaveParkingFinished()
         {
-            OnParkOutOfSlotFinised?.Invoke();
             hasArrivedToZone = true;
         }
     }
