@@ -112,6 +112,7 @@ namespace Tests {
                 Assert.NotNull(UnityEngine.Object.FindObjectOfType<Zaltanix.IdleMarket.Tasks.TaskRestartOnSessionLost>());
                 CoreServerSettings settings = game.container.Resolve<CoreServerSettings>();
                 settings.session = "lost";
+                int evolutions = game.container.Resolve<MarketGameStaticModel>().EvolutionCounts;
                 int from = game.log.Count;
 
                 game.container.Resolve<CallFactory>().Create<CallProgressSet>().Call();
@@ -120,6 +121,9 @@ namespace Tests {
                 Assert.Contains(game.LogFrom(from), line => line.StartsWith("Call ") && line.Contains("/User/Login"));
                 Assert.Contains("EnterTasks: TaskRefreshSplashScreen", game.LogFrom(from));
                 Assert.NotEqual("lost", settings.session);
+                // the login poured the static data onto the same model again, and the warehouses were filled anew
+                Assert.Equal(evolutions, game.container.Resolve<MarketGameStaticModel>().EvolutionCounts);
+                Assert.DoesNotContain(game.LogFrom(from), line => line.Contains("is already in warehouse"));
             }
         }
 

@@ -10,6 +10,7 @@ using Zenject;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Arenas;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Game.Base.Systems;
 using zaltanix.inapp;
 
 
@@ -32,6 +33,7 @@ namespace zaltanix.game
         [Inject] ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel> _characterFactory;
         [Inject] IWarehouse<ChestModel> _chestWarehouse;
         [Inject] ChestFactory _chestFactory;
+        [Inject] QuestsSystem _questsSystem;
         
         [Inject] DiContainer _zenject;
 
@@ -42,6 +44,7 @@ namespace zaltanix.game
             _itemWarehouse.Clear();
             _playerWarehouse.Clear();
             _arenasWarehouse.Clear();
+            _chestWarehouse.Clear();
 
             foreach (string buildingUid in _gameDynamicModel.Buildings)
             {
@@ -147,6 +150,7 @@ namespace zaltanix.game
 
 
             _salesSystem.RefreshWarehouses();
+            _questsSystem.RefreshWarehouses();
 
             Complete();
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -6,7 +7,9 @@ namespace zaltanix.json
 {
 	/// <summary>
 	/// Newtonsoft's contracts, but a dictionary of models that JSON fills in place (every one not
-	/// marked ObjectCreationHandling.Replace) merges its entries into the models it holds.
+	/// marked ObjectCreationHandling.Replace) merges its entries into the models it holds, and a list
+	/// takes the JSON's items instead of adding them to its own (each login pours the static data onto
+	/// the same model again).
 	/// </summary>
 	public class JsonContractResolver : DefaultContractResolver
 	{
@@ -19,6 +22,10 @@ namespace zaltanix.json
 				&& MergeConverter.CanConvert(property.PropertyType))
 			{
 				property.Converter = MergeConverter;
+			}
+			if (property.PropertyType.IsGenericType && property.PropertyType.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				property.ObjectCreationHandling = ObjectCreationHandling.Replace;
 			}
 			return property;
 		}

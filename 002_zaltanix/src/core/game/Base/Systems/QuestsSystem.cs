@@ -2,18 +2,16 @@ using System;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.quests;
-using zaltanix.kernel;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Kernel;
-using Zaltanix.Messaging;
 using Zenject;
 
 namespace Zaltanix.Core.Game.Base.Systems
 {
     /// <summary>
-    /// Keeps the quests and quest groups of the user's dynamic data in their warehouses: filled when
-    /// the login succeeds and again after each refresh from the server.
+    /// Keeps the quests and quest groups of the user's dynamic data in their warehouses: filled after
+    /// each login (TaskInitWarehouses, which each boot runs, a restart's too) and again after each
+    /// refresh from the server.
     /// </summary>
     public class QuestsSystem
     {
@@ -28,7 +26,7 @@ namespace Zaltanix.Core.Game.Base.Systems
         [Inject]
         public QuestsSystem([Inject(Id = "localplayer")] IGameDynamicModel gameDynamicModel, IGameStaticModel gameStaticModel,
             IWarehouse<Quest> questsWarehouse, IWarehouse<QuestGroup> questGroupsWarehouse, Quest.Factory questFactory,
-            QuestGroup.Factory questGroupFactory, CallFactory callFactory, IMessageBusGlobalSubscriber messageBus)
+            QuestGroup.Factory questGroupFactory, CallFactory callFactory)
         {
             _gameDynamicModel = gameDynamicModel;
             _gameStaticModel = gameStaticModel;
@@ -37,7 +35,6 @@ namespace Zaltanix.Core.Game.Base.Systems
             _questFactory = questFactory;
             _questGroupFactory = questGroupFactory;
             _callFactory = callFactory;
-            messageBus.Subscribe<LoginOkEvent>(OnLoginOk);
         }
 
         /// <summary>
@@ -79,11 +76,6 @@ namespace Zaltanix.Core.Game.Base.Systems
                 _questGroupsWarehouse.Register(questGroupId, _questGroupFactory.Create(questGroupStaticModel, questGroupDynamicModel));
             }
             _questGroupsWarehouse.ResolvePending();
-        }
-
-        private void OnLoginOk(IMessageBusEvent loginOk)
-        {
-            RefreshWarehouses();
         }
     }
 }
