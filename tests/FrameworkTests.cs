@@ -166,7 +166,6 @@ namespace Tests {
                 chests.FinishOpenFree(chestId, prizes => Assert.Fail("opened early"), code => early = code);
                 Assert.Equal(ErrorCodes.ChestsInvalidTime, early);
 
-                GameServer.Server.AdvanceClock(31);
                 game.Wait(31);
                 GachaPrizesModel[] given = null;
                 chests.FinishOpenFree(chestId, prizes => given = prizes, code => Assert.Fail("finish open failed: " + code));

@@ -50,15 +50,17 @@ namespace Tests {
                 game.Wait(90);
                 Assert.True(market.money > 0);
                 Start.Quit();
-                double savedMoney = JsonConvert.DeserializeObject<SaveModel>(PlayerPrefs.GetString(SaveSystem.LOCAL_SAVE_KEY)).money;
-                Assert.Equal(market.money, savedMoney);
+                SaveModel saved = JsonConvert.DeserializeObject<SaveModel>(PlayerPrefs.GetString(SaveSystem.LOCAL_SAVE_KEY));
+                Assert.Equal(market.money, saved.money);
 
                 Start.Boot(game.persistentDataPath);
                 MarketModel loaded = WaitUntilEntered(game, 2);
 
                 Assert.NotSame(market, loaded);
-                Assert.True(loaded.money >= savedMoney, "the money of the save was lost");
+                Assert.True(loaded.money >= saved.money, "the money of the save was lost");
                 Assert.True(loaded.timestamp > 0);
+                // the server's time goes on from where the last start left it, not back to the wall clock
+                Assert.True(Resolve<ServerTimeController>().GetServerTimestamp() >= saved.timestamp, "the server's time went back");
             }
         }
 
@@ -72,14 +74,17 @@ namespace Tests {
                     tutorials.Complete(tutorial);
                 }
                 tutorials.UnlockInput();
-                game.Wait(5);
+                game.Wait(80);
 
-                // away for an hour: the game restarts and, on entering the market again, offers what it earned
+                // away for an hour: the game restarts and, on entering the market again, offers what it earned in
+                // that hour (the server's time runs with the game's, however fast the start runs it; no money van
+                // comes meanwhile)
                 Start.Background(3600);
                 for(int i = 0; i < 120 && !game.log.Contains(WelcomeBackShown); i++) {
                     game.Wait(1);
                 }
                 Assert.Contains(WelcomeBackShown, game.log);
+                Assert.Contains("WelcomeBackMenu/Body/TimeElapsedLabel \"1h\"", Start.Screen());
                 MarketModel market = UnityEngine.Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
                 double pending = market.moneyPending;
                 Assert.True(pending > 0, "nothing was earned while away");

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's calls (POST <base URL>/<Service>/<Method>, JSON body) from per-user state and the static data bundle, and serves that bundle (GET <base URL>/Bundles/<name>) and the campaign images.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -16,43 +17,45 @@ namespace GameServer
     /// (Resources/CoreServerSettings.json: serverURL, serverHash), the static data from
     /// Resources/Bundles/<see cref="StaticData.BundleName"/>.json, and users are kept in
     /// &lt;data folder&gt;/users.json (folder: the argument of Start, else env var GAME_SERVER_DATA_PATH,
-    /// else &lt;system temp&gt;/zaltanix-gameserver). Each reply carries result 1 (ResultOK), or result 2
+    /// else &lt;system temp&gt;/zaltanix-gameserver), with the latest time the server told in &lt;data
+    /// folder&gt;/clock.txt. Each reply carries result 1 (ResultOK), or result 2
     /// (ResultCallError) with the errorCode of the failure.
     /// </summary>
     public static class Server
     {
         public const string DataPathVariable = "GAME_SERVER_DATA_PATH";
         public const string SignHeader = "X-Sign";
+        private const string ClockFile = "clock.txt";
 
         private static readonly object Lock = new object();
         private static HttpListener _listener;
         private static Thread _thread;
         private static Dictionary<string, CommandHandler> _commands;
         private static string _serverHash;
-        private static double _clockOffset;
+        private static Func<double> _elapsedSeconds;
+        private static long _startTime;
+        private static long _lastTime;
+        private static string _clockPath;
 
         public static UserStore Users { get; private set; }
         public static StaticData Data { get; private set; }
         public static bool IsRunning { get { return _listener != null; } }
         public static string BaseUrl { get; private set; }
 
-        // the server's clock (unix seconds): the wall clock, moved on by AdvanceClock
+        // the server's clock (unix seconds): its time at Start, moved on by the seconds the world has run since
         public static long Now
         {
-            get { return (long)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() + _clockOffset); }
-        }
-
-        // lets that much time pass for the server (the start's background command)
-        public static void AdvanceClock(double seconds)
-        {
-            _clockOffset += seconds;
+            get { return _startTime + (long)_elapsedSeconds(); }
         }
 
         /// <summary>
         /// Starts serving on the port of the settings' serverURL; a server that runs already is
-        /// stopped first, so the data is read again.
+        /// stopped first, so the data is read again. Its clock starts at the wall clock, or at the
+        /// latest time it told on that data folder when that is later (a world that ran ahead of the
+        /// wall clock), and moves on by elapsedSeconds: the seconds that the world the start
+        /// simulates has run since (the engine's).
         /// </summary>
-        public static void Start(string resourcesPath, string dataPath = null)
+        public static void Start(string resourcesPath, Func<double> elapsedSeconds, string dataPath = null)
         {
             Stop();
             lock (Lock)
@@ -65,6 +68,10 @@ namespace GameServer
                     ?? Path.Combine(Path.GetTempPath(), "zaltanix-gameserver");
                 Data = new StaticData(Path.Combine(resourcesPath, "Bundles"));
                 Users = new UserStore(Path.Combine(dataPath, "users.json"));
+                _clockPath = Path.Combine(dataPath, ClockFile);
+                _lastTime = File.Exists(_clockPath) ? long.Parse(File.ReadAllText(_clockPath), CultureInfo.InvariantCulture) : 0;
+                _startTime = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), _lastTime);
+                _elapsedSeconds = elapsedSeconds;
                 _commands = FindCommands();
 
                 BaseUrl = "http://127.0.0.1:" + serverUrl.Port + "/";
@@ -96,6 +103,19 @@ namespace GameServer
             // outside the lock: a call being answered may wait for it
             listener.Close();
             thread.Join();
+            // the world's time at the end of the run, for the next start on this data folder
+            KeepTime(Now);
+        }
+
+        // keeps the latest time the server told, so that its clock never goes back at the next start
+        private static void KeepTime(long time)
+        {
+            if (time > _lastTime)
+            {
+                _lastTime = time;
+                Directory.CreateDirectory(Path.GetDirectoryName(_clockPath));
+                File.WriteAllText(_clockPath, time.ToString(CultureInfo.InvariantCulture));
+            }
         }
 
         private static void Serve(HttpListener listener)
@@ -190,6 +210,7 @@ namespace GameServer
                 JObject reply = handler.Method(context) ?? new JObject();
                 reply["result"] = ErrorCode.ResultOK;
                 Users.Save();
+                KeepTime(context.Now);
                 return reply;
             }
             catch (CommandError error)
