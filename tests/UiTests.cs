@@ -206,6 +206,7 @@ namespace Tests {
                 Assert.Equal(1, Market.GetGeneratorModel("FRUIT").level);
                 Assert.Equal(0, Market.GetGeneratorModel("BAKERY").level);
                 Assert.True(Market.GetMoney() < Market.GetEvolutionCost(1));
+                Assert.True(Ui.GetMainMenu().HasFocus);
                 Assert.Null(Ui.CurrentMenu);
             }
         }

@@ -170,10 +170,11 @@ namespace Host {
             GamePrefabs.Node(null, "cameraBound2", 25f, 0f, 20f);
         }
 
-        // the evolution cutscene: its timeline director, the sky and city rows it repaints for each evolution, its labels
+        // the evolution cutscene: its timeline director, the sky and city rows it repaints for each evolution, its labels.
+        // The timeline outlasts the visual swap it holds (2 s in): the HUD comes back when it stops, after the market's reload
         public static void BuildEvolutionAnimation() {
             GameObject root = new GameObject("EvolutionAnimation");
-            root.AddComponent<PlayableDirector>();
+            root.AddComponent<PlayableDirector>().duration = 3;
             EvolutionAnimationController controller = root.AddComponent<EvolutionAnimationController>();
             Inspector.Set(controller, "_sky", SceneObjects.AddChild(root, "Sky").AddComponent<SpriteRenderer>());
             Inspector.Set(controller, "_cityRows", new[] { SceneObjects.AddChild(root, "CityRow").AddComponent<MeshFilter>() });
