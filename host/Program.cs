@@ -1,6 +1,6 @@
 // The start: does the Unity host's part (scenes, frame loop, player input) and no more.
 // Boots the game, then reads standard input line by line: `tap NAME`, `wait SECONDS`, `background SECONDS`,
-// `screen`, `quit`.
+// `swipe DX DY`, `pinch DELTA`, `screen`, `quit`.
 // The end of the input quits.
 using System;
 using System.Globalization;
@@ -59,6 +59,12 @@ namespace Host {
                     Console.WriteLine("tap: nothing named \"" + argument + "\" takes a tap (none is active and visible, or it is not interactable or held by the input filter)");
                 }
                 break;
+            case "swipe":
+            case "pinch":
+                if(!Gesture(words[0], argument)) {
+                    Console.WriteLine(words[0] == "swipe" ? "swipe: DX DY expected" : "pinch: DELTA expected");
+                }
+                break;
             case "screen":
                 Console.Write(Start.Screen());
                 break;
@@ -66,10 +72,31 @@ namespace Host {
                 Start.Quit();
                 return false;
             default:
-                Console.WriteLine("unknown input line; expected tap NAME, wait SECONDS, background SECONDS, screen or quit");
+                Console.WriteLine("unknown input line; expected tap NAME, wait SECONDS, background SECONDS, swipe DX DY, pinch DELTA, screen or quit");
                 break;
             }
             return true;
+        }
+
+        // a finger gesture on the screen: swipe DX DY (pixels), pinch DELTA (pixels the fingers move apart; less than
+        // 0: together); false when the numbers are missing
+        private static bool Gesture(string gesture, string argument) {
+            string[] numbers = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            float[] values = new float[numbers.Length];
+            for(int i = 0; i < numbers.Length; i++) {
+                if(!float.TryParse(numbers[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])) {
+                    return false;
+                }
+            }
+            if(gesture == "swipe" && values.Length == 2) {
+                Start.Swipe(values[0], values[1]);
+                return true;
+            }
+            if(gesture == "pinch" && values.Length == 1) {
+                Start.Pinch(values[0]);
+                return true;
+            }
+            return false;
         }
     }
 }

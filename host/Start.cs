@@ -107,6 +107,7 @@ namespace Host {
                 }
             }
             DescribeGui(screen);
+            DescribeViewAndSound(screen);
             return screen.ToString();
         }
 
@@ -119,6 +120,9 @@ namespace Host {
         // drew it; adds what the last frame drew to the screen (the others area's file)
         static partial void TapGui(string label, ref bool tapped);
         static partial void DescribeGui(StringBuilder screen);
+
+        // where the world camera looks and what sounds play (StartFeatures.cs)
+        static partial void DescribeViewAndSound(StringBuilder screen);
 
         // the input filter of the game (a tutorial may hold the input): clears allowed when it refuses the object
         // (StartFeatures.cs)
