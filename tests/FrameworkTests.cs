@@ -94,7 +94,7 @@ namespace Tests {
         }
 
         [Fact]
-        public void AFriendInvitedAndAcceptedShowsInTheListAndTheirGiftIsClaimedFromTheInbox() {
+        public void AFriendInvitedAndAcceptedShowsInTheListTheirGiftIsClaimedFromTheInboxAndOnceRemovedLeavesTheList() {
             using(BootedGame game = Boot()) {
                 JObject other = OtherDevice(game, "User/Register", new JObject { ["device"] = "other" });
                 string otherSession = (string)other["session"];
@@ -133,6 +133,12 @@ namespace Tests {
                 Assert.Equal(gems + 1, Resource(game, "gems"));
                 Assert.Empty(inbox.GetMessagesIds());
                 Assert.Null(inbox.GetMessage(gift));
+
+                bool removed = false;
+                friends.DeleteFriends(new[] { otherNick }, () => removed = true, code => Assert.Fail("remove failed: " + code));
+                game.Wait(0.5f);
+                Assert.True(removed);
+                Assert.Empty(dynamicModel.Friends);
             }
         }
 

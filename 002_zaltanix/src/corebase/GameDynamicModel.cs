@@ -105,8 +105,9 @@ namespace zaltanix.corebase
 
 		protected Dictionary<string, TFriend> _friends = new Dictionary<string, TFriend>();
 
-		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Reuse, NullValueHandling = NullValueHandling.Ignore)]
-		public Dictionary<string, TFriend> friends { set { _jsonSystem.PopulateDictionary(_friends, value); } get { return _friends; } }
+		// a reply's friends are the whole list: those it leaves out are no longer friends
+		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace, NullValueHandling = NullValueHandling.Ignore)]
+		public Dictionary<string, TFriend> friends { set { _friends = value; } get { return _friends; } }
 
 		protected Dictionary<string, TSuggestedFriend> _suggestedFriends = new Dictionary<string, TSuggestedFriend>();
 
