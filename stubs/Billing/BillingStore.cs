@@ -1,4 +1,4 @@
-// Stand-in for the device's app-store billing behind zaltanix.inapp.NativeInAppSystem: it lists no products and answers every purchase unpaid; only test code may set Paid.
+// Stand-in for the device's app-store billing behind zaltanix.inapp.NativeInAppSystem: it lists no products and answers every purchase unpaid.
 using System;
 using System.Collections.Generic;
 
@@ -14,11 +14,6 @@ namespace Billing
     public static class BillingStore
     {
         /// <summary>
-        /// False for every start of the game; a test may set it to true to reach the paid path.
-        /// </summary>
-        public static bool Paid { get; set; }
-
-        /// <summary>
         /// The store knows no product, so the game shows its own prices.
         /// </summary>
         public static void QueryProducts(string[] skus, Action<IList<BillingProduct>> onProducts)
@@ -27,17 +22,11 @@ namespace Billing
         }
 
         /// <summary>
-        /// Answers at once: unpaid, or, when a test set Paid, paid with a receipt naming the sku.
+        /// Answers at once: unpaid, with no receipt.
         /// </summary>
         public static void Purchase(string sku, Action<bool, string, string> onFinished)
         {
-            if (!Paid)
-            {
-                onFinished(false, null, null);
-                return;
-            }
-
-            onFinished(true, "stand-in-receipt:" + sku + ":" + Guid.NewGuid().ToString("N"), "");
+            onFinished(false, null, null);
         }
     }
 }
