@@ -23,7 +23,6 @@ namespace GameServer
                     ["bundleName"] = StaticData.BundleName,
                     ["crc"] = Server.Data.Crc
                 },
-                ["chat_history"] = new JObject(),
                 ["player"] = Player(user),
                 ["dynamicData"] = DynamicData(user, now)
             };

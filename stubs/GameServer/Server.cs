@@ -16,8 +16,8 @@ namespace GameServer
     /// The port and the signature salt come from the client's settings asset
     /// (Resources/CoreServerSettings.json: serverURL, serverHash), the static data from
     /// Resources/Bundles/<see cref="StaticData.BundleName"/>.json, and users are kept in
-    /// &lt;data folder&gt;/users.json (folder: the argument of Start, else env var GAME_SERVER_DATA_PATH,
-    /// else &lt;system temp&gt;/zaltanix-gameserver), with the latest time the server told in &lt;data
+    /// &lt;data folder&gt;/users.json (folder: env var GAME_SERVER_DATA_PATH, else &lt;system
+    /// temp&gt;/zaltanix-gameserver), with the latest time the server told in &lt;data
     /// folder&gt;/clock.txt. Each reply carries result 1 (ResultOK), or result 2
     /// (ResultCallError) with the errorCode of the failure.
     /// </summary>
@@ -39,7 +39,6 @@ namespace GameServer
 
         public static UserStore Users { get; private set; }
         public static StaticData Data { get; private set; }
-        public static bool IsRunning { get { return _listener != null; } }
         public static string BaseUrl { get; private set; }
 
         // the server's clock (unix seconds): its time at Start, moved on by the seconds the world has run since
@@ -55,7 +54,7 @@ namespace GameServer
         /// wall clock), and moves on by elapsedSeconds: the seconds that the world the start
         /// simulates has run since (the engine's).
         /// </summary>
-        public static void Start(string resourcesPath, Func<double> elapsedSeconds, string dataPath = null)
+        public static void Start(string resourcesPath, Func<double> elapsedSeconds)
         {
             Stop();
             lock (Lock)
@@ -64,7 +63,7 @@ namespace GameServer
                 Uri serverUrl = new Uri((string)settings["serverURL"]);
                 _serverHash = (string)settings["serverHash"] ?? "";
 
-                dataPath = dataPath ?? Environment.GetEnvironmentVariable(DataPathVariable)
+                string dataPath = Environment.GetEnvironmentVariable(DataPathVariable)
                     ?? Path.Combine(Path.GetTempPath(), "zaltanix-gameserver");
                 Data = new StaticData(Path.Combine(resourcesPath, "Bundles"));
                 Users = new UserStore(Path.Combine(dataPath, "users.json"));

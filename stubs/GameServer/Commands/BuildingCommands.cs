@@ -10,7 +10,6 @@ namespace GameServer.Commands
         private const int BuildingsInvalidTemplateId = 211;
         private const int BuildingsInvalidInstanceId = 213;
         private const int BuildingUsedId = 215;
-        private const int UserUnknownResource = 902;
         private const int UserFillWarehouseInsufficientPremium = 904;
 
         // buys amount of a resource with the premium one: a premium unit for every units_per_premium (resources section) started
@@ -28,7 +27,7 @@ namespace GameServer.Commands
             }
             if (premium == null || unitsPerPremium <= 0)
             {
-                throw new CommandError(UserUnknownResource);
+                throw new CommandError(ErrorCode.UserUnknownResource);
             }
             int price = (int)Math.Ceiling((double)amount / unitsPerPremium);
             int held;
