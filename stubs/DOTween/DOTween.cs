@@ -14,11 +14,6 @@ namespace DG.Tweening
             return sequence;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Register(new ValueTweener<float>(getter, setter, endValue, duration, Mathf.LerpUnclamped), null);
-        }
-
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Register(new ValueTweener<int>(getter, setter, endValue, duration,

@@ -130,7 +130,7 @@ namespace DG.Tweening
                     float local = loopPosition - item.start;
                     float total = item.tween.TotalDuration;
                     item.tween.suppressInnerCallbacks = suppressInnerCallbacks;
-                    item.tween.Goto(local > total ? total : local, !suppressInnerCallbacks);
+                    item.tween.Goto(local > total ? total : local);
                 }
             }
         }

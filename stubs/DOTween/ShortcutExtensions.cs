@@ -32,7 +32,7 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
             Quaternion start = Quaternion.identity;
             Quaternion end = Quaternion.Euler(endValue);
@@ -40,8 +40,7 @@ namespace DG.Tweening
                 t => target.rotation = Quaternion.Slerp(start, end, t), duration), target);
         }
 
-        public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration,
-            AxisConstraint axisConstraint = AxisConstraint.None, Vector3? up = null)
+        public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration)
         {
             Quaternion start = Quaternion.identity;
             Quaternion end = Quaternion.identity;
@@ -49,9 +48,7 @@ namespace DG.Tweening
             {
                 start = target.rotation;
                 Vector3 direction = towards - target.position;
-                if (axisConstraint == AxisConstraint.Y)
-                    direction.y = 0f;
-                end = direction == Vector3.zero ? start : Quaternion.LookRotation(direction, up ?? Vector3.up);
+                end = direction == Vector3.zero ? start : Quaternion.LookRotation(direction);
             }, t => target.rotation = Quaternion.Slerp(start, end, t), duration), target);
         }
 

@@ -8,14 +8,9 @@ namespace DG.Tweening
         /// <summary>Object the shortcut tweens (DOKill(target) kills it).</summary>
         public object target;
 
-        internal float delay;
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
-        internal bool autoKill = true;
 
-        internal TweenCallback onStart;
-        internal TweenCallback onUpdate;
         internal TweenCallback onComplete;
 
         internal Sequence parent;
@@ -25,16 +20,16 @@ namespace DG.Tweening
         internal bool hasStarted;
         internal bool suppressInnerCallbacks;
 
-        private float _position;       // time since creation (delay included), on the tween's own clock
+        private float _position;       // time since creation, on the tween's own clock
         private int _completedLoops;
 
-        /// <summary>Length of one loop, delay excluded.</summary>
+        /// <summary>Length of one loop.</summary>
         internal abstract float LoopDuration { get; }
 
-        /// <summary>Length of every loop with the delay (infinite loops count once).</summary>
+        /// <summary>Length of every loop (infinite loops count once).</summary>
         internal float TotalDuration
         {
-            get { return delay + LoopDuration * (loops < 0 ? 1 : loops); }
+            get { return LoopDuration * (loops < 0 ? 1 : loops); }
         }
 
         internal bool IsNested
@@ -48,7 +43,7 @@ namespace DG.Tweening
         /// <summary>Starts a new loop: the next AdvanceLoop begins again from 0.</summary>
         internal abstract void BeginLoop(int loopIndex);
 
-        /// <summary>Called once when the tween first runs (after its delay): tweeners read their start value.</summary>
+        /// <summary>Called once when the tween first runs: tweeners read their start value.</summary>
         internal virtual void Startup()
         {
         }
@@ -73,11 +68,11 @@ namespace DG.Tweening
                 return;
             }
 
-            Goto(_position + deltaTime, true);
+            Goto(_position + deltaTime);
         }
 
-        /// <summary>Moves the tween to a time on its own clock (delay included) and fires what lies on the way.</summary>
-        internal void Goto(float position, bool sendUpdate)
+        /// <summary>Moves the tween to a time on its own clock and fires what lies on the way.</summary>
+        internal void Goto(float position)
         {
             if (isKilled || isComplete)
                 return;
@@ -86,22 +81,16 @@ namespace DG.Tweening
             int loopCount = duration <= 0f ? 1 : loops;   // -1: loops for ever
 
             _position = position;
-            float local = position - delay;
-            if (local < 0f)
-                return;
 
             if (!hasStarted)
             {
                 hasStarted = true;
                 Startup();
                 BeginLoop(0);
-                Fire(onStart);
-                if (isKilled)
-                    return;
             }
 
-            bool reachesEnd = loopCount > 0 && local >= duration * loopCount;
-            int loopIndex = reachesEnd ? loopCount - 1 : (duration > 0f ? (int)(local / duration) : 0);
+            bool reachesEnd = loopCount > 0 && position >= duration * loopCount;
+            int loopIndex = reachesEnd ? loopCount - 1 : (duration > 0f ? (int)(position / duration) : 0);
 
             while (_completedLoops < loopIndex)
             {
@@ -110,16 +99,13 @@ namespace DG.Tweening
                 BeginLoop(_completedLoops);
             }
 
-            AdvanceLoop(reachesEnd ? duration : local - loopIndex * duration, loopIndex);
-
-            if (sendUpdate)
-                Fire(onUpdate);
+            AdvanceLoop(reachesEnd ? duration : position - loopIndex * duration, loopIndex);
 
             if (reachesEnd && !isKilled)
             {
                 isComplete = true;
                 Fire(onComplete);
-                if (autoKill && !IsNested)
+                if (!IsNested)
                     KillInternal(false);
             }
         }
@@ -146,7 +132,7 @@ namespace DG.Tweening
                 loops = _completedLoops + 1;
 
             suppressInnerCallbacks = !withCallbacks;
-            Goto(TotalDuration, false);
+            Goto(TotalDuration);
             suppressInnerCallbacks = false;
         }
 

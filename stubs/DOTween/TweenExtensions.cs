@@ -1,4 +1,4 @@
-// Stand-in for DOTween (tweening library): control of one tween (Play, Pause, Kill, Complete, IsComplete).
+// Stand-in for DOTween (tweening library): control of one tween (Play, Kill, Complete, IsComplete).
 namespace DG.Tweening
 {
     public static class TweenExtensions
@@ -7,13 +7,6 @@ namespace DG.Tweening
         {
             if (t != null && !t.isKilled && !t.IsNested)
                 t.isPlaying = true;
-            return t;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null && !t.isKilled && !t.IsNested)
-                t.isPlaying = false;
             return t;
         }
 

@@ -23,9 +23,6 @@ namespace DG.Tweening
                 return;
 
             float t = duration > 0f ? loopPosition / duration : 1f;
-            if (loopType == LoopType.Yoyo && loopIndex % 2 == 1)
-                t = 1f - t;
-
             Apply(EaseCurves.Evaluate(ease, t));
         }
 
