@@ -6,7 +6,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
     [JsonConverter(typeof(ObscuredBoolConverter))]
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         private readonly bool _value;
 
@@ -23,26 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator bool(ObscuredBool value)
         {
             return value._value;
-        }
-
-        public bool Equals(ObscuredBool other)
-        {
-            return _value == other._value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredBool && Equals((ObscuredBool)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return _value.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return _value.ToString();
         }
     }
 

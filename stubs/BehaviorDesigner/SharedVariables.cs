@@ -3,21 +3,9 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime
 {
-    public abstract class SharedVariable
-    {
-        public string Name { get; set; }
-
-        public abstract object GetValue();
-    }
-
-    public abstract class SharedVariable<T> : SharedVariable
+    public abstract class SharedVariable<T>
     {
         public T Value { get; set; }
-
-        public override object GetValue()
-        {
-            return Value;
-        }
     }
 
     public class SharedVector3 : SharedVariable<Vector3>

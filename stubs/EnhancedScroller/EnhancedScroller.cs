@@ -17,7 +17,6 @@ namespace EnhancedUI.EnhancedScroller
     public interface IEnhancedScrollerDelegate
     {
         int GetNumberOfCells(EnhancedScroller scroller);
-        float GetCellViewSize(EnhancedScroller scroller, int dataIndex);
         IEnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex);
     }
 
@@ -30,15 +29,9 @@ namespace EnhancedUI.EnhancedScroller
         private readonly List<IEnhancedScrollerCellView> _activeCells = new List<IEnhancedScrollerCellView>();
         private readonly List<KeyValuePair<Component, Component>> _recycled = new List<KeyValuePair<Component, Component>>();
         private readonly Dictionary<Component, Component> _prefabOfCell = new Dictionary<Component, Component>();
-        private readonly List<float> _cellSizes = new List<float>();
         private MonoBehaviour _cellController;
 
         public IEnhancedScrollerDelegate Delegate { get; set; }
-
-        public int NumberOfCells
-        {
-            get { return _cellSizes.Count; }
-        }
 
         /// <summary>Sets the controller whose Show(model) gives the view of a data object (GetCellView(object)).</summary>
         public void SetCellController(MonoBehaviour cellController)
@@ -46,18 +39,14 @@ namespace EnhancedUI.EnhancedScroller
             _cellController = cellController;
         }
 
-        /// <summary>Drops the current cells and asks the delegate for the count, sizes and every cell.</summary>
+        /// <summary>Drops the current cells and asks the delegate for the count and every cell.</summary>
         public void ReloadData()
         {
             RecycleAllCells();
-            _cellSizes.Clear();
             if (Delegate == null)
                 return;
 
             int count = Delegate.GetNumberOfCells(this);
-            for (int dataIndex = 0; dataIndex < count; dataIndex++)
-                _cellSizes.Add(Delegate.GetCellViewSize(this, dataIndex));
-
             for (int dataIndex = 0; dataIndex < count; dataIndex++)
             {
                 IEnhancedScrollerCellView cell = Delegate.GetCellView(this, dataIndex, dataIndex);

@@ -6,7 +6,6 @@ namespace GameAnalyticsSDK
 {
     public enum GAResourceFlowType
     {
-        Undefined = 0,
         Source = 1,
         Sink = 2
     }
@@ -21,7 +20,6 @@ namespace GameAnalyticsSDK
 
     public enum GAErrorSeverity
     {
-        Undefined = 0,
         Debug = 1,
         Info = 2,
         Warning = 3,

@@ -84,7 +84,7 @@ public class IronSource
             () =>
             {
                 IronSourceEvents.RaiseRewardedVideoAdEnded();
-                IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1));
+                IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement("DefaultRewardedVideo"));
             },
             () =>
             {
@@ -142,11 +142,6 @@ public class IronSourceError
         return _code;
     }
 
-    public string getDescription()
-    {
-        return _description;
-    }
-
     public override string ToString()
     {
         return _code + " : " + _description;
@@ -156,28 +151,14 @@ public class IronSourceError
 public class IronSourcePlacement
 {
     private readonly string _placementName;
-    private readonly string _rewardName;
-    private readonly int _rewardAmount;
 
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
+    public IronSourcePlacement(string placementName)
     {
         _placementName = placementName;
-        _rewardName = rewardName;
-        _rewardAmount = rewardAmount;
     }
 
     public string getPlacementName()
     {
         return _placementName;
-    }
-
-    public string getRewardName()
-    {
-        return _rewardName;
-    }
-
-    public int getRewardAmount()
-    {
-        return _rewardAmount;
     }
 }

@@ -39,10 +39,6 @@ namespace Pathfinding
         public bool modifyTag;
         public int setTag;
 
-        public GraphUpdateObject()
-        {
-        }
-
         public GraphUpdateObject(Bounds b)
         {
             bounds = b;

@@ -13,11 +13,7 @@ namespace Pathfinding
         /// <summary>The points of the path, from start to end.</summary>
         public List<Vector3> vectorPath = new List<Vector3>();
 
-        public OnPathDelegate callback;
-
         public bool error { get; internal set; }
-
-        public string errorLog { get; internal set; }
 
         /// <summary>Keeps the path from being recycled while o uses it.</summary>
         public void Claim(object o)
@@ -38,9 +34,9 @@ namespace Pathfinding
         public Vector3 startPoint;
         public Vector3 endPoint;
 
-        public static ABPath Construct(Vector3 start, Vector3 end, OnPathDelegate callback = null)
+        public static ABPath Construct(Vector3 start, Vector3 end)
         {
-            return new ABPath { startPoint = start, endPoint = end, callback = callback };
+            return new ABPath { startPoint = start, endPoint = end };
         }
     }
 }

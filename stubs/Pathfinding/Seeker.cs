@@ -1,4 +1,4 @@
-// Stand-in for A* Pathfinding Project (path search): Seeker answers each request with the straight path from start to end, through its callbacks, on a later frame.
+// Stand-in for A* Pathfinding Project (path search): Seeker answers each request with the straight path from start to end, through its pathCallback, on a later frame.
 using Pathfinding;
 using UnityEngine;
 
@@ -11,15 +11,10 @@ public class Seeker : MonoBehaviour
 
     public Path StartPath(Vector3 start, Vector3 end)
     {
-        return StartPath(start, end, null);
-    }
-
-    public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback)
-    {
         // A new request replaces the one still being computed, as in the real seeker.
         CancelCurrentPathRequest();
 
-        ABPath path = ABPath.Construct(start, end, callback);
+        ABPath path = ABPath.Construct(start, end);
         _currentPath = path;
         PathProcessor.Enqueue(this, path);
         return path;
@@ -31,7 +26,6 @@ public class Seeker : MonoBehaviour
             return;
 
         _currentPath.error = true;
-        _currentPath.errorLog = "Canceled by script (Seeker.CancelCurrentPathRequest)";
         PathProcessor.Cancel(_currentPath);
         _currentPath = null;
     }
@@ -45,8 +39,6 @@ public class Seeker : MonoBehaviour
         path.vectorPath.Add(path.startPoint);
         path.vectorPath.Add(path.endPoint);
 
-        if (path.callback != null)
-            path.callback(path);
         if (pathCallback != null)
             pathCallback(path);
     }

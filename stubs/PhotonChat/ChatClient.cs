@@ -75,7 +75,7 @@ namespace ExitGames.Client.Photon.Chat
                 for (int i = 0; i < channels.Length; i++)
                 {
                     if (!PublicChannels.ContainsKey(channels[i]))
-                        PublicChannels.Add(channels[i], new ChatChannel(channels[i]));
+                        PublicChannels.Add(channels[i], new ChatChannel());
                 }
                 _listener.OnSubscribed(channels, results);
                 for (int i = 0; i < channels.Length; i++)
@@ -130,7 +130,7 @@ namespace ExitGames.Client.Photon.Chat
             if (!PublicChannels.TryGetValue(channelName, out channel))
                 return;
 
-            channel.Add(senders, messages);
+            channel.Add(messages);
             _listener.OnGetMessages(channelName, senders, messages);
         }
 

@@ -20,19 +20,12 @@ namespace HutongGames.PlayMaker
 
         public string Name { get; set; }
 
+        /// <summary>The states; the FSM starts in the first.</summary>
         public FsmState[] States { get; set; }
-
-        /// <summary>Name of the state entered when the FSM starts (the first state when empty).</summary>
-        public string StartState { get; set; }
 
         public FsmVariables Variables { get; set; }
 
         public FsmState ActiveState { get; private set; }
-
-        public string ActiveStateName
-        {
-            get { return ActiveState != null ? ActiveState.Name : string.Empty; }
-        }
 
         public bool Started { get; private set; }
 
@@ -68,16 +61,14 @@ namespace HutongGames.PlayMaker
                 }
             }
 
-            FsmState start = string.IsNullOrEmpty(StartState) ? (States.Length > 0 ? States[0] : null) : GetState(StartState);
-            if (start != null)
-                EnterState(start);
+            if (States.Length > 0)
+                EnterState(States[0]);
         }
 
-        /// <summary>Leaves the active state (its actions get OnExit) and stops.</summary>
+        /// <summary>Leaves the active state and stops.</summary>
         public void Stop()
         {
-            if (ActiveState != null)
-                ExitState();
+            ActiveState = null;
             Started = false;
         }
 
@@ -107,29 +98,11 @@ namespace HutongGames.PlayMaker
             _transitionDepth++;
             try
             {
-                if (ActiveState != null)
-                    ExitState();
                 EnterState(target);
             }
             finally
             {
                 _transitionDepth--;
-            }
-        }
-
-        /// <summary>Called every frame by the owner: updates the actions that have not finished.</summary>
-        public void Update()
-        {
-            FsmState state = ActiveState;
-            if (!Started || state == null)
-                return;
-
-            foreach (FsmStateAction action in state.Actions)
-            {
-                if (ActiveState != state)
-                    return;
-                if (!action.Finished)
-                    action.OnUpdate();
             }
         }
 
@@ -169,14 +142,6 @@ namespace HutongGames.PlayMaker
 
             if (ActiveState == state)
                 SendFinishedIfDone(state);
-        }
-
-        private void ExitState()
-        {
-            FsmState state = ActiveState;
-            ActiveState = null;
-            foreach (FsmStateAction action in state.Actions)
-                action.OnExit();
         }
 
         private void SendFinishedIfDone(FsmState state)

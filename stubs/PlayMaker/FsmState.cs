@@ -4,10 +4,6 @@ namespace HutongGames.PlayMaker
     /// <summary>On an event named EventName, the FSM moves to the state named ToState.</summary>
     public class FsmTransition
     {
-        public FsmTransition()
-        {
-        }
-
         public FsmTransition(string eventName, string toState)
         {
             EventName = eventName;

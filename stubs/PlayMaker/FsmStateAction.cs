@@ -26,15 +26,6 @@ namespace HutongGames.PlayMaker
         {
         }
 
-        /// <summary>Called every frame while the state is active and the action has not finished.</summary>
-        public virtual void OnUpdate()
-        {
-        }
-
-        public virtual void OnExit()
-        {
-        }
-
         /// <summary>Marks the action done; when every action of the state is done, the state sends FINISHED.</summary>
         public void Finish()
         {

@@ -22,9 +22,6 @@ namespace HutongGames.PlayMaker
 
     public class FsmString : NamedVariable
     {
-        public FsmString() { }
-        public FsmString(string name) : base(name) { }
-
         public string Value { get; set; }
 
         public static implicit operator FsmString(string value)
@@ -35,47 +32,31 @@ namespace HutongGames.PlayMaker
 
     public class FsmInt : NamedVariable
     {
-        public FsmInt() { }
-        public FsmInt(string name) : base(name) { }
-
         public int Value { get; set; }
     }
 
     public class FsmFloat : NamedVariable
     {
-        public FsmFloat() { }
-        public FsmFloat(string name) : base(name) { }
-
         public float Value { get; set; }
     }
 
     public class FsmBool : NamedVariable
     {
-        public FsmBool() { }
-        public FsmBool(string name) : base(name) { }
-
         public bool Value { get; set; }
     }
 
     public class FsmVector2 : NamedVariable
     {
-        public FsmVector2() { }
-        public FsmVector2(string name) : base(name) { }
-
         public Vector2 Value { get; set; }
     }
 
     public class FsmVector3 : NamedVariable
     {
-        public FsmVector3() { }
-        public FsmVector3(string name) : base(name) { }
-
         public Vector3 Value { get; set; }
     }
 
     public class FsmGameObject : NamedVariable
     {
-        public FsmGameObject() { }
         public FsmGameObject(string name) : base(name) { }
 
         public GameObject Value { get; set; }

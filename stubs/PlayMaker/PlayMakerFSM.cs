@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker (visual state machines): PlayMakerFSM, the component that runs an Fsm on the frame loop and takes SendEvent.
+// Stand-in for PlayMaker (visual state machines): PlayMakerFSM, the component that starts its Fsm on the frame after it is enabled and takes SendEvent.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -29,11 +29,6 @@ public class PlayMakerFSM : MonoBehaviour
         get { return Fsm.Variables; }
     }
 
-    public string ActiveStateName
-    {
-        get { return Fsm.ActiveStateName; }
-    }
-
     public void SendEvent(string eventName)
     {
         Fsm.Event(eventName);
@@ -51,9 +46,7 @@ public class PlayMakerFSM : MonoBehaviour
         {
             _startPending = false;
             Fsm.Start();
-            return;
         }
-        Fsm.Update();
     }
 
     private void OnDisable()

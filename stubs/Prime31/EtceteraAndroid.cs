@@ -1,4 +1,4 @@
-// Stand-in for Prime31 Etcetera (Android native dialogs): alerts go to the log; a host or test answers one with EtceteraAndroidManager.alertButtonClicked.
+// Stand-in for Prime31 Etcetera (Android native dialogs): alerts go to the log and no button is ever pressed on them.
 using System;
 using UnityEngine;
 
@@ -21,13 +21,5 @@ namespace Prime31
     {
         /// <summary>Raised with the text of the button the player pressed on an alert.</summary>
         public static event Action<string> alertButtonClickedEvent;
-
-        /// <summary>The device's answer to an alert: the player pressed the button with this text.</summary>
-        public static void alertButtonClicked(string button)
-        {
-            Debug.Log("EtceteraAndroid alert button: " + button);
-            if (alertButtonClickedEvent != null)
-                alertButtonClickedEvent(button);
-        }
     }
 }

@@ -10,11 +10,6 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public Sprite image;
-
-            public OptionData()
-            {
-            }
 
             public OptionData(string text)
             {
@@ -31,13 +26,11 @@ namespace TMPro
         public List<OptionData> options
         {
             get { return m_Options; }
-            set { m_Options = value; }
         }
 
         public int value
         {
             get { return m_Value; }
-            set { m_Value = m_Options.Count == 0 ? 0 : Mathf.Clamp(value, 0, m_Options.Count - 1); }
         }
 
         public void ClearOptions()

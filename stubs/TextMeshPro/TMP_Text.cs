@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro (text rendering): TMP_Text, the label base that holds text, color, alpha and visible characters.
+// Stand-in for TextMeshPro (text rendering): TMP_Text, the label base that holds text and visible characters.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,17 +22,6 @@ namespace TMPro
         {
             get { return m_maxVisibleCharacters; }
             set { m_maxVisibleCharacters = value; }
-        }
-
-        public float alpha
-        {
-            get { return color.a; }
-            set
-            {
-                Color current = color;
-                current.a = value;
-                color = current;
-            }
         }
     }
 }

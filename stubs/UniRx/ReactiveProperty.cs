@@ -5,18 +5,8 @@ using System.Reactive.Subjects;
 
 namespace UniRx
 {
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
-    {
-        T Value { get; }
-    }
-
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
-    {
-        new T Value { get; set; }
-    }
-
     /// <summary>Subscribers get the current value at once, then each new value that differs from the last.</summary>
-    public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
+    public class ReactiveProperty<T> : IObservable<T>
     {
         private readonly BehaviorSubject<T> _subject;
 
@@ -42,12 +32,6 @@ namespace UniRx
         public IDisposable Subscribe(IObserver<T> observer)
         {
             return _subject.Subscribe(observer);
-        }
-
-        public void Dispose()
-        {
-            _subject.OnCompleted();
-            _subject.Dispose();
         }
 
         public override string ToString()
