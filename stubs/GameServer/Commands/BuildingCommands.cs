@@ -7,11 +7,6 @@ namespace GameServer.Commands
 {
     public static class BuildingCommands
     {
-        private const int BuildingsInvalidTemplateId = 211;
-        private const int BuildingsInvalidInstanceId = 213;
-        private const int BuildingUsedId = 215;
-        private const int UserFillWarehouseInsufficientPremium = 904;
-
         // buys amount of a resource with the premium one: a premium unit for every units_per_premium (resources section) started
         [Command("User/ConvertResource")]
         private static JObject ConvertResource(CommandContext context)
@@ -34,7 +29,7 @@ namespace GameServer.Commands
             context.User.resources.TryGetValue(premium, out held);
             if (held < price)
             {
-                throw new CommandError(UserFillWarehouseInsufficientPremium);
+                throw new CommandError(ErrorCode.UserFillWarehouseInsufficientPremium);
             }
             context.User.resources[premium] = held - price;
             context.User.resources.TryGetValue(resource, out held);
@@ -50,11 +45,11 @@ namespace GameServer.Commands
             string templateId = context.String("templateId");
             if (!(Server.Data.Section("buildings")[templateId] is JObject))
             {
-                throw new CommandError(BuildingsInvalidTemplateId);
+                throw new CommandError(ErrorCode.BuildingsInvalidTemplateId);
             }
             if (context.User.buildings.ContainsKey(id))
             {
-                throw new CommandError(BuildingUsedId);
+                throw new CommandError(ErrorCode.BuildingUsedId);
             }
             context.User.buildings[id] = new UserRecord.BuildingRecord { templateId = templateId, createTime = context.Int("Time") };
             return null;
@@ -94,7 +89,7 @@ namespace GameServer.Commands
             UserRecord.BuildingRecord building;
             if (!user.buildings.TryGetValue(id, out building))
             {
-                throw new CommandError(BuildingsInvalidInstanceId);
+                throw new CommandError(ErrorCode.BuildingsInvalidInstanceId);
             }
             return building;
         }
