@@ -7,10 +7,9 @@ namespace Zaltanix.IdleMarket.Behaviours
     /// Follows a smooth curve (Catmull-Rom) through the points of a path at a constant speed, facing
     /// where it goes, and reports the end of the path once.
     /// </summary>
-    public class SplineMovable : MonoBehaviour, IPathMovable
+    public class SplineMovable : MonoBehaviour
     {
         [SerializeField] private float _movementSpeed = 8f;
-        [SerializeField] private bool _lookForward = true;
 
         private Action _onFinished;
         private int _segmentIndex;
@@ -18,17 +17,6 @@ namespace Zaltanix.IdleMarket.Behaviours
 
         public Vector3[] CurrentPath { get; private set; }
         public bool HasFinishedPath { get; private set; } = true;
-
-        public float MovementSpeed
-        {
-            get { return _movementSpeed; }
-            set { _movementSpeed = value; }
-        }
-
-        public void Move(Vector3[] path)
-        {
-            Move(path, null);
-        }
 
         /// <summary>
         /// Starts at the first point of the path. A path of less than two points ends at once.
@@ -106,7 +94,7 @@ namespace Zaltanix.IdleMarket.Behaviours
                 Vector3 previous = transform.position;
                 transform.position = GetPointOnCurve(_segmentIndex, _segmentProgress);
                 Vector3 direction = transform.position - previous;
-                if (_lookForward && direction.sqrMagnitude > 0.0001f)
+                if (direction.sqrMagnitude > 0.0001f)
                 {
                     transform.rotation = Quaternion.LookRotation(direction);
                 }

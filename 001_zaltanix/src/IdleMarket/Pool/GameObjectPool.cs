@@ -17,7 +17,6 @@ namespace Zaltanix.IdleMarket.Pool
         {
             public string key;
             public GameObject prefab;
-            public int initialAmount;
         }
 
         [SerializeField] private List<Entry> _entries = new List<Entry>();
@@ -30,7 +29,7 @@ namespace Zaltanix.IdleMarket.Pool
         private bool _initialized;
 
         /// <summary>
-        /// Registers the prefabs and makes each entry's initial instances. Later calls do nothing.
+        /// Registers the prefabs. Later calls do nothing.
         /// </summary>
         public void Init()
         {
@@ -43,14 +42,6 @@ namespace Zaltanix.IdleMarket.Pool
                 if (!_free.ContainsKey(entry.key))
                 {
                     _free[entry.key] = new Stack<GameObject>();
-                }
-            }
-
-            foreach (Entry entry in _entries)
-            {
-                for (int i = 0; i < entry.initialAmount; i++)
-                {
-                    unloadObject(Create(entry.key));
                 }
             }
         }

@@ -5,6 +5,7 @@ using zaltanix.corebase;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.input;
+using Zaltanix.Core.Game.World.Interaction;
 using Zaltanix.IdleMarket.Cars;
 using Zaltanix.IdleMarket.Events;
 using Zaltanix.IdleMarket.Generators;
