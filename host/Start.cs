@@ -1,5 +1,5 @@
 // The start's API, shared by Program (one method per input line) and the tests: Boot, Wait, Tap, Screen, Quit, and
-// Background (StartFeatures.cs).
+// Background, Swipe and Pinch (StartFeatures.cs).
 //
 // How the Kernel outlives the splash scene, and how a restart boots again without a second Kernel:
 // - Boot loads the first scene of KernelSettings, "Splash" (build index 0, also the initial scene). Its builder

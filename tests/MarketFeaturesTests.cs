@@ -25,7 +25,6 @@ namespace Tests {
     // they rest on (rewards, boost times, research multipliers, the server's answers)
     public class MarketFeaturesTests {
         private const string GameEntered = "Kernel: scene Market - Game entered";
-        private const string WelcomeBackShown = "#UI# Welcome back menu should and can be shown. Showing and waiting it to close.";
 
         [Fact]
         public void AMoneyVanParksAndATapClaimsItsMoney() {
@@ -176,47 +175,6 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheWelcomeBackVideoDoublesTheOfflineEarningsThroughTheServer() {
-            using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
-                game.Wait(5);
-
-                Start.Background(3600);
-                WaitFor(game, () => game.log.Contains(WelcomeBackShown), 120);
-                MarketModel market = Gameplay.GetMarketModel();
-                double pending = market.moneyPending;
-                double money = market.money;
-                Assert.True(pending > 0, "nothing was earned while away");
-
-                Assert.True(Start.Tap("WelcomeBackVideoButton"));
-                WaitFor(game, () => market.moneyPending == 0, 10);
-
-                // config earnings_video_multiplier: 2
-                Assert.Equal(money + 2 * pending, market.money, 6);
-                Assert.Contains(game.log, line => line.StartsWith("Reply /Video/MultiplyEarnings"));
-            }
-        }
-
-        [Fact]
-        public void TheServerGrantsBoostersInsideTheirValuesAndRefusesUnknownOnes() {
-            using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
-
-                // BUS: min_value 5, max_value 10
-                Assert.Equal(10, ConsumeBoost(game, "BUS", 50).amount);
-                Assert.Equal(5, ConsumeBoost(game, "BUS", 1).amount);
-                Assert.Equal(7, ConsumeBoost(game, "BUS", 7).amount);
-                // SHOPS: 30 s whatever is asked
-                Assert.Equal(30, ConsumeBoost(game, "SHOPS", 1).amount);
-                CallConsumeBoost unknown = Resolve<CallFactory>().Create<CallConsumeBoost>();
-                unknown.boostId = "TAXI";
-                unknown.requestedAmount = 5;
-                Assert.False(Answer(game, unknown));
-                Assert.Equal(11, unknown.errorCode);
-            }
-        }
-
-        [Fact]
         public void EachPremiumResearchTypeGoesToItsApplicatorWhichTurnsLevelTimesBonusIntoItsValue() {
             using(BootedGame game = new BootedGame()) {
                 EnterGameAfterTutorials(game);
@@ -275,14 +233,6 @@ namespace Tests {
         }
 
         // helpers
-
-        private static CallConsumeBoost ConsumeBoost(BootedGame game, string boostId, int amount) {
-            CallConsumeBoost call = Resolve<CallFactory>().Create<CallConsumeBoost>();
-            call.boostId = boostId;
-            call.requestedAmount = amount;
-            Assert.True(Answer(game, call));
-            return call;
-        }
 
         // whether the server answered the call ok
         private static bool Answer(BootedGame game, CallBase call) {

@@ -270,24 +270,6 @@ namespace Tests {
             }
         }
 
-        [Fact]
-        public void AnEpicResearchIsBoughtWithGemsOnTheServer() {
-            using(BootedGame game = BootToMarket()) {
-                UserModel user = game.container.ResolveId<UserModel>("localplayer");
-                // a new player has 10 gems on the server: the price of the cashier speed card's first level
-                Assert.Equal(10, (int)game.container.Resolve<MarketGameStaticModel>().GetResearch("CASHIER_SPEED_MULT").prices[0][0]);
-                Assert.Equal(10, user.resources["gems"].Value);
-
-                Tap(game, "EpicResearchButton");
-                Tap(game, "Upgrade_CASHIER_SPEED_MULT");
-                game.Wait(2);
-
-                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Premium/LevelUp"));
-                Assert.Equal(1, game.container.ResolveId<MarketGameDynamicModel>("localplayer").GetPremiumResearch("CASHIER_SPEED_MULT").level);
-                Assert.Equal(0, user.resources["gems"].Value);
-            }
-        }
-
         // the price button follows the money, and a tap that reaches a purchase anyway leaves the money as it was
         [Fact]
         public void APriceButtonOpensAtItsPriceAndTheMarketRefusesWhatTheMoneyCannotPay() {

@@ -101,7 +101,7 @@ namespace Host {
             animator.runtimeAnimatorController = CarAnimations();
             CarAnimatorBinder binder = model.AddComponent<CarAnimatorBinder>();
             binder.Animator = animator;
-            model.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+            model.AddComponent<BoxCollider>();
             MeshFilter bodyMesh = Node(model, "Body").AddComponent<MeshFilter>();
             MeshFilter wheelsMesh = Node(model, "Wheels").AddComponent<MeshFilter>();
 
@@ -196,7 +196,7 @@ namespace Host {
             GeneratorController controller = root.AddComponent<GeneratorController>();
             GeneratorView view = root.AddComponent<GeneratorView>();
             root.AddComponent<SelectController>().type = SelectController.eType.ZONE;
-            root.AddComponent<BoxCollider>().size = new Vector3(4f, 2f, 3f);
+            root.AddComponent<BoxCollider>();
             Inspector.Set(controller, "_view", view);
             BuildCounter(root, view, 4);
             return root;
@@ -208,7 +208,7 @@ namespace Host {
             CheckoutController controller = root.AddComponent<CheckoutController>();
             GeneratorView view = root.AddComponent<GeneratorView>();
             root.AddComponent<SelectController>().type = SelectController.eType.CHECKOUT;
-            root.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+            root.AddComponent<BoxCollider>();
             Node(root, "Register").AddComponent<AudioSource>();
             Inspector.Set(controller, "_view", view);
             Inspector.Set(controller, "displacementQueue", new Vector3(0f, 0f, 0.8f));
@@ -242,7 +242,7 @@ namespace Host {
             ParkingController controller = root.AddComponent<ParkingController>();
             ParkingView view = root.AddComponent<ParkingView>();
             root.AddComponent<SelectController>().type = SelectController.eType.PARKING;
-            root.AddComponent<BoxCollider>().size = new Vector3(24f, 1f, 12f);
+            root.AddComponent<BoxCollider>();
             Inspector.Set(view, "_visualContainer", Node(root, "Level").transform);
             Inspector.Set(controller, "_view", view);
             return root;
@@ -277,7 +277,7 @@ namespace Host {
 
             GameObject office = Node(root, "OFFICE", 13f, 0f, 4f);
             office.AddComponent<SelectController>().type = SelectController.eType.OFFICE;
-            office.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 3f);
+            office.AddComponent<BoxCollider>();
             model.generalManager = Node(office, "GeneralManager");
             GameObject notification = Node(office, "ManagerNotification", 0f, 3f, 0f);
             model.managerNotification = notification.AddComponent<WorldNotificationAlert>();

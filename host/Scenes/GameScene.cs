@@ -110,7 +110,7 @@ namespace Host {
             CameraMovementController movement = cameraObject.AddComponent<CameraMovementController>();
             movement.BottomLeftPoint = GamePrefabs.Node(null, "CameraBottomLeft", -25f, 0f, -30f).transform;
             movement.TopRightPoint = GamePrefabs.Node(null, "CameraTopRight", 25f, 0f, 20f).transform;
-            return cameraObject.GetComponent<CameraMovementController>();
+            return movement;
         }
 
         // MarketSystem with its view (the market's place, the parking's place, the checkouts' container), the timer and
