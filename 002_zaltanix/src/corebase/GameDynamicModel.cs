@@ -109,11 +109,6 @@ namespace zaltanix.corebase
 		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace, NullValueHandling = NullValueHandling.Ignore)]
 		public Dictionary<string, TFriend> friends { set { _friends = value; } get { return _friends; } }
 
-		protected Dictionary<string, TSuggestedFriend> _suggestedFriends = new Dictionary<string, TSuggestedFriend>();
-
-		[JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Reuse, NullValueHandling = NullValueHandling.Ignore)]
-		public Dictionary<string, TSuggestedFriend> suggestedFriends { set { _jsonSystem.PopulateDictionary(_suggestedFriends, value); } get { return _suggestedFriends; } }
-
 		public TInbox inbox = new TInbox();
 
 		[JsonIgnore]

@@ -1,3 +1,4 @@
+using Zaltanix.CallStack;
 using zaltanix.corebase;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
@@ -5,6 +6,7 @@ using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.plugins;
 using zaltanix.coreserver.plugins.gcm;
 using zaltanix.taskmanager;
+using Zaltanix.Core.Game.Log;
 using UnityEngine;
 using Zenject;
 

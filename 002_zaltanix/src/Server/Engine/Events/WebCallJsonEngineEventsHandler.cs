@@ -146,7 +146,7 @@ namespace Zaltanix.Server.Engine.Events
                 case ECallServerError.ZombiesImprovementNone:
                 case ECallServerError.ZombiesBattleNone:
                 case ECallServerError.ZombiesSquadNone:
-                case ECallServerError.ZombiesPVENone:
+                case ECallServerError.ZombiesPveNone:
                 case ECallServerError.KillshowCardsNone:
                     return;
                 default:

@@ -2,7 +2,6 @@ using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
-using zaltanix.coreserver.calls.gachas;
 using Newtonsoft.Json;
 
 namespace Zaltanix.Core.Game.Server.Calls.InApp.Sales
@@ -14,10 +13,6 @@ namespace Zaltanix.Core.Game.Server.Calls.InApp.Sales
         [Zenject.Inject(Id = "localplayer")] public IGameDynamicModel dynamicData;
 
         [Zenject.Inject] private CoreServerSettings serverSettings;
-
-        public GachaPrizesModel[] prizes;
-
-        public string tid;
 
         [JsonIgnore]
         public string saleId { set { AddParameter("saleId", value); } }
