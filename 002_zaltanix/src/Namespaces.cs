@@ -14,3 +14,4 @@ namespace Zaltanix.Extension { }
 namespace Zaltanix.Core.Game.Builder { }
 namespace zaltanix.utils { }
 namespace zaltanix.util { }
+namespace Zaltanix.Frameworks.UIManagement { }

@@ -5,6 +5,7 @@ namespace Zaltanix.Zensabex
     using Zaltanix.IdleMarket.Model;
     using zaltanix.ui;
     using zaltanix.corebase.user;
+    using Zaltanix.IdleMarket.Notification;
     using UnityEngine;
     using Newtonsoft.Json;
     using Zenject;

@@ -2,6 +2,7 @@ using zaltanix.coreserver.calls;
 using zaltanix.taskmanager;
 using UnityEngine;
 using Zenject;
+using Zaltanix.IdleMarket.Ads;
 using Zaltanix.IdleMarket.Calls;
 using Zaltanix.IdleMarket.UI;
 

@@ -1,5 +1,6 @@
 using System;
 using Zaltanix.IdleMarket.Cars;
+using Zaltanix.IdleMarket.IAP;
 using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.UI;

@@ -8,6 +8,7 @@ using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using UnityEngine.UI;
 using zaltanix.inapp;
+using Zaltanix.Idleandroid.Model;
 
 namespace zaltanix.game.ui
 {

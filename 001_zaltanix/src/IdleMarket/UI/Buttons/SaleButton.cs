@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.AssetsProviders;
+using Zaltanix.Core.Game.Base.Model.Sales.Costants;
 using TMPro;
 using Zenject;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;

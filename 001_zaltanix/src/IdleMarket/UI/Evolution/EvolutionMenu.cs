@@ -1,5 +1,7 @@
+using Zaltanix.Core.Utility.Management;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI.Buttons;
+using Zaltanix.IdleMarket.UI.UIManagement;
 using Zaltanix.IdleMarket.UI.Widgets;
 using DG.Tweening;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using zaltanix.messages;
 using zaltanix.ui;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.IdleMarket.Market;

@@ -2,6 +2,7 @@ using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.UI.Buttons;
+using Zaltanix.UiSystem;
 using zaltanix.coreserver.calls.inapp;
 using zaltanix.inapp;
 using DG.Tweening;

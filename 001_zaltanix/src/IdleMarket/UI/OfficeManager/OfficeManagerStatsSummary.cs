@@ -1,4 +1,6 @@
 using System;
+using Zaltanix.IdleMarket.EventsSystem.EventModels;
+using Zaltanix.IdleMarket.EventsSystem.EventSystems;
 using Zaltanix.IdleMarket.Generators;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.UI.Buttons;

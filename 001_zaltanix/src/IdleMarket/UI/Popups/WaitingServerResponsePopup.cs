@@ -1,3 +1,4 @@
+using Zaltanix.IdleMarket.Utils.Popups;
 namespace Zaltanix.IdleMarket.UI.Popups
 {
     /// <summary>

@@ -1,6 +1,8 @@
 using Zaltanix.Frameworks.Assertion.Systems;
+using zaltanix.PopUpModule;
 using Zaltanix.IdleMarket.UI.Popups;
 using Zaltanix.IdleMarket.Utils;
+using Zaltanix.IdleMarket.Utils.Popups;
 using Zaltanix.IdleMarket.VIP;
 using zaltanix.video;
 using TMPro;

@@ -2,6 +2,7 @@ using System;
 using Zaltanix.IdleMarket.Boosters;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.Utils;
+using Zaltanix.IdleMarket.Utils.Popups;
 using TMPro;
 using UnityEngine;
 using Zenject;

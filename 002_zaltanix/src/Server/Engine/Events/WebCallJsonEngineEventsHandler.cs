@@ -10,6 +10,7 @@ using zaltanix.rest;
 using zaltanix.rest.reply;
 using Zaltanix.Frameworks.Assertion.Systems;
 using Zaltanix.Core.Analytics;
+using Zaltanix.Frameworks.UIManagement;
 
 namespace Zaltanix.Server.Engine.Events
 {
