@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): Application (paths, platform, log event; OpenURL and Quit are logged).
 using System;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -30,14 +31,11 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
-        public static void Quit() { Quit(0); }
-
-        public static void Quit(int exitCode)
+        public static void Quit()
         {
-            Debug.Log("Application.Quit(" + exitCode + ")");
-            foreach (var mb in Engine.ActiveBehaviours()) if (mb.isActiveAndEnabled) Messages.Call(mb, "OnApplicationQuit");
+            Debug.Log("Application.Quit");
+            foreach (var mb in Engine.ActiveBehaviours().ToArray()) if (mb.isActiveAndEnabled) Messages.Call(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
-            Engine.QuitRequested = true;
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -51,17 +49,11 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-    }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
-        English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hugarian = 18, Icelandic = 19,
-        Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28,
-        Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-        Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+        Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Russian = 30, Spanish = 34,
+        ChineseSimplified = 40, ChineseTraditional = 41
     }
 }

@@ -11,10 +11,8 @@ namespace UnityEngine
         public bool Contains(string name) { return false; }
         public string[] GetAllAssetNames() { return new string[0]; }
         public Object LoadAsset(string name) { return null; }
-        public Object LoadAsset(string name, Type type) { return null; }
         public T LoadAsset<T>(string name) where T : Object { return null; }
         public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
-        public Object[] LoadAllAssets() { return new Object[0]; }
         public void Unload(bool unloadAllLoadedObjects) { _destroyed = true; }
     }
 
@@ -36,7 +34,5 @@ namespace UnityEngine
         public bool Equals(Hash128 o) { return m_u32_0 == o.m_u32_0 && m_u32_1 == o.m_u32_1 && m_u32_2 == o.m_u32_2 && m_u32_3 == o.m_u32_3; }
         public override bool Equals(object o) { return o is Hash128 h && Equals(h); }
         public override int GetHashCode() { return (int)(m_u32_0 ^ m_u32_1 ^ m_u32_2 ^ m_u32_3); }
-        public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-        public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         private readonly string _text;
 
-        public TextAsset() : this("") { }
         public TextAsset(string text) { _text = text ?? ""; }
 
         public string text { get { return _text; } }
@@ -16,11 +15,10 @@ namespace UnityEngine
 
     public class Texture : Object { }
 
-    // No image decoding: a downloaded texture keeps its bytes.
+    // No image decoding: a downloaded texture is a blank placeholder named after its file.
     public sealed class Texture2D : Texture
     {
         internal Texture2D() { }
-        internal byte[] Data;
     }
 
     public sealed class Sprite : Object
@@ -32,15 +30,13 @@ namespace UnityEngine
     {
         internal AudioClip() { }
 
-        // seconds of sound: a blank placeholder holds none
+        // Seconds of sound: a blank placeholder holds none.
         public float length { get { return 0f; } }
     }
 
     public class Material : Object { }
 
     public sealed class Mesh : Object { }
-
-    public class Font : Object { }
 
     // A clip holds no curves here, only its events; its length runs to its last event.
     public sealed class AnimationClip : Object
@@ -81,8 +77,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     // Evaluates with Hermite interpolation between keys (the engine's curve form).
@@ -90,9 +84,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
         public float Evaluate(float time)
         {

@@ -3,32 +3,29 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Keeps the parameters and the state it was told to play. With a controller, it plays the controller's clip of
-    // the name it was given (no state graph): SetTrigger(p) and SetBool(p, true) play clip "p", SetBool(p, false)
-    // plays clip "p_false", Play(state) plays clip "state"; while a clip plays on engine time, each of its events is
-    // sent once to the animator's object (SendMessage), as the engine's animation events are.
+    // Keeps the parameters it is given. With a controller, it plays the controller's clip of the name it was given
+    // (no state graph): SetTrigger(p) and SetBool(p, true) play clip "p", SetBool(p, false) plays clip "p_false",
+    // Play(state) plays clip "state"; while a clip plays on engine time, each of its events is sent once to the
+    // animator's object (SendMessage), as the engine's animation events are.
     public class Animator : Behaviour
     {
         private static readonly List<Animator> _playing = new List<Animator>();
 
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        private readonly HashSet<string> _triggers = new HashSet<string>();
         [System.NonSerialized] private AnimationClip _clip;
         [System.NonSerialized] private float _clipTime;
         [System.NonSerialized] private int _nextEvent;
 
-        public string CurrentState { get; private set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetBool(string name, bool value) { _parameters[name] = value; PlayClip(value ? name : name + "_false", 0f); }
         public bool GetBool(string name) { return _parameters.TryGetValue(name, out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
-        public float GetFloat(string name) { return _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f; }
-        public void SetTrigger(string name) { _triggers.Add(name); PlayClip(name, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; PlayClip(stateName, normalizedTime); }
-        public void Rebind() { _parameters.Clear(); _triggers.Clear(); CurrentState = null; StopClip(); }
+        public void SetTrigger(string name) { PlayClip(name, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { PlayClip(stateName, normalizedTime); }
+        public void Rebind() { _parameters.Clear(); StopClip(); }
 
-        // a clip starts at normalizedTime of its length (its last event); from 1 on it has ended and sends nothing
+        // A clip starts at normalizedTime of its length (its last event); from 1 on it has ended and sends nothing.
         private void PlayClip(string clipName, float normalizedTime)
         {
             AnimationClip clip = FindClip(clipName);
@@ -78,55 +75,38 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        public string name { get; internal set; }
-        public AnimationClip clip { get; internal set; }
         public float speed { get; set; } = 1f;
     }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum PlayMode { StopAll = 4 }
 
-    // Legacy animation: a state exists for each clip it holds (the default clip and those added); Play records what plays.
+    // Legacy animation: a state exists for each clip it holds (the default clip and those added); Play plays nothing.
     public sealed class Animation : Behaviour
     {
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-        public string PlayingClip { get; private set; }
 
         public AnimationState this[string name]
         {
             get
             {
-                if (!_states.TryGetValue(name, out var s) && clip != null && clip.name == name) _states[name] = s = new AnimationState { name = name, clip = clip };
+                if (!_states.TryGetValue(name, out var s) && clip != null && clip.name == name) _states[name] = s = new AnimationState();
                 return s;
             }
         }
 
-        public void AddClip(AnimationClip c, string newName) { _states[newName] = new AnimationState { name = newName, clip = c }; }
+        public void AddClip(AnimationClip c, string newName) { _states[newName] = new AnimationState(); }
 
-        public bool Play(string animation, PlayMode mode)
-        {
-            if (this[animation] == null) return false;
-            PlayingClip = animation;
-            isPlaying = true;
-            return true;
-        }
+        public bool Play(string animation, PlayMode mode) { return this[animation] != null; }
     }
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { isPlaying = true; if (withChildren) foreach (var p in Children()) p.isPlaying = true; }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { isPlaying = false; if (withChildren) foreach (var p in Children()) p.isPlaying = false; }
-
-        private IEnumerable<ParticleSystem> Children()
-        {
-            foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;
-        }
+        public void Play() { }
+        public void Play(bool withChildren) { }
+        public void Stop() { }
+        public void Stop(bool withChildren) { }
     }
 
     public sealed class AudioSource : Behaviour
@@ -137,23 +117,15 @@ namespace UnityEngine
 
         private float _volume = 1f;
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
-        public AudioClip LastOneShot { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) { LastOneShot = c; }
+        public void PlayOneShot(AudioClip c) { }
         public void Stop() { isPlaying = false; }
     }
 
-    public class Renderer : Component
-    {
-        public Material material { get; set; }
-        public int sortingOrder { get; set; }
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class MeshFilter : Component

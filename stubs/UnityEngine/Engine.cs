@@ -34,14 +34,9 @@ namespace UnityEngine
 
         internal static SceneData LoadingScene;
 
-        /// <summary>True once Application.Quit was called.</summary>
-        public static bool QuitRequested { get; internal set; }
-
         // ---------- host API ----------
 
-        public static void RegisterScene(string sceneName, Action builder) { SceneManager.Register(sceneName, builder, -1); }
-
-        public static void RegisterScene(string sceneName, Action builder, int buildIndex) { SceneManager.Register(sceneName, builder, buildIndex); }
+        public static void RegisterScene(string sceneName, Action builder) { SceneManager.Register(sceneName, builder); }
 
         public static void RegisterPrefab(string resourcesPath, Func<GameObject> factory)
         {
@@ -90,7 +85,7 @@ namespace UnityEngine
             if (paused) PlayerPrefs.Save();
         }
 
-        /// <summary>Lets real time pass with no frame (the app in the background): Time.realtimeSinceStartup moves on.</summary>
+        // Lets real time pass with no frame (the app in the background): Time.realtimeSinceStartup moves on.
         public static void AdvanceRealTime(float seconds) { Time.AdvanceRealTime(seconds); }
 
         public static void Reset()
@@ -109,7 +104,6 @@ namespace UnityEngine
             _prefabFactories.Clear();
             _prefabs.Clear();
             _fixedAccumulator = 0f;
-            QuitRequested = false;
             Coroutines.Clear();
             Animator.ResetState();
             SceneManager.ResetState();
@@ -325,7 +319,7 @@ namespace UnityEngine
             }
             foreach (var op in _operations.ToArray())
             {
-                if (op.SetFrame >= Time.frameCount || !op.allowSceneActivation && op.IsSceneLoad) continue;
+                if (op.SetFrame >= Time.frameCount) continue;
                 _operations.Remove(op);
                 try { op.Work?.Invoke(); }
                 catch (Exception e) { Debug.LogException(e); }
@@ -353,7 +347,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go: DestroyGameObject(go); break;
-                case Transform t: Debug.LogError("Destroying the transform component is not allowed (" + t.name + ")."); break;
+                case Transform t: Debug.LogError("Destroy: a Transform goes only with its GameObject (" + t.name + ")."); break;
                 case Component c: DestroyComponent(c); break;
                 case ScriptableObject so:
                     Messages.Call(so, "OnDisable");

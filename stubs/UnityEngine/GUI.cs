@@ -12,8 +12,6 @@ namespace UnityEngine
         private static readonly List<string> _lastFrameLabels = new List<string>();
 
         public static GUISkin skin { get; set; } = new GUISkin();
-        public static bool enabled { get; set; } = true;
-        public static Color color { get; set; } = Color.white;
 
         // Every label and button text drawn during the last frame's OnGUI.
         public static IReadOnlyList<string> LastFrameLabels { get { return _lastFrameLabels; } }
@@ -42,25 +40,18 @@ namespace UnityEngine
             _lastFrameLabels.Clear();
             skin = new GUISkin();
         }
-
-        public static bool Button(Rect position, string text) { return Pressed(text); }
-        public static void Label(Rect position, string text) { Drawn(text); }
-        public static void Box(Rect position, string text) { Drawn(text); }
     }
 
     public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Drawn(text); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Drawn(text); }
         public static void Box(string text, params GUILayoutOption[] options) { GUI.Drawn(text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { GUI.Drawn(text); return value; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(string style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void BeginVertical(string style, params GUILayoutOption[] options) { }
@@ -78,9 +69,6 @@ namespace UnityEngine
     {
         public TextAnchor alignment { get; set; }
         public int fontSize { get; set; }
-        public bool wordWrap { get; set; }
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { alignment = other.alignment; fontSize = other.fontSize; wordWrap = other.wordWrap; }
     }
 
     public sealed class GUISkin : ScriptableObject
@@ -90,5 +78,5 @@ namespace UnityEngine
         public GUIStyle box { get; set; } = new GUIStyle();
     }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4 }
 }

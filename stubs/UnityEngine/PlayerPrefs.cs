@@ -66,13 +66,11 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { lock (_lock) return Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { lock (_lock) return Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { lock (_lock) return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 
         public static bool HasKey(string key) { lock (_lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (_lock) Values.Remove(key); }
-        public static void DeleteAll() { lock (_lock) Values.Clear(); }
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine (Unity engine): RectTransform (UI transform: anchors, pivot, size as plain values) and RectTransformUtility.
+// Stand-in for UnityEngine (Unity engine): RectTransform (UI transform: pivot and size as plain values) and RectTransformUtility.
 namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 

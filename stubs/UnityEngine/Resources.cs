@@ -14,7 +14,7 @@ namespace UnityEngine
         private static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
 
         // Art types load as blank placeholders named after the asset.
-        private static readonly Type[] ArtTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Mesh), typeof(Font), typeof(AnimationClip), typeof(U2D.SpriteAtlas) };
+        private static readonly Type[] ArtTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Mesh), typeof(AnimationClip), typeof(U2D.SpriteAtlas) };
 
         internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
             callback?.Invoke(false);
         }
 
-        // the user of the device: signing in answers false (not signed in)
+        // The user of the device: signing in answers false (not signed in).
         private sealed class LocalUser : ILocalUser
         {
             public bool authenticated

@@ -5,20 +5,15 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
-            unscaledTime += dt;
+            deltaTime = dt;
+            time += dt;
             realtimeSinceStartup += dt;
         }
 
@@ -26,8 +21,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
-            timeScale = 1f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
         }

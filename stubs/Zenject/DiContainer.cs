@@ -18,10 +18,6 @@ namespace Zenject
         private readonly List<object> _injectQueue = new List<object>();
         private readonly HashSet<object> _toInject = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
-        public DiContainer() : this(null)
-        {
-        }
-
         public DiContainer(DiContainer parent)
         {
             _parent = parent;

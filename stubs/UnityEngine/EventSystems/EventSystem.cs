@@ -1,16 +1,12 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): EventSystem and input modules (no pointer input: nothing is ever under the pointer).
+// Stand-in for UnityEngine.EventSystems (Unity engine): EventSystem and its input module (no pointer input: nothing is ever under the pointer).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
-        public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
     public class EventSystem : UIBehaviour
@@ -26,13 +22,5 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() { return false; }
     }
 
-    public abstract class BaseInputModule : UIBehaviour
-    {
-        public abstract void Process();
-    }
-
-    public class StandaloneInputModule : BaseInputModule
-    {
-        public override void Process() { }
-    }
+    public class StandaloneInputModule : UIBehaviour { }
 }

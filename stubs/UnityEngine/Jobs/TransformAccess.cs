@@ -12,9 +12,6 @@ namespace UnityEngine.Jobs
 
         public Vector3 position { get { return _t.position; } set { _t.position = value; } }
         public Quaternion rotation { get { return _t.rotation; } set { _t.rotation = value; } }
-        public Vector3 localPosition { get { return _t.localPosition; } set { _t.localPosition = value; } }
-        public Quaternion localRotation { get { return _t.localRotation; } set { _t.localRotation = value; } }
-        public Vector3 localScale { get { return _t.localScale; } set { _t.localScale = value; } }
     }
 
     public struct TransformAccessArray : IDisposable
@@ -22,10 +19,8 @@ namespace UnityEngine.Jobs
         private List<Transform> _list;
 
         public TransformAccessArray(int capacity, int desiredJobCount = -1) { _list = new List<Transform>(capacity); }
-        public TransformAccessArray(Transform[] transforms, int desiredJobCount = -1) { _list = new List<Transform>(transforms); }
 
         public int length { get { return _list.Count; } }
-        public int capacity { get { return _list.Capacity; } set { _list.Capacity = value; } }
 
         public Transform this[int index] { get { return _list[index]; } set { _list[index] = value; } }
 

@@ -12,16 +12,12 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient _client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true }) { Timeout = Timeout.InfiniteTimeSpan };
         private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
-        private Dictionary<string, string> _responseHeaders;
         private UnityWebRequestAsyncOperation _operation;
-        private Task<(long code, byte[] body, Dictionary<string, string> headers, string error)> _task;
+        private Task<(long code, byte[] body, string error)> _task;
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -29,13 +25,10 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-        public Uri uri { get { return new Uri(url); } set { url = value.ToString(); } }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public int timeout { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
 
         public long responseCode { get; private set; }
         public string error { get; private set; }
@@ -44,37 +37,26 @@ namespace UnityEngine.Networking
         public bool isHttpError { get { return responseCode >= 400; } }
         public float downloadProgress { get { return isDone ? 1f : _task != null ? 0.5f : 0f; } }
         public ulong downloadedBytes { get; private set; }
-        public ulong uploadedBytes { get; private set; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-
-        // A form-encoded body, as the engine sends a string post.
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var body = string.IsNullOrEmpty(postData) ? null : System.Text.Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData));
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" });
-        }
 
         public static string EscapeURL(string s) { return s == null ? null : System.Net.WebUtility.UrlEncode(s); }
 
         public void SetRequestHeader(string name, string value) { _requestHeaders[name] = value; }
 
-        [Obsolete("UnityWebRequest.Send is deprecated. Use SendWebRequest instead.")]
+        [Obsolete("Use SendWebRequest.")]
         public AsyncOperation Send() { return SendWebRequest(); }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (_operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin sending the request again");
-            _operation = new UnityWebRequestAsyncOperation(this);
+            if (_operation != null) throw new InvalidOperationException("This UnityWebRequest was already sent.");
+            _operation = new UnityWebRequestAsyncOperation();
             var body = uploadHandler?.data;
-            var contentType = uploadHandler?.contentType;
             var headers = new Dictionary<string, string>(_requestHeaders);
             var target = url;
             var verb = method;
             int seconds = timeout;
-            _task = Task.Run(() => Perform(target, verb, body, contentType, headers, seconds));
+            _task = Task.Run(() => Perform(target, verb, body, headers, seconds));
             Engine.Poll(() =>
             {
                 // Game time is simulated: the next frame waits for the answer (bounded by the timeout, else a minute),
@@ -87,24 +69,20 @@ namespace UnityEngine.Networking
             return _operation;
         }
 
-        private static async Task<(long, byte[], Dictionary<string, string>, string)> Perform(string url, string verb, byte[] body, string contentType, Dictionary<string, string> headers, int seconds)
+        private static async Task<(long, byte[], string)> Perform(string url, string verb, byte[] body, Dictionary<string, string> headers, int seconds)
         {
             try
             {
                 var u = new Uri(url);
                 if (u.IsFile)
                 {
-                    return File.Exists(u.LocalPath) ? (200L, File.ReadAllBytes(u.LocalPath), new Dictionary<string, string>(), (string)null)
-                                                    : (0L, new byte[0], new Dictionary<string, string>(), "Cannot connect to destination host");
+                    return File.Exists(u.LocalPath) ? (200L, File.ReadAllBytes(u.LocalPath), (string)null)
+                                                    : (0L, new byte[0], "No file at " + u.LocalPath);
                 }
                 using (var msg = new HttpRequestMessage(new HttpMethod(verb), u))
                 using (var cts = seconds > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(seconds)) : new CancellationTokenSource())
                 {
-                    if (body != null)
-                    {
-                        msg.Content = new ByteArrayContent(body);
-                        if (!string.IsNullOrEmpty(contentType)) msg.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
-                    }
+                    if (body != null) msg.Content = new ByteArrayContent(body);
                     foreach (var h in headers)
                     {
                         if (h.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
@@ -118,58 +96,46 @@ namespace UnityEngine.Networking
                     using (var resp = await _client.SendAsync(msg, cts.Token).ConfigureAwait(false))
                     {
                         var data = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        var rh = new Dictionary<string, string>();
-                        foreach (var h in resp.Headers) rh[h.Key] = string.Join(", ", h.Value);
-                        foreach (var h in resp.Content.Headers) rh[h.Key] = string.Join(", ", h.Value);
                         long code = (long)resp.StatusCode;
                         string err = code >= 400 ? "HTTP/1.1 " + code + " " + resp.ReasonPhrase : null;
-                        return (code, data, rh, err);
+                        return (code, data, err);
                     }
                 }
             }
-            catch (OperationCanceledException) { return (0L, new byte[0], null, "Request timeout"); }
-            catch (Exception e) { return (0L, new byte[0], null, "Cannot connect to destination host (" + e.Message + ")"); }
+            catch (OperationCanceledException) { return (0L, new byte[0], "Timed out after " + seconds + " s"); }
+            catch (Exception e) { return (0L, new byte[0], "Connection failed: " + e.Message); }
         }
 
-        private void Finish((long code, byte[] body, Dictionary<string, string> headers, string error) r)
+        private void Finish((long code, byte[] body, string error) r)
         {
             responseCode = r.code;
             error = r.error;
-            _responseHeaders = r.headers;
             isNetworkError = r.code == 0;
             downloadedBytes = (ulong)(r.body?.Length ?? 0);
-            uploadedBytes = (ulong)(uploadHandler?.data?.Length ?? 0);
             if (!isNetworkError) downloadHandler?.Receive(r.body, url);
             isDone = true;
         }
 
         public void Dispose()
         {
-            if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose();
-            if (disposeUploadHandlerOnDispose) uploadHandler?.Dispose();
+            downloadHandler?.Dispose();
+            uploadHandler?.Dispose();
         }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public UnityWebRequest webRequest { get; private set; }
+        internal UnityWebRequestAsyncOperation() { }
     }
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri) { return GetTexture(uri, false); }
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
-        }
+        public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null); }
     }
 
     public static class UnityWebRequestAssetBundle
     {
-        public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0u); }
         public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) { return GetAssetBundle(uri, crc); }
         public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) { return GetAssetBundle(uri, crc); }
     }
 }

@@ -24,16 +24,10 @@ namespace UnityEngine.SceneManagement
         internal SceneData Data { get { return _data; } }
 
         public string name { get { return _data?.name; } }
-        public string path { get { return _data == null ? "" : "Assets/Scenes/" + _data.name + ".unity"; } }
-        public int buildIndex { get { return _data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return _data != null && _data.isLoaded; } }
         public int handle { get { return _data?.handle ?? 0; } }
 
-        public bool IsValid() { return _data != null; }
-
         public GameObject[] GetRootGameObjects() { return _data?.roots.Where(g => !g._destroyed).ToArray() ?? new GameObject[0]; }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 
         public static bool operator ==(Scene a, Scene b) { return a._data == b._data; }
         public static bool operator !=(Scene a, Scene b) { return a._data != b._data; }

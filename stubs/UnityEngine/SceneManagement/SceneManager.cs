@@ -18,10 +18,10 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return _loaded.Count(s => s.isLoaded); } }
 
-        internal static void Register(string name, Action builder, int buildIndex)
+        internal static void Register(string name, Action builder)
         {
             _registered.RemoveAll(r => r.Name == name);
-            if (buildIndex < 0) buildIndex = _registered.Count == 0 ? 0 : _registered.Max(r => r.BuildIndex) + 1;
+            int buildIndex = _registered.Count == 0 ? 0 : _registered.Max(r => r.BuildIndex) + 1;
             _registered.Add(new Registration { Name = name, Builder = builder, BuildIndex = buildIndex });
         }
 
@@ -54,8 +54,6 @@ namespace UnityEngine.SceneManagement
             Engine.SetSceneRecursive(root, _dontDestroy, false);
         }
 
-        public static Scene GetActiveScene() { return new Scene(ActiveSceneData()); }
-
         public static bool SetActiveScene(Scene scene)
         {
             if (scene.Data == null || !scene.isLoaded || scene.Data.dontDestroyOnLoad) return false;
@@ -65,45 +63,31 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name)
         {
-            return new Scene(_loaded.FirstOrDefault(s => s.name == name || Path(s.name) == name));
+            return new Scene(_loaded.FirstOrDefault(s => s.name == name));
         }
 
         public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(_loaded.FirstOrDefault(s => s.buildIndex == buildIndex)); }
 
         public static Scene GetSceneAt(int index) { return new Scene(_loaded.Where(s => s.isLoaded).ElementAt(index)); }
 
-        private static string Path(string name) { return "Assets/Scenes/" + name + ".unity"; }
-
         // ---------- loading ----------
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { var r = Find(sceneName); if (r != null) Load(r, mode); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { var r = Find(sceneBuildIndex); if (r != null) Load(r, mode); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadAsync(Find(sceneName), mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadAsync(Find(sceneBuildIndex), mode); }
 
         private static AsyncOperation LoadAsync(Registration r, LoadSceneMode mode)
         {
             if (r == null) return null;
-            var op = new AsyncOperation { IsSceneLoad = true, progress = 0.9f };
+            var op = new AsyncOperation { progress = 0.9f };
             return Engine.Schedule(op, () => Load(r, mode));
         }
 
         private static Registration Find(string name)
         {
-            var r = _registered.FirstOrDefault(x => x.Name == name || Path(x.Name) == name || x.Name.EndsWith("/" + name));
-            if (r == null) Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-            return r;
-        }
-
-        private static Registration Find(int index)
-        {
-            var r = _registered.FirstOrDefault(x => x.BuildIndex == index);
-            if (r == null) Debug.LogError("Cannot load scene: Invalid scene with build index " + index);
+            var r = _registered.FirstOrDefault(x => x.Name == name);
+            if (r == null) Debug.LogError("Scene '" + name + "' cannot be loaded: the host registered no scene of that name.");
             return r;
         }
 
@@ -130,7 +114,7 @@ namespace UnityEngine.SceneManagement
 
         // ---------- unloading ----------
 
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
+        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(string sceneName) { var s = GetSceneByName(sceneName).Data; if (s == null) return false; Unload(s); return true; }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadAsync(GetSceneByName(sceneName).Data); }
@@ -142,7 +126,7 @@ namespace UnityEngine.SceneManagement
             // Unlike the engine, the last loaded scene may go too (the host always loads the next one).
             if (s == null || !s.isLoaded)
             {
-                Debug.LogWarning("Scene to unload is invalid or not loaded.");
+                Debug.LogWarning("UnloadSceneAsync: the scene is not loaded.");
                 return null;
             }
             return Engine.Schedule(new AsyncOperation(), () => Unload(s));

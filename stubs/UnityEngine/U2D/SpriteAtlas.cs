@@ -3,8 +3,6 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public string tag { get { return name; } }
-
         public Sprite GetSprite(string name)
         {
             return new Sprite { name = name };

@@ -10,8 +10,6 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -24,7 +22,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_FillAmount = 1f;
 
-        // the filled share of the image, kept between 0 and 1
+        // The filled share of the image, kept between 0 and 1.
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -38,9 +36,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private TextAnchor m_Alignment;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
         public Vector2 normalizedPosition { get; set; } = new Vector2(0f, 1f);
         public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
     }
@@ -24,11 +23,5 @@ namespace UnityEngine.UI
         public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
     }
 
-    public abstract class LayoutGroup : UIBehaviour { }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour { }
 }

@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine.Video (Unity engine): VideoPlayer with no decoder: Prepare reports an error on the next frame.
 namespace UnityEngine.Video
 {
-    public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
+    public enum VideoRenderMode { RenderTexture = 2 }
 
-    public enum VideoSource { VideoClip = 0, Url = 1 }
+    public enum VideoSource { Url = 1 }
 
     public sealed class VideoPlayer : Behaviour
     {
