@@ -18,31 +18,31 @@ namespace TMPro
         }
 
         [SerializeField]
-        private List<OptionData> m_Options = new List<OptionData>();
+        private List<OptionData> _options = new List<OptionData>();
 
         [SerializeField]
-        private int m_Value;
+        private int _value;
 
         public List<OptionData> options
         {
-            get { return m_Options; }
+            get { return _options; }
         }
 
         public int value
         {
-            get { return m_Value; }
+            get { return _value; }
         }
 
         public void ClearOptions()
         {
-            m_Options.Clear();
-            m_Value = 0;
+            _options.Clear();
+            _value = 0;
         }
 
         public void AddOptions(List<string> options)
         {
             foreach (string option in options)
-                m_Options.Add(new OptionData(option));
+                _options.Add(new OptionData(option));
         }
     }
 }

@@ -7,21 +7,21 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField]
-        protected string m_text = string.Empty;
+        protected string _text = string.Empty;
 
         [SerializeField]
-        protected int m_maxVisibleCharacters = 99999;
+        protected int _maxVisibleCharacters = 99999;
 
         public virtual string text
         {
-            get { return m_text; }
-            set { m_text = value; }
+            get { return _text; }
+            set { _text = value; }
         }
 
         public int maxVisibleCharacters
         {
-            get { return m_maxVisibleCharacters; }
-            set { m_maxVisibleCharacters = value; }
+            get { return _maxVisibleCharacters; }
+            set { _maxVisibleCharacters = value; }
         }
     }
 }

@@ -19,9 +19,9 @@ namespace UnityEngine
     [Serializable]
     public struct Hash128 : IEquatable<Hash128>
     {
-        [SerializeField] private uint m_u32_0, m_u32_1, m_u32_2, m_u32_3;
+        [SerializeField] private uint _u32_0, _u32_1, _u32_2, _u32_3;
 
-        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { m_u32_0 = u32_0; m_u32_1 = u32_1; m_u32_2 = u32_2; m_u32_3 = u32_3; }
+        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { _u32_0 = u32_0; _u32_1 = u32_1; _u32_2 = u32_2; _u32_3 = u32_3; }
 
         public static Hash128 Parse(string hashString)
         {
@@ -30,9 +30,9 @@ namespace UnityEngine
             return new Hash128(P(0), P(1), P(2), P(3));
         }
 
-        public override string ToString() { return string.Concat(new[] { m_u32_0, m_u32_1, m_u32_2, m_u32_3 }.Select(u => u.ToString("x8"))); }
-        public bool Equals(Hash128 o) { return m_u32_0 == o.m_u32_0 && m_u32_1 == o.m_u32_1 && m_u32_2 == o.m_u32_2 && m_u32_3 == o.m_u32_3; }
+        public override string ToString() { return string.Concat(new[] { _u32_0, _u32_1, _u32_2, _u32_3 }.Select(u => u.ToString("x8"))); }
+        public bool Equals(Hash128 o) { return _u32_0 == o._u32_0 && _u32_1 == o._u32_1 && _u32_2 == o._u32_2 && _u32_3 == o._u32_3; }
         public override bool Equals(object o) { return o is Hash128 h && Equals(h); }
-        public override int GetHashCode() { return (int)(m_u32_0 ^ m_u32_1 ^ m_u32_2 ^ m_u32_3); }
+        public override int GetHashCode() { return (int)(_u32_0 ^ _u32_1 ^ _u32_2 ^ _u32_3); }
     }
 }

@@ -28,8 +28,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public Type requiredComponent;
+        public RequireComponent(Type requiredComponent) { this.requiredComponent = requiredComponent; }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]

@@ -77,7 +77,7 @@ namespace UnityEngine
                 return rt;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (req.requiredComponent != null && GetComponent(req.requiredComponent) == null) AddComponent(req.requiredComponent);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
             _components.Add(c);

@@ -9,17 +9,17 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        internal List<Delegate> m_Listeners = new List<Delegate>();
+        internal List<Delegate> _listeners = new List<Delegate>();
 
-        protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
+        protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
 
         protected void Remove(Delegate d)
         {
-            int i = m_Listeners.FindLastIndex(x => x.Equals(d));
-            if (i >= 0) m_Listeners.RemoveAt(i);
+            int i = _listeners.FindLastIndex(x => x.Equals(d));
+            if (i >= 0) _listeners.RemoveAt(i);
         }
 
-        protected Delegate[] Snapshot() { return m_Listeners.ToArray(); }
+        protected Delegate[] Snapshot() { return _listeners.ToArray(); }
     }
 
     [Serializable]

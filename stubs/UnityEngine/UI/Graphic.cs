@@ -5,38 +5,38 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private Material m_Material;
+        [SerializeField] private Color _color = Color.white;
+        [SerializeField] private Material _material;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public virtual Color color { get { return _color; } set { _color = value; } }
+        public virtual Material material { get { return _material; } set { _material = value; } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Sprite _sprite;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite sprite { get { return _sprite; } set { _sprite = value; } }
 
-        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private float _fillAmount = 1f;
 
         // The filled share of the image, kept between 0 and 1.
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] private Texture m_Texture;
+        [SerializeField] private Texture _texture;
 
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
+        public Texture texture { get { return _texture; } set { _texture = value; } }
     }
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] private string m_Text = "";
+        [SerializeField] private string _text = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public virtual string text { get { return _text; } set { _text = value ?? ""; } }
     }
 }

@@ -11,16 +11,16 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : UIBehaviour
     {
-        [SerializeField] private float m_MatchWidthOrHeight;
+        [SerializeField] private float _matchWidthOrHeight;
 
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
+        public float matchWidthOrHeight { get { return _matchWidthOrHeight; } set { _matchWidthOrHeight = value; } }
     }
 
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private float m_PreferredHeight = -1f;
+        [SerializeField] private float _preferredHeight = -1f;
 
-        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
+        public virtual float preferredHeight { get { return _preferredHeight; } set { _preferredHeight = value; } }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour { }

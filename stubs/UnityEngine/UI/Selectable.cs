@@ -7,9 +7,9 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool _interactable = true;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool interactable { get { return _interactable; } set { _interactable = value; } }
     }
 
     public class Button : Selectable
@@ -17,16 +17,16 @@ namespace UnityEngine.UI
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
     }
 
     // Its value stays between 0 and 1.
     public class Slider : Selectable
     {
-        [SerializeField] protected float m_Value;
+        [SerializeField] protected float _value;
 
-        public virtual float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
+        public virtual float value { get { return _value; } set { _value = Mathf.Clamp01(value); } }
     }
 }
