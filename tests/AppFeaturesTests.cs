@@ -69,6 +69,17 @@ namespace Tests {
                 game.Wait(1);
                 List<string> progressCalls = game.log.Skip(from).Where(line => line.Contains("/Progress/Set")).ToList();
                 Assert.Equal(new[] { "\"chapter\":\"UpgradeShop\",\"current_level\":2" }, progressCalls.Select(line => line.Substring(line.IndexOf("\"chapter\""), 41)));
+
+                // UpgradeCheckout's state machine: a hire at a shop is not its goal, the second checkout opened is
+                tutorials.Complete(ETutorial.UpgradeParking);
+                tutorials.StartTutorial(ETutorial.UpgradeCheckout);
+                game.Wait(1);
+                market.money = 1e6;
+                Gameplay.MarketSystem.BuyEmployeeToGenerator("FRUIT");
+                Assert.False(tutorials.IsCompleted(ETutorial.UpgradeCheckout));
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("CHECKOUT2"));
+                Assert.True(tutorials.IsCompleted(ETutorial.UpgradeCheckout));
+                Assert.Equal(ETutorial.MoneyVans, tutorials.Controller.CurrentTutorial);
             }
         }
 
@@ -213,28 +224,38 @@ namespace Tests {
         }
 
         [Fact]
-        public void AShopBuiltAsksForAReviewOnceAndAcceptingOpensTheStorePage() {
+        public void TheBakeryTutorialsEndAsksForAReviewAsDoesTheNextShopBuiltAndAcceptingOpensTheStorePage() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
+                MarketModel market = EnterGame(game);
+                foreach(ETutorial tutorial in new[] { ETutorial.Basic, ETutorial.UpgradeShop, ETutorial.UpgradeParking, ETutorial.UpgradeCheckout, ETutorial.MoneyVans }) {
+                    Gameplay.TutorialSystem.Complete(tutorial);
+                }
+                Gameplay.TutorialSystem.FinishTutorial(Gameplay.TutorialSystem.Controller.CurrentTutorial);
                 ReviewSystem review = Resolve<ReviewSystem>();
-                // as the tutorial's AskForGooglePlayReview action leaves it
-                review.HasToAskForReviewOnShopBuild = true;
 
+                // the BuildBackery tutorial's state machine asks as it ends, and leaves the next shop built to ask
                 Gameplay.MarketSystem.AddMoneyAmount(market.zones["BAKERY"].BuildCost);
+                game.Wait(1);
                 Assert.True(Gameplay.MarketSystem.LevelUpGenerator("BAKERY"));
+                game.Wait(1);
+                Assert.True(Start.Tap("BinaryChoiceCancelButton"));
+                Assert.Equal(1, review.AskCount);
+                game.Wait(1);
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["MEAT"].BuildCost);
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("MEAT"));
                 game.Wait(1);
                 Assert.True(Start.Tap("BinaryChoiceAcceptButton"));
 
                 Assert.Contains("Application.OpenURL: market://details?id=YOUR_PACKAGE_NAME", game.log);
                 Assert.True(review.HasReviewed);
-                Assert.Equal(1, review.AskCount);
+                Assert.Equal(2, review.AskCount);
 
                 // reviewed: the next shop built asks no more
                 game.Wait(1);
-                Gameplay.MarketSystem.AddMoneyAmount(market.zones["MEAT"].BuildCost);
-                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("MEAT"));
+                Gameplay.MarketSystem.AddMoneyAmount(market.zones["FISH"].BuildCost);
+                Assert.True(Gameplay.MarketSystem.LevelUpGenerator("FISH"));
                 Assert.Contains("#Review# User has already reviewed the game. Ignoring review request.", game.log);
-                Assert.Equal(1, review.AskCount);
+                Assert.Equal(2, review.AskCount);
             }
         }
 
@@ -310,6 +331,10 @@ namespace Tests {
                 Assert.True(Start.Tap("ZensabexWidget"));
                 Assert.Contains("Application.OpenURL: market://details?id=com.example.othergame", game.log);
                 WaitFor(game, () => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterClick")), 5);
+
+                // a second tap shows it as the first did
+                Assert.True(Start.Tap("MoreGamesButton"));
+                WaitFor(game, () => GameObject.Find("ZensabexWidget") != null, 10);
             }
         }
 

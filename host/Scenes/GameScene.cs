@@ -107,6 +107,7 @@ namespace Host {
             cameraObject.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
             Camera camera = cameraObject.AddComponent<Camera>();
             camera.orthographic = true;
+            camera.orthographicSize = 18f;
             CameraMovementController movement = cameraObject.AddComponent<CameraMovementController>();
             movement.BottomLeftPoint = GamePrefabs.Node(null, "CameraBottomLeft", -25f, 0f, -30f).transform;
             movement.TopRightPoint = GamePrefabs.Node(null, "CameraTopRight", 25f, 0f, 20f).transform;

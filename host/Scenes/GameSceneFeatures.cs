@@ -5,6 +5,7 @@ using Zaltanix.IdleMarket.LocalNotification;
 using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Tutorial;
 using Zaltanix.IdleMarket.Utils;
+using Zaltanix.IdleMarket.Utils.Android;
 using Zaltanix.Zensabex;
 using zaltanix.ui;
 using UnityEngine;
@@ -19,7 +20,8 @@ namespace Host {
     // commit does not hold; each FSM here holds the first commit's tutorial actions for that tutorial: it completes
     // its steps on the events the game sends for the tutorial's goal (TutorialSystem's event names, the goals that
     // TutorialSystem.ShouldBeCompleted checks), locks the camera on the element the tutorial is about, and the
-    // tutorials of the first-game chain (Basic … MoneyVans, ETutorial's order) start the next one as they end.
+    // tutorials of the first-game chain (Basic … MoneyVans, ETutorial's order) start the next one as they end; the
+    // end of BuildBackery asks for a review.
     // Also the game's local notification generator and the cross-promotion (Zensabex) widgets, which the
     // "MoreGamesButton" shows as a menu button would.
     public static class GameSceneFeatures {
@@ -62,8 +64,9 @@ namespace Host {
             return controller;
         }
 
-        // the widgets controller with one widget; the button's click, as wired in the inspector, initializes the
-        // widgets and enables cross-promotion; a widget's click goes to ZensabexWidget.OnWidgetClick
+        // the widgets controller with one widget; the button's click, as wired in the inspector, disables the last
+        // cross-promotion, initializes the widgets and enables it anew (so each tap shows it); a widget's click goes
+        // to ZensabexWidget.OnWidgetClick
         private static void BuildZensabex() {
             GameObject canvasObject = new GameObject("ZensabexCanvas", typeof(RectTransform));
             canvasObject.AddComponent<Canvas>();
@@ -84,6 +87,7 @@ namespace Host {
             widgetObject.SetActive(false);
 
             Button moreGames = UiChild(canvasObject, "MoreGamesButton").AddComponent<Button>();
+            moreGames.onClick.AddListener(widgetsController.DisableZensabex);
             moreGames.onClick.AddListener(widgetsController.Initialize);
             moreGames.onClick.AddListener(widgetsController.EnableZensabex);
         }
@@ -130,19 +134,21 @@ namespace Host {
 
             AddGoalTutorial(root, settings, ETutorial.UpgradeShop, "FRUIT_SHOP", null, new[] { "Product/FRUIT/UPGRADED" }, ETutorial.UpgradeParking);
             AddGoalTutorial(root, settings, ETutorial.UpgradeParking, "PARKING_SHOP", null, new[] { "Parking/UPGRADED", "Parking/MARKETING_UPGRADED" }, ETutorial.UpgradeCheckout);
-            AddGoalTutorial(root, settings, ETutorial.UpgradeCheckout, "CHECKOUT", null, new[] { "Employee/HIRED" }, ETutorial.MoneyVans);
+            AddGoalTutorial(root, settings, ETutorial.UpgradeCheckout, "CHECKOUT", null, new[] { "Employee/HIRED" }, ETutorial.MoneyVans, true);
             AddGoalTutorial(root, settings, ETutorial.MoneyVans, "MONEY_VAN", variable => new SpawnMoneyVanParked { VanReferenceOutput = variable }, new[] { "Money Van/CLAIMED" }, ETutorial.None);
-            AddGoalTutorial(root, settings, ETutorial.BuildBackery, null, null, new[] { "Shop/BUILD" }, ETutorial.None);
+            AddGoalTutorial(root, settings, ETutorial.BuildBackery, null, null, new[] { "Shop/BUILD" }, ETutorial.None, false, new AskForGooglePlayReview());
             AddGoalTutorial(root, settings, ETutorial.Evolution, null, null, new[] { "Ui/Open/EvolutionMenu" }, ETutorial.None);
 
             return settings.ToArray();
         }
 
         // two steps: the first when the tutorial starts (the camera locked on its element, after an optional action
-        // that makes it), the second on the event of its goal; then the next tutorial of the chain starts, or it ends
+        // that makes it), the second on the event of its goal (with checkGoal, an event sent for more than the goal,
+        // once the goal holds); then an optional last action, and the next tutorial of the chain starts, or it ends
         private static void AddGoalTutorial(GameObject root, List<TutorialsController.Setting> settings, ETutorial tutorial,
                                             string element, System.Func<FsmGameObject, FsmStateAction> makeElement,
-                                            string[] goalEvents, ETutorial next) {
+                                            string[] goalEvents, ETutorial next, bool checkGoal = false,
+                                            FsmStateAction last = null) {
             PlayMakerFSM fsm = AddFsm(root, tutorial, settings);
             List<FsmStateAction> start = new List<FsmStateAction>();
             if(element != null) {
@@ -156,10 +162,13 @@ namespace Host {
 
             List<FsmTransition> transitions = new List<FsmTransition>();
             foreach(string goalEvent in goalEvents) {
-                transitions.Add(new FsmTransition(goalEvent, "End"));
+                transitions.Add(new FsmTransition(goalEvent, checkGoal ? "Check" : "End"));
             }
 
             List<FsmStateAction> end = new List<FsmStateAction> { Step(tutorial, 2), new UnlockCameraFromSceneElement() };
+            if(last != null) {
+                end.Add(last);
+            }
             if(next == ETutorial.None) {
                 end.Add(new FinishTutorial { Tutorial = tutorial });
             } else {
@@ -167,10 +176,15 @@ namespace Host {
                 end.Add(new StartTutorial { Tutorial = next });
             }
 
-            fsm.Fsm.States = new[] {
+            List<FsmState> states = new List<FsmState> {
                 new FsmState("Goal") { Actions = start.ToArray(), Transitions = transitions.ToArray() },
                 new FsmState("End") { Actions = end.ToArray() },
             };
+            if(checkGoal) {
+                transitions.Add(new FsmTransition(CheckGoal.ReachedEvent, "End"));
+                states.Add(new FsmState("Check") { Actions = new FsmStateAction[] { new CheckGoal { Tutorial = tutorial } }, Transitions = transitions.ToArray() });
+            }
+            fsm.Fsm.States = states.ToArray();
         }
 
         private static PlayMakerFSM AddFsm(GameObject root, ETutorial tutorial, List<TutorialsController.Setting> settings) {
@@ -199,6 +213,19 @@ namespace Host {
 
         private static CompleteTutorialStep Step(ETutorial tutorial, int step) {
             return new CompleteTutorialStep { Tutorial = tutorial, Step = new FsmInt { Value = step } };
+        }
+
+        // the goal that TutorialSystem.ShouldBeCompleted checks: reached, the state goes on with ReachedEvent
+        private class CheckGoal : TutorialAction {
+            public const string ReachedEvent = "GOAL_REACHED";
+            public ETutorial Tutorial;
+
+            public override void OnEnter() {
+                Finish();
+                if(TutorialSystem.ShouldBeCompleted(Tutorial)) {
+                    Fsm.Event(ReachedEvent);
+                }
+            }
         }
     }
 }

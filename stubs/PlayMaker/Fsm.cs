@@ -46,7 +46,7 @@ namespace HutongGames.PlayMaker
             return null;
         }
 
-        /// <summary>Resets the actions and enters the start state.</summary>
+        /// <summary>Enters the start state.</summary>
         public void Start()
         {
             Stop();
@@ -57,7 +57,6 @@ namespace HutongGames.PlayMaker
                 {
                     action.Fsm = this;
                     action.State = state;
-                    action.Reset();
                 }
             }
 

@@ -17,7 +17,7 @@ namespace HutongGames.PlayMaker
 
         public bool Finished { get; private set; }
 
-        /// <summary>Sets the default field values (called once when the FSM starts).</summary>
+        /// <summary>Sets the default field values (an editor-time call: at run time the configured values stay).</summary>
         public virtual void Reset()
         {
         }
