@@ -13,9 +13,10 @@
 //   splash scene there and runs its enter tasks.
 // - RestartManager.Restart runs its restart tasks: TaskStopKernel (clears the bus, stops the boot tasks) and
 //   TaskStartKernel (runs the boot tasks again; those that completed with dontRunAgain, like TaskInitLocale, are
-//   skipped). TaskEnterInitialScene then enters the splash scene again: the Kernel runs the game scene's exit
-//   tasks and loads the splash scene in Single mode, which unloads the game scene. The splash builder finds the
-//   Kernel and builds only the scene's own objects, so there is never a second Kernel.
+//   skipped); RestartManager then injects and initializes the root container's objects again, so what they subscribed
+//   to the cleared bus listens again. TaskEnterInitialScene then enters the splash scene again: the Kernel runs the
+//   game scene's exit tasks and loads the splash scene in Single mode, which unloads the game scene. The splash
+//   builder finds the Kernel and builds only the scene's own objects, so there is never a second Kernel.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

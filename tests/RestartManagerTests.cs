@@ -57,6 +57,25 @@ namespace Tests {
             }
         }
 
+        [Fact]
+        public void AfterARestartTheRootContainersListenersHearTheBusAgain() {
+            using(BootedGame game = new BootedGame()) {
+                game.Wait(2);
+                int from = game.log.Count;
+                Object.FindObjectOfType<RestartManager>().Restart();
+                game.Wait(5);
+                Assert.Contains("GameAnalytics.NewDesignEvent Server:Calls:Started:USER_LOGIN", game.LogFrom(from));
+                Assert.Contains("GameAnalytics.NewDesignEvent Server:Calls:Success:USER_LOGIN", game.LogFrom(from));
+                Assert.Contains("#push# Test if is neccesary claim token at login...", game.LogFrom(from));
+                Assert.Contains("PHOTON CHAT: Subscribed to channel English", game.LogFrom(from));
+
+                int beforeBackground = game.log.Count;
+                GoToBackground(1);
+                game.Wait(0.1f);
+                Assert.Contains("#Analytics# Resuming analytics after coming from background.", game.LogFrom(beforeBackground));
+            }
+        }
+
         // paused that long (real time), then back; no frame runs
         private static void GoToBackground(float seconds) {
             Engine.SetApplicationPaused(true);

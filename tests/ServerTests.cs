@@ -128,6 +128,29 @@ namespace Tests {
         }
 
         [Fact]
+        public void ACallMadeAfterItsSessionWasAnsweredInvalidIsNotSentAndAfterTheReloginCallsGoAgain() {
+            using(BootedGame game = new BootedGame(NewPlayerPrefsFolder())) {
+                game.Wait(5);
+                CallFactory calls = game.container.Resolve<CallFactory>();
+                game.container.Resolve<CoreServerSettings>().session = "lost";
+                bool ended = false;
+                // its fail callback comes after the 100 (which restarts the game) and before the relogin
+                calls.Create<CallProgressSet>().Call(null, reply => calls.Create<CallProgressSet>().Call(again => ended = true, again => ended = true));
+                game.Wait(3);
+
+                Assert.Single(game.log, line => line.StartsWith("Call ") && line.Contains("\"session\":\"lost\""));
+                Assert.False(ended);
+                CallProgressSet call = calls.Create<CallProgressSet>();
+                call.chapter = "BASIC";
+                call.currentLevel = 1;
+                bool done = false;
+                call.Call(reply => done = true);
+                game.Wait(0.5f);
+                Assert.True(done);
+            }
+        }
+
+        [Fact]
         public void ACachedBundleWhoseMd5DoesNotMatchIsRefused() {
             string playerPrefs = NewPlayerPrefsFolder();
             string bundle = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Bundles", "gamedata.json"));

@@ -143,6 +143,15 @@ namespace Zenject
             return result;
         }
 
+        // Every instance bound to the contract with no id, here and then in the parents.
+        public List<TContract> ResolveAll<TContract>()
+        {
+            var all = ResolveLocalAll<TContract>();
+            if (_parent != null)
+                all.AddRange(_parent.ResolveAll<TContract>());
+            return all;
+        }
+
         // Builds every NonLazy binding.
         internal void ResolveNonLazy()
         {

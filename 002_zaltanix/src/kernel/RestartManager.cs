@@ -20,6 +20,9 @@ namespace zaltanix.kernel {
         [Inject]
         private IMessageBusGlobalSubscriber _messageBus;
 
+        [Inject]
+        private DiContainer _container;
+
         // disabled until TaskEnableInactivityCheck runs once the game is entered; a restart disables it again
         public bool isInactivityCheckDisabled { get; set; } = true;
 
@@ -37,8 +40,12 @@ namespace zaltanix.kernel {
             Debug.Log("RestartManager: restarting the game");
             isInactivityCheckDisabled = true;
             StartTasks();
-            // the restart tasks clear the bus (TaskStopKernel)
-            ListenForSyncErrors();
+            // the restart tasks clear the bus (TaskStopKernel): as a scene reload would, the root container injects and
+            // initializes its objects again, so what they subscribe at injection or in Initialize listens again
+            _container.InjectGameObject(transform.root.gameObject);
+            foreach(IInitializable initializable in _container.ResolveAll<IInitializable>()) {
+                initializable.Initialize();
+            }
         }
 
         private void ListenForSyncErrors() {

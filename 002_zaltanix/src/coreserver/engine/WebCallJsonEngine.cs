@@ -6,6 +6,7 @@ using Zaltanix.Kernel;
 using Zaltanix.Server.Engine.Events;
 using zaltanix.coreserver.calls;
 using zaltanix.json;
+using zaltanix.kernel;
 using zaltanix.security;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -20,6 +21,9 @@ namespace zaltanix.coreserver.engine
 	/// A done reply is poured onto the call before it ends well; any other ends it failed.
 	/// Started, success, server error (a network failure is ErrorCodes.ConnectionError) and
 	/// client error (a reply that can't be read) are published on the global bus.
+	/// With KernelSettings.BlockCallOnInvalidSession, once the server answers a call's session is
+	/// invalid (ErrorCodes.ResultSessionNotFound), the calls that carry that session are dropped
+	/// unsent, as Stop drops them; those of the next login's session go.
 	/// </summary>
 	public class WebCallJsonEngine : MonoBehaviour, IWebCallEngine
 	{
@@ -38,8 +42,10 @@ namespace zaltanix.coreserver.engine
 		[Inject] private IJsonSystem _jsonSystem;
 		[Inject] private IMessageBusGlobalSubscriber _messageBus;
 		[Inject] private WebCallJsonEngineSettings _settings;
+		[Inject] private KernelSettings _kernelSettings;
 
 		private CallBase _currentCall;
+		private object _invalidSession;
 
 		public void AddNewCall(CallBase newCall)
 		{
@@ -65,7 +71,13 @@ namespace zaltanix.coreserver.engine
 				return;
 			}
 			CallBase call = _scheduler.GetNextCallToProcess();
-			if (call != null)
+			object session;
+			if (call != null && _kernelSettings.BlockCallOnInvalidSession && _invalidSession != null
+				&& call.callParameters.TryGetValue("session", out session) && _invalidSession.Equals(session))
+			{
+				Debug.LogWarning("Call " + call.command + " not sent: the server answered its session is invalid");
+			}
+			else if (call != null)
 			{
 				_currentCall = call;
 				StartCoroutine(Process(call));
@@ -137,6 +149,10 @@ namespace zaltanix.coreserver.engine
 			if (replyResult.result != ErrorCodes.ResultOK)
 			{
 				int errorCode = replyResult.errorCode != 0 ? replyResult.errorCode : replyResult.result;
+				if (errorCode == ErrorCodes.ResultSessionNotFound)
+				{
+					call.callParameters.TryGetValue("session", out _invalidSession);
+				}
 				EndWithServerError(call, replyResult.result, errorCode, reply);
 				return;
 			}
