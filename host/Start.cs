@@ -26,6 +26,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zaltanix.IdleMarket.UI;
 
 namespace Host {
     public static partial class Start {
@@ -68,7 +69,8 @@ namespace Host {
 
         // clicks the active object of that name that takes a click: its Button if interactable, else its
         // pointer-click handler, else, on an object with a collider, its OnMouseDown. An object under a CanvasGroup
-        // that is transparent (alpha 0) or not interactable takes none, nor one the game's input filter refuses.
+        // that is transparent (alpha 0) or not interactable takes none, nor a control that an active popup background
+        // covers, nor one the game's input filter refuses.
         // Else it presses the GUI button of that label. False when nothing takes the click. An exception of the
         // game's click handler is logged, as Unity's event system does, and the click counts as taken.
         public static bool Tap(string name) {
@@ -137,6 +139,15 @@ namespace Host {
                     if(group.ignoreParentGroups) {
                         break;
                     }
+                }
+            }
+            // as Unity's event system: an active popup background that blocks raycasts covers the controls (the HUD,
+            // the menus) outside its popups
+            foreach(PopupsSystem popups in UnityEngine.Object.FindObjectsOfType<PopupsSystem>()) {
+                CanvasGroup background = (CanvasGroup)typeof(PopupsSystem).GetField("_background", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popups);
+                if(target.transform is RectTransform && background.gameObject.activeInHierarchy && background.blocksRaycasts
+                        && target.GetComponentInParent<PopupsSystem>() != popups) {
+                    allowed = false;
                 }
             }
             FilterTap(target, ref allowed);

@@ -102,13 +102,21 @@ namespace Tests {
             }
         }
 
+        // a shop opens once the one before it is built: MEAT not before BAKERY
         [Fact]
-        public void TappingAShopBuildsItAndUpgradesItForItsPrice() {
+        public void TappingAShopBuildsItAndUpgradesItForItsPriceOnceTheShopBeforeItIsBuilt() {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
+                GeneratorModel meat = Market.GetGeneratorModel("MEAT");
                 Assert.False(bakery.IsBuilt);
                 double buildCost = bakery.GetLevelUpPriceForLevel(0);
                 double upgradeCost = bakery.GetLevelUpPriceForLevel(1);
+
+                Tap(game, "MEAT");
+                SetMoney(game, meat.BuildCost);
+                Assert.False(Start.Tap("ShopLevelUpButton"));
+                Assert.False(meat.IsBuilt);
+                Tap(game, "SellingPointMenuClose");
 
                 OpenPaused(game, "BAKERY");
                 Assert.Equal("SellingPointMenu", Ui.CurrentMenu.name);
@@ -119,6 +127,13 @@ namespace Tests {
                 Assert.Equal(2, bakery.level);
                 Assert.Equal(0, Market.GetMoney(), 6);
                 AssertOnScreen("SellingPointMenu/Body/Level \"2\"");
+                Tap(game, "SellingPointMenuClose");
+
+                Tap(game, "PauseButton");
+                Tap(game, "MEAT");
+                SetMoney(game, meat.BuildCost);
+                Tap(game, "ShopLevelUpButton");
+                Assert.True(meat.IsBuilt);
             }
         }
 
@@ -244,8 +259,11 @@ namespace Tests {
             }
         }
 
+        // each claim pays its own quest's reward once: BAKERY's gold; FRUIT_LEVEL_10's gems as the server counts
+        // them and no money, though tapped twice at once (the server refuses the second, which pays nothing); the
+        // waiting popup's background holds the HUD meanwhile
         [Fact]
-        public void ClaimingAFinishedQuestAddsItsGoldOnce() {
+        public void ClaimingAFinishedQuestPaysItsOwnRewardOnceAndARefusedClaimNothing() {
             using(BootedGame game = BootToMarket()) {
                 GeneratorModel bakery = Market.GetGeneratorModel("BAKERY");
                 Market.GetModel().money = bakery.GetLevelUpPrice();
@@ -266,7 +284,25 @@ namespace Tests {
                 Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Quests/Claim"));
                 Assert.Null(Ui.CurrentMenu);
                 Assert.Equal(money + 200, Market.GetMoney(), 6);
-                Assert.NotEqual("QUEST_BUILD_BAKERY", Market.GetModel().currentQuest.currentQuestId);
+
+                UserModel user = game.container.ResolveId<UserModel>("localplayer");
+                int gems = user.resources["gems"].Value;
+                GeneratorModel fruit = Market.GetGeneratorModel("FRUIT");
+                Market.GetModel().money = fruit.GetLevelUpPriceForLevel(10) * 10;
+                while(fruit.level < 10) {
+                    Market.LevelUpGenerator("FRUIT");
+                }
+                money = Market.GetMoney();
+                Tap(game, "QuestsButton");
+                AssertOnScreen("QuestsMenu/Body/QuestTitle \"QUEST_FRUIT_LEVEL_10\"");
+                Assert.True(Start.Tap("QuestClaimButton") && Start.Tap("QuestClaimButton"));
+                game.Wait(0.1f);
+                Assert.False(Start.Tap("PauseButton"));
+                game.Wait(3);
+
+                Assert.Equal(money, Market.GetMoney(), 6);
+                Assert.Equal(gems + 5, user.resources["gems"].Value);
+                Assert.Contains("Error claiming quest reward", game.log);
             }
         }
 

@@ -112,6 +112,7 @@ namespace Zaltanix.IdleMarket.Quests
 
         /// <summary>
         /// Claims the quest whose id is saved in the market model, within the market quest group.
+        /// OnOk pays the reward (the server counts the gems); a refused claim goes to OnCancel.
         /// </summary>
         public void Claim(Action<CallQuestsClaim> OnOk, Action<CallQuestsClaim> OnCancel)
         {
@@ -124,15 +125,11 @@ namespace Zaltanix.IdleMarket.Quests
                 {
                     NextQuest();
                     OnOk?.Invoke((CallQuestsClaim)rq);
-                    if (_marketModel.currentQuest.moneyPrize > 0)
-                    {
-                        _marketSystem.AddMoneyAmount(_marketModel.currentQuest.moneyPrize);
-                    }
                 }, 
                 (rq) =>
                 {
                     NextQuest();
-                    OnOk?.Invoke((CallQuestsClaim)rq);
+                    OnCancel?.Invoke((CallQuestsClaim)rq);
                 });
         }
         

@@ -79,7 +79,9 @@ namespace Zaltanix.IdleMarket.UI
             _productionLabel.text = Model.GetCurrentProduction().ToShortUnitWithUnits();
             _levelProgressSlider.value = Model.LevelProgress;
 
-            if (Model.CanLevelUp)
+            // A shop opens once the one before it is built (MarketSystem.IsShopUnlocked); until then
+            // its level-up button takes no tap.
+            if (Model.CanLevelUp && MarketSystem.IsShopUnlocked(Model.id))
             {
                 _levelUpPrice.ShowAsNormal();
                 _levelUpPrice.requiredPrice = Model.GetLevelUpPrice();
