@@ -139,7 +139,7 @@ namespace Tests {
 
                 // the start: the user and the first session of the day, and every server call
                 Assert.Contains("AppsFlyer.setCustomerUserID " + userId, game.log);
-                Assert.Contains("AppsFlyer.trackRichEvent SESSION {gems=10, tickets=0}", game.log);
+                Assert.Contains("AppsFlyer.trackRichEvent SESSION {gems=10, tickets=0, time=0}", game.log);
                 Assert.Contains("GameAnalytics.NewDesignEvent Server:Calls:Success:USER_REGISTER", game.log);
 
                 // a purchase with gems: a premium research card

@@ -185,6 +185,35 @@ namespace Tests {
         }
 
         [Fact]
+        public void AnOpeningChestOpenedInstantlyPaysItsTimeInGemsAndIsRefusedWithoutThem() {
+            using(BootedGame game = Boot()) {
+                IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");
+                ChestSystem chests = game.container.Resolve<ChestSystem>();
+                string chestId = dynamicModel.FreeChests.Single();
+                chests.StartOpen(chestId, null, code => Assert.Fail("start open failed: " + code));
+                int gems = Resource(game, "gems");
+                Player(game).resources["gems"].Value = 2;
+                game.Wait(0.5f);
+
+                // the 30 s left cost 3 gems (a gem per 10 s)
+                int refused = 0;
+                chests.FinishOpenInstantly(chestId, chestId, prizes => Assert.Fail("opened without the gems"), code => refused = code);
+                Assert.Equal(ErrorCodes.ChestsNotEnoughResources, refused);
+
+                Player(game).resources["gems"].Value = gems;
+                game.Wait(0.5f);
+                GachaPrizesModel[] given = null;
+                chests.FinishOpenInstantly(chestId, chestId, prizes => given = prizes, code => Assert.Fail("instant open failed: " + code));
+                game.Wait(0.5f);
+
+                // paid 3, given the 3 of the prizes back
+                Assert.Equal(2, given.Length);
+                Assert.Equal(gems, Resource(game, "gems"));
+                Assert.Null(dynamicModel.GetFreeChest(chestId));
+            }
+        }
+
+        [Fact]
         public void AnEmptyReplyFailsTheCallAndTheChestStaysShut() {
             using(BootedGame game = Boot()) {
                 IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");

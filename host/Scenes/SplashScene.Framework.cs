@@ -16,6 +16,7 @@ namespace Host {
         static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext) {
             rootContext.Installers.Add(kernelRoot.AddComponent<DIQuestsSystemInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DIChestInstaller>());
+            rootContext.Installers.Add(kernelRoot.AddComponent<DIBuildingsEventsDispatcher>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DIInboxSystemInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DIFriendSystemInstaller>());
             rootContext.Installers.Add(kernelRoot.AddComponent<DISeasonsInstaller>());

@@ -192,6 +192,23 @@ namespace zaltanix.buildings
 			return _buildingsController.resources.CalculateConversionToPremium(resourceId, amount);
 		}
 
+		/// <summary>
+		/// Gives the controller's resources the amounts the player holds, once Init has made them.
+		/// </summary>
+		public void UpdateResources()
+		{
+			ResourcesWarehouse resources = _buildingsController.resources;
+			if (resources == null)
+			{
+				return;
+			}
+			foreach (string resourceId in _gameStaticModel.Resources)
+			{
+				ReactiveProperty<int> amount;
+				resources.Set(resourceId, _player.resources.TryGetValue(resourceId, out amount) ? amount.Value : 0);
+			}
+		}
+
 		private void Add(string id)
 		{
 			BuildingDynamicModel data = _buildingsController.GetData(id);
@@ -203,11 +220,7 @@ namespace zaltanix.buildings
 		{
 			ResourcesWarehouse resources = _buildingsController.resources;
 			UpdateTime();
-			foreach (string resourceId in _gameStaticModel.Resources)
-			{
-				ReactiveProperty<int> amount;
-				resources.Set(resourceId, _player.resources.TryGetValue(resourceId, out amount) ? amount.Value : 0);
-			}
+			UpdateResources();
 			operation();
 			foreach (string resourceId in _gameStaticModel.Resources)
 			{

@@ -1,4 +1,4 @@
-// Game server stand-in: the ChestsService: a chest takes its template's time_to_open from StartOpen; finished (or paid for in the premium resource, server.seconds_per_premium) it gives its template's prizes and is gone.
+// Game server stand-in: the ChestsService: a chest takes its template's time_to_open from StartOpen; finished (or paid for in the premium resource, a unit for every resources.time.units_per_premium seconds started) it gives its template's prizes and is gone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,7 +110,7 @@ namespace GameServer.Commands
 
         private static int PremiumCost(long seconds)
         {
-            int secondsPerPremium = Math.Max(1, (int?)Replies.ServerConfig("seconds_per_premium") ?? 60);
+            int secondsPerPremium = Math.Max(1, (int?)Server.Data.Section("resources")["time"]?["units_per_premium"] ?? 60);
             return (int)Math.Ceiling(seconds / (double)secondsPerPremium);
         }
 
