@@ -12,15 +12,14 @@ using zaltanix.core.game.chat;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.gachas;
-using zaltanix.gacha;
+using zaltanix.coreserver.calls.quests;
 using zaltanix.game.remotepush;
 using zaltanix.inapp;
 using zaltanix.ranking;
-using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Systems;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Frameworks.Quests.Warehouses;
 using Zaltanix.Kernel;
 using Xunit;
 using Zenject;
@@ -70,26 +69,22 @@ namespace Tests {
         }
 
         [Fact]
-        public void TheQuestWarehousesHoldTheLoginsQuestsAndARefreshBringsTheServersState() {
+        public void AQuestRefreshBringsTheServersStateOfTheQuests() {
             using(BootedGame game = Boot()) {
-                IWarehouse<Quest> quests = game.container.Resolve<IWarehouse<Quest>>();
-                Quest quest = quests.Find("QUEST_BUILD_BAKERY");
-                Assert.False(quest.IsClaimed);
-                Assert.Equal(Quest.EContext.Accumulated, quest.GoalContext[0]);
-                Assert.Equal("BUILD_BAKERY", quest.GetParameter(0));
-                Assert.NotNull(game.container.Resolve<QuestsGroupsWarehouse>().Find("MARKET_QUESTS"));
+                IGameDynamicModel dynamicModel = game.container.ResolveId<IGameDynamicModel>("localplayer");
+                Assert.False(dynamicModel.GetQuest("QUEST_BUILD_BAKERY").claimed);
 
                 // claimed on the server (as by another device of the user): the refresh brings it
                 OtherDevice(game, "Quests/Claim", new JObject {
                     ["session"] = game.container.Resolve<CoreServerSettings>().session, ["quest_group"] = "MARKET_QUESTS", ["quest_id"] = "QUEST_BUILD_BAKERY"
                 });
                 bool refreshed = false;
-                game.container.Resolve<QuestsSystem>().Refresh(call => refreshed = true, call => Assert.Fail("quest refresh failed: " + call.errorCode));
+                game.container.Resolve<CallFactory>().Create<CallQuestsRefresh>().Call(call => refreshed = true, call => Assert.Fail("quest refresh failed: " + call.errorCode));
                 game.Wait(0.5f);
 
                 Assert.True(refreshed);
-                Assert.True(quests.Find("QUEST_BUILD_BAKERY").IsClaimed);
-                Assert.False(quests.Find("QUEST_FRUIT_LEVEL_10").IsClaimed);
+                Assert.True(dynamicModel.GetQuest("QUEST_BUILD_BAKERY").claimed);
+                Assert.False(dynamicModel.GetQuest("QUEST_FRUIT_LEVEL_10").claimed);
             }
         }
 
@@ -242,20 +237,23 @@ namespace Tests {
         [Fact]
         public void ASpinPaidWithATicketGivesItsPrize() {
             using(BootedGame game = Boot()) {
-                GachaSpinSystem spins = game.container.Resolve<GachaSpinSystem>();
+                CallFactory calls = game.container.Resolve<CallFactory>();
+                CallSpinLaunch unpaid = calls.Create<CallSpinLaunch>();
+                unpaid.spin = "LUCKY_SPIN";
                 int noTicket = 0;
-                spins.Launch("LUCKY_SPIN", prizes => Assert.Fail("spun without a ticket"), code => noTicket = code);
+                unpaid.Call(call => Assert.Fail("spun without a ticket"), call => noTicket = call.errorCode);
                 game.Wait(0.5f);
                 Assert.Equal(ErrorCodes.SpinNotEnoughResources, noTicket);
 
                 // a ticket bought on the server (as by another device of the user)
                 OtherDevice(game, "Buy/InGame", new JObject { ["session"] = game.container.Resolve<CoreServerSettings>().session, ["inGame"] = "TICKET" });
                 int gems = Resource(game, "gems") - 2;
-                GachaPrizesModel[] won = null;
-                spins.Launch("LUCKY_SPIN", prizes => won = prizes, code => Assert.Fail("spin failed: " + code));
+                CallSpinLaunch spin = calls.Create<CallSpinLaunch>();
+                spin.spin = "LUCKY_SPIN";
+                spin.Call(null, call => Assert.Fail("spin failed: " + call.errorCode));
                 game.Wait(0.5f);
 
-                GachaPrizesModel prize = won.Single();
+                GachaPrizesModel prize = spin.prizes.Single();
                 Assert.Equal(zaltanix.coreserver.gachas.GachaType.RESOURCES, prize.Type);
                 Assert.Equal("gems", prize.json);
                 Assert.Equal(gems + prize.value, Resource(game, "gems"));

@@ -21,9 +21,6 @@ namespace GameServer
         public Dictionary<string, int> progress = new Dictionary<string, int>();
         public List<string> claimed_quests = new List<string>();
         public Dictionary<string, SocialLink> social_network_data = new Dictionary<string, SocialLink>();
-        public Dictionary<string, int> zensabex_impressions = new Dictionary<string, int>();
-        public Dictionary<string, int> zensabex_clicks = new Dictionary<string, int>();
-        public Dictionary<string, int> zensabex_installs = new Dictionary<string, int>();
 
         public class SaveRecord
         {

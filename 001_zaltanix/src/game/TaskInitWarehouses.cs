@@ -10,7 +10,6 @@ using Zenject;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Arenas;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Game.Base.Systems;
 using zaltanix.inapp;
 
 
@@ -33,7 +32,6 @@ namespace zaltanix.game
         [Inject] ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel> _characterFactory;
         [Inject] IWarehouse<ChestModel> _chestWarehouse;
         [Inject] ChestFactory _chestFactory;
-        [Inject] QuestsSystem _questsSystem;
         
         [Inject] DiContainer _zenject;
 
@@ -150,7 +148,6 @@ namespace zaltanix.game
 
 
             _salesSystem.RefreshWarehouses();
-            _questsSystem.RefreshWarehouses();
 
             Complete();
         }

@@ -75,7 +75,7 @@ namespace zaltanix.corebase
 			Item item = inventory != null ? inventory.GetItemBySlotPosition(slot) : null;
 			if (item == null)
 			{
-				Debug.LogWarning("#Items# no item to remove at slot " + slot + " of inventory " + inventoryId);
+				Debug.LogWarning("#Item# no item to remove at slot " + slot + " of inventory " + inventoryId);
 				return;
 			}
 
@@ -103,7 +103,7 @@ namespace zaltanix.corebase
 		{
 			call.SourceInventoryId = inventoryId;
 			call.Time = _serverTime.GetServerTimestamp();
-			call.Call(null, failed => Debug.LogError("#Items# " + failed.command + " failed: " + failed.errorCode));
+			call.Call(null, failed => Debug.LogError("#Item# " + failed.command + " failed: " + failed.errorCode));
 		}
 	}
 }

@@ -1,5 +1,4 @@
-// Game server stand-in: the Zensabex service: counts the impressions, clicks and installs of each cross-promotion campaign per user.
-using System.Collections.Generic;
+// Game server stand-in: the Zensabex service: takes the impressions and clicks of the cross-promotion campaigns (nothing the client reads counts them).
 using Newtonsoft.Json.Linq;
 
 namespace GameServer.Commands
@@ -9,27 +8,12 @@ namespace GameServer.Commands
         [Command("Zensabex/RegisterImpression")]
         private static JObject RegisterImpression(CommandContext context)
         {
-            return Count(context.User.zensabex_impressions, context);
+            return null;
         }
 
         [Command("Zensabex/RegisterClick")]
         private static JObject RegisterClick(CommandContext context)
         {
-            return Count(context.User.zensabex_clicks, context);
-        }
-
-        [Command("Zensabex/RegisterClickInstall")]
-        private static JObject RegisterClickInstall(CommandContext context)
-        {
-            return Count(context.User.zensabex_installs, context);
-        }
-
-        private static JObject Count(Dictionary<string, int> counts, CommandContext context)
-        {
-            string campaign = context.String("campaignId");
-            int count;
-            counts.TryGetValue(campaign, out count);
-            counts[campaign] = count + 1;
             return null;
         }
     }

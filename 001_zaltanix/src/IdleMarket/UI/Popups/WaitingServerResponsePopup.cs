@@ -1,4 +1,5 @@
 using Zaltanix.IdleMarket.Utils.Popups;
+
 namespace Zaltanix.IdleMarket.UI.Popups
 {
     /// <summary>
