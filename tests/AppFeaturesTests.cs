@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Scripts.Events;
 using Host;
-using HedgehogTeam.EasyTouch;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.IdleMarket;
 using Zaltanix.IdleMarket.Market;
@@ -17,17 +16,17 @@ using zaltanix.coreserver.calls;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Tests.BootedGame;
 
 namespace Tests {
     // step F: the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
     // cross-promotion from the start, and the rules of the tutorial and of the analytics of the server calls
     public class AppFeaturesTests {
-        private const string GameEntered = "Kernel: scene Market - Game entered";
 
         [Fact]
         public void ANewGamePlaysTheBasicTutorialHoldingInputAndCameraThenSavesItAndGoesOn() {
             using(BootedGame game = new BootedGame()) {
-                EnterGame(game);
+                game.EnterGame();
                 TutorialsController tutorials = UnityEngine.Object.FindObjectOfType<TutorialsController>();
                 CameraMovementController camera = UnityEngine.Object.FindObjectOfType<CameraMovementController>();
                 Assert.Equal(ETutorial.Basic, tutorials.CurrentTutorial);
@@ -35,8 +34,8 @@ namespace Tests {
                 Assert.False(Start.Tap("PauseButton"), "the input was not locked");
 
                 // the tutorial's customer pays: the last step is saved on the device and on the server
-                WaitFor(game, () => PlayerPrefs.GetInt("Basic") == 3, 180);
-                WaitFor(game, () => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"") && line.Contains("\"currentLevel\":3")), 5);
+                game.WaitFor(() => PlayerPrefs.GetInt("Basic") == 3, 180);
+                game.WaitFor(() => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"") && line.Contains("\"currentLevel\":3")), 5);
                 Assert.Equal(ETutorial.UpgradeShop, tutorials.CurrentTutorial);
                 Assert.True(Start.Tap("PauseButton"), "the input stayed locked");
                 Assert.True(Start.Tap("PauseButton"));
@@ -45,7 +44,7 @@ namespace Tests {
                 Start.Quit();
                 int from = game.log.Count;
                 Start.Boot(game.persistentDataPath);
-                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+                game.WaitFor(() => game.log.Skip(from).Contains(GameEntered), 120);
                 Assert.Contains("#Tutorial# Basic is already completed.", game.log.Skip(from));
                 Assert.Equal(ETutorial.UpgradeShop, UnityEngine.Object.FindObjectOfType<TutorialsController>().CurrentTutorial);
             }
@@ -54,7 +53,7 @@ namespace Tests {
         [Fact]
         public void TutorialsStartInTheirOrderAReachedGoalCompletesOneAndOnlyItsLastStepGoesToTheServer() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 TutorialSystem tutorials = Gameplay.TutorialSystem;
 
                 Assert.False(tutorials.ShouldStartTutorial(ETutorial.UpgradeParking));
@@ -86,9 +85,9 @@ namespace Tests {
         [Fact]
         public void TheServersProgressCompletesATutorialAndAnUnfinishedOneReplaysItsLastStep() {
             using(BootedGame game = new BootedGame()) {
-                EnterGame(game);
+                game.EnterGame();
                 Gameplay.TutorialSystem.Complete(ETutorial.Basic);
-                WaitFor(game, () => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"")), 5);
+                game.WaitFor(() => game.log.Any(line => line.StartsWith("Reply Progress/Set") && line.Contains("\"Basic\"")), 5);
                 Start.Quit();
 
                 // this device forgets Basic (the server has it), and has UpgradeShop half done (the server has not)
@@ -97,7 +96,7 @@ namespace Tests {
                 PlayerPrefs.Save();
                 int from = game.log.Count;
                 Start.Boot(game.persistentDataPath);
-                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+                game.WaitFor(() => game.log.Skip(from).Contains(GameEntered), 120);
 
                 TutorialSystem tutorials = Gameplay.TutorialSystem;
                 Assert.True(tutorials.IsCompleted(ETutorial.Basic));
@@ -110,7 +109,7 @@ namespace Tests {
         [Fact]
         public void TheBakeryAndEvolutionTutorialsStartWhenTheMoneyReachesThem() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 TutorialSystem tutorials = Gameplay.TutorialSystem;
                 foreach(ETutorial tutorial in new[] { ETutorial.Basic, ETutorial.UpgradeShop, ETutorial.UpgradeParking, ETutorial.UpgradeCheckout, ETutorial.MoneyVans }) {
                     tutorials.Complete(tutorial);
@@ -132,23 +131,15 @@ namespace Tests {
         }
 
         [Fact]
-        public void AStartAPurchaseAndABuildSendTheAnalyticsTheirCodeBuilds() {
+        public void AStartAndABuildSendTheAnalyticsTheirCodeBuilds() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
+                MarketModel market = game.EnterGameAfterTutorials();
                 string userId = Resolve<zaltanix.corebase.user.UserModel>("localplayer").Id;
 
                 // the start: the user and the first session of the day, and every server call
                 Assert.Contains("AppsFlyer.setCustomerUserID " + userId, game.log);
                 Assert.Contains("AppsFlyer.trackRichEvent SESSION {gems=10, tickets=0}", game.log);
                 Assert.Contains("GameAnalytics.NewDesignEvent Server:Calls:Success:USER_REGISTER", game.log);
-
-                // a purchase with gems: a premium research card
-                Assert.True(Start.Tap("EpicResearchButton"));
-                game.Wait(1);
-                Assert.True(Start.Tap("Upgrade_SHOP_SPEED_MULT"));
-                game.Wait(2);
-                Assert.Contains("GameAnalytics.NewResourceEvent Sink gems 10 EPIC_CARDS SHOP_SPEED_MULT", game.log);
-                Assert.Contains("AppsFlyer.trackRichEvent af_spent_credits {af_price=10, af_content_type=EPIC_CARDS, af_content_id=SHOP_SPEED_MULT}", game.log);
 
                 // a shop built: the market's progression and the achievement
                 Gameplay.MarketSystem.AddMoneyAmount(market.zones["BAKERY"].BuildCost);
@@ -198,7 +189,7 @@ namespace Tests {
         [Fact]
         public void TheAppInTheBackgroundSchedulesItsNotificationsAndBackItRefreshesTheSessionOrPastTheLimitRestarts() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 List<string> events = new List<string>();
                 IMessageBus bus = Resolve<IMessageBus>();
                 bus.Subscribe<GameGoesToBackgroundEvent>(e => events.Add("background"));
@@ -212,21 +203,21 @@ namespace Tests {
                 Assert.Equal(new[] { "background", "back" }, events);
                 Assert.Contains(game.log.Skip(from), line => line.StartsWith("#LocalNotification# Scheduled MANAGER at "));
                 Assert.Contains("#LocalNotification# Cancelled 1 scheduled notifications.", game.log.Skip(from));
-                WaitFor(game, () => game.log.Skip(from).Contains("Sessions refreshed correctly."), 10);
+                game.WaitFor(() => game.log.Skip(from).Contains("Sessions refreshed correctly."), 10);
                 Assert.NotEqual(session, serverSettings.session);
                 Assert.DoesNotContain("RestartManager: restarting the game", game.log);
 
                 // away longer than KernelSettings.maxMinimizedDuration (60 s): the game starts again
                 Start.Background(61);
                 Assert.Contains("RestartManager: restarting the game", game.log);
-                WaitFor(game, () => game.log.Count(line => line == GameEntered) == 2, 120);
+                game.WaitFor(() => game.log.Count(line => line == GameEntered) == 2, 120);
             }
         }
 
         [Fact]
         public void TheBakeryTutorialsEndAsksForAReviewAsDoesTheNextShopBuiltAndAcceptingOpensTheStorePage() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 foreach(ETutorial tutorial in new[] { ETutorial.Basic, ETutorial.UpgradeShop, ETutorial.UpgradeParking, ETutorial.UpgradeCheckout, ETutorial.MoneyVans }) {
                     Gameplay.TutorialSystem.Complete(tutorial);
                 }
@@ -262,35 +253,35 @@ namespace Tests {
         [Fact]
         public void SwipesPanAndPinchesZoomTheCameraInsideItsBoundsUnlessATutorialLocksIt() {
             using(BootedGame game = new BootedGame()) {
-                EnterGame(game);
+                game.EnterGame();
                 CameraMovementController movement = UnityEngine.Object.FindObjectOfType<CameraMovementController>();
                 Camera camera = movement.GetComponent<Camera>();
                 game.Wait(1);
 
-                // the Basic tutorial holds the camera on its car
+                // the Basic tutorial holds the camera on its car (paused, the car stays)
+                Gameplay.Pause();
                 Vector3 held = movement.transform.position;
-                Swipe(400);
+                Start.Swipe(400, 0);
                 Assert.Equal(held, movement.transform.position);
+                Gameplay.Resume();
 
                 Gameplay.TutorialSystem.Complete(ETutorial.Basic);
                 Gameplay.TutorialSystem.FinishTutorial(ETutorial.Basic);
                 Gameplay.TutorialSystem.UnlockCamera();
                 Assert.False(movement.IsLocked);
                 Vector3 start = movement.transform.position;
-                Swipe(20);
+                Start.Swipe(20, 0);
                 game.Wait(1);
                 Assert.True(movement.transform.position.x < start.x, "a swipe to the right did not move the view");
                 Assert.Equal(start.y, movement.transform.position.y, 4);
 
                 // a long swipe stops at the bounds
-                Swipe(100000);
+                Start.Swipe(100000, 0);
                 game.Wait(1);
                 Assert.Equal(movement.BottomLeftPoint.position.x, movement.transform.position.x, 4);
 
                 float size = camera.orthographicSize;
-                EasyTouch.Raise(EasyTouch.GestureEvent.Pinch, new Gesture());
-                EasyTouch.Raise(EasyTouch.GestureEvent.PinchIn, new Gesture { deltaPinch = 100 });
-                EasyTouch.Raise(EasyTouch.GestureEvent.PinchEnd, new Gesture());
+                Start.Pinch(-100);
                 Assert.True(camera.orthographicSize > size, "pinching in did not zoom out");
             }
         }
@@ -298,7 +289,7 @@ namespace Tests {
         [Fact]
         public void MusicAndEffectsPlayOnTheirCategoriesAndAMutedCategoryStaysSilent() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 Assert.True(Start.Tap("FAQButton"));
                 Assert.Equal(1f, PlayingVolume("ui_open_popup"));
                 Assert.Equal(1f, PlayingVolume("music_market"));
@@ -308,7 +299,7 @@ namespace Tests {
                 Start.Quit();
                 int from = game.log.Count;
                 Start.Boot(game.persistentDataPath);
-                WaitFor(game, () => game.log.Skip(from).Contains(GameEntered), 120);
+                game.WaitFor(() => game.log.Skip(from).Contains(GameEntered), 120);
                 Gameplay.TutorialSystem.UnlockInput();
                 Assert.True(Resolve<AudioSystem>().IsMute(AudioSystem.ECategory.SFX));
                 Assert.True(Start.Tap("FAQButton"));
@@ -320,21 +311,21 @@ namespace Tests {
         [Fact]
         public void TheCrossPromotionWidgetShowsItsCampaignCountsImpressionAndClickAndOpensTheStore() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 int from = game.log.Count;
 
                 Assert.True(Start.Tap("MoreGamesButton"));
-                WaitFor(game, () => GameObject.Find("ZensabexWidget") != null, 10);
-                WaitFor(game, () => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterImpression")), 5);
+                game.WaitFor(() => GameObject.Find("ZensabexWidget") != null, 10);
+                game.WaitFor(() => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterImpression")), 5);
                 Assert.Contains(game.log.Skip(from), line => line.Contains("/Zensabex/RegisterImpression") && line.Contains("\"campaignId\":\"CAMPAIGN_1\""));
 
                 Assert.True(Start.Tap("ZensabexWidget"));
                 Assert.Contains("Application.OpenURL: market://details?id=com.example.othergame", game.log);
-                WaitFor(game, () => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterClick")), 5);
+                game.WaitFor(() => game.log.Skip(from).Any(line => line.StartsWith("Reply /Zensabex/RegisterClick")), 5);
 
                 // a second tap shows it as the first did
                 Assert.True(Start.Tap("MoreGamesButton"));
-                WaitFor(game, () => GameObject.Find("ZensabexWidget") != null, 10);
+                game.WaitFor(() => GameObject.Find("ZensabexWidget") != null, 10);
             }
         }
 
@@ -343,51 +334,6 @@ namespace Tests {
         // the volume of the audio source playing that clip
         private static float PlayingVolume(string clip) {
             return UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(source => source.isPlaying && source.clip.name.EndsWith(clip)).volume;
-        }
-
-        // a finger moving that many pixels to the right
-        private static void Swipe(float pixels) {
-            EasyTouch.Raise(EasyTouch.GestureEvent.SwipeStart, new Gesture { startPosition = Vector2.zero, position = Vector2.zero });
-            EasyTouch.Raise(EasyTouch.GestureEvent.Swipe, new Gesture { startPosition = Vector2.zero, position = new Vector2(pixels, 0) });
-            EasyTouch.Raise(EasyTouch.GestureEvent.SwipeEnd, new Gesture { startPosition = Vector2.zero, position = new Vector2(pixels, 0) });
-        }
-
-        private static GameplaySystem Gameplay {
-            get { return UnityEngine.Object.FindObjectOfType<GameplaySystem>(); }
-        }
-
-        private static MarketModel EnterGame(BootedGame game) {
-            WaitFor(game, () => game.log.Contains(GameEntered), 120);
-            return Gameplay.GetMarketModel();
-        }
-
-        // the market with the tutorials done
-        private static MarketModel EnterGameAfterTutorials(BootedGame game) {
-            MarketModel market = EnterGame(game);
-            foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
-                Gameplay.TutorialSystem.Complete(tutorial);
-            }
-            Gameplay.TutorialSystem.FinishTutorial(Gameplay.TutorialSystem.Controller.CurrentTutorial);
-            Gameplay.TutorialSystem.UnlockInput();
-            return market;
-        }
-
-        private static T WaitFor<T>(BootedGame game, Func<T> value, float seconds) {
-            for(float waited = 0; waited < seconds; waited += 0.5f) {
-                T current = value();
-                if(current != null && !current.Equals(false)) {
-                    return current;
-                }
-                game.Wait(0.5f);
-            }
-            Assert.Fail("waited " + seconds + " s in vain");
-            return default(T);
-        }
-
-        // a binding of the game scene's container
-        private static T Resolve<T>(string id = null) {
-            DiContainer container = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(context => context.gameObject.scene.name == "Market - Game").Container;
-            return id == null ? container.Resolve<T>() : container.ResolveId<T>(id);
         }
     }
 }

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Host;
+using Zaltanix.IdleMarket;
+using Zaltanix.IdleMarket.Market;
+using Zaltanix.IdleMarket.Tutorial;
 using zaltanix.kernel;
 using UnityEngine;
 using Xunit;
@@ -16,6 +20,7 @@ namespace Tests {
     // game server keeps its users in the folder the test sets (GameServer.Server.DataPathVariable), else in the
     // fresh folder: a test never reads or writes the start's own users.
     public sealed class BootedGame : IDisposable {
+        public const string GameEntered = "Kernel: scene Market - Game entered";
         public readonly string persistentDataPath;
         public readonly List<string> log = new List<string>();
         private readonly bool _ownsFolder;
@@ -50,6 +55,46 @@ namespace Tests {
 
         public void Wait(float seconds) {
             Start.Wait(seconds);
+        }
+
+        // the value once it is neither null nor false, looked at every half second of game time
+        public T WaitFor<T>(Func<T> value, float seconds) {
+            for(float waited = 0; waited < seconds; waited += 0.5f) {
+                T current = value();
+                if(current != null && !current.Equals(false)) {
+                    return current;
+                }
+                Wait(0.5f);
+            }
+            Assert.Fail("waited " + seconds + " s in vain");
+            return default(T);
+        }
+
+        // the game scene's market, once the start has entered it that many times (a restart enters it again)
+        public MarketModel EnterGame(int times = 1) {
+            WaitFor(() => log.Count(line => line == GameEntered) >= times, 120);
+            return Gameplay.GetMarketModel();
+        }
+
+        // the market with the tutorials done (vans and VIP cars wait for them)
+        public MarketModel EnterGameAfterTutorials() {
+            MarketModel market = EnterGame();
+            foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
+                Gameplay.TutorialSystem.Complete(tutorial);
+            }
+            Gameplay.TutorialSystem.FinishTutorial(Gameplay.TutorialSystem.Controller.CurrentTutorial);
+            Gameplay.TutorialSystem.UnlockInput();
+            return market;
+        }
+
+        public static GameplaySystem Gameplay {
+            get { return UnityEngine.Object.FindObjectOfType<GameplaySystem>(); }
+        }
+
+        // a binding of the game scene's container
+        public static T Resolve<T>(string id = null) {
+            DiContainer container = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(context => context.gameObject.scene.name == "Market - Game").Container;
+            return id == null ? container.Resolve<T>() : container.ResolveId<T>(id);
         }
 
         // the log lines from index `from` on

@@ -14,24 +14,23 @@ using Zaltanix.IdleMarket.People;
 using Zaltanix.IdleMarket.PremiumResearch;
 using Zaltanix.IdleMarket.PremiumResearch.Applicators;
 using Zaltanix.IdleMarket.Saves;
-using Zaltanix.IdleMarket.Tutorial;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Tests.BootedGame;
 
 namespace Tests {
     // step C: the market runs from the start (cars, customers, shops, checkouts, money, saves, offline earnings) and
     // the rules it rests on (prices and production, the checkout queue, the save, the offline earnings)
     public class GameplayTests {
-        private const string GameEntered = "Kernel: scene Market - Game entered";
         private const string WelcomeBackShown = "#UI# Welcome back menu should and can be shown. Showing and waiting it to close.";
 
         [Fact]
         public void CarsParkAndCustomersBuyAtTheShopAndPayAtTheCheckout() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 double startMoney = market.money;
                 GeneratorModel fruit = market.zones["FRUIT"];
 
@@ -48,7 +47,7 @@ namespace Tests {
         [Fact]
         public void TheNextStartLoadsTheSavedMarket() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 game.Wait(90);
                 Assert.True(market.money > 0);
                 Start.Quit();
@@ -56,7 +55,7 @@ namespace Tests {
                 Assert.Equal(market.money, saved.money);
 
                 Start.Boot(game.persistentDataPath);
-                MarketModel loaded = WaitUntilEntered(game, 2);
+                MarketModel loaded = game.EnterGame(2);
 
                 Assert.NotSame(market, loaded);
                 Assert.True(loaded.money >= saved.money, "the money of the save was lost");
@@ -69,13 +68,8 @@ namespace Tests {
         [Fact]
         public void AfterTimeAwayTheMarketEarnsWhatItWouldHaveProduced() {
             using(BootedGame game = new BootedGame()) {
-                EnterGame(game);
                 // the welcome back waits for the tutorials, which a player ends by taps (the last one unlocks the input)
-                TutorialSystem tutorials = UnityEngine.Object.FindObjectOfType<GameplaySystem>().TutorialSystem;
-                foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
-                    tutorials.Complete(tutorial);
-                }
-                tutorials.UnlockInput();
+                game.EnterGameAfterTutorials();
                 game.Wait(80);
 
                 // away for an hour: the game restarts and, on entering the market again, offers what it earned in
@@ -92,16 +86,18 @@ namespace Tests {
                 Assert.True(pending > 0, "nothing was earned while away");
                 double moneyBefore = market.money;
 
-                Assert.True(Start.Tap("WelcomeBackCollectButton"), "no welcome back menu");
-                WaitUntilEntered(game, 2);
-                Assert.True(market.money >= moneyBefore + pending, "the earnings were not added");
+                // the video doubles them on the server, then they are collected
+                Assert.True(Start.Tap("WelcomeBackVideoButton"), "no welcome back menu");
+                game.EnterGame(2);
+                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Video/MultiplyEarnings"));
+                Assert.True(market.money >= moneyBefore + 2 * pending, "the doubled earnings were not added");
             }
         }
 
         [Fact]
         public void GeneratorsPriceAndProduceByLevelProductResearchAndPremiumResearch() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
                 gameplay.Pause();
                 GeneratorModel fruit = market.zones["FRUIT"];
@@ -160,7 +156,7 @@ namespace Tests {
         [Fact]
         public void AsTheParkingGrowsEachCarKeepsAPlaceOfItsOwnAndLeavesThroughIt() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 MarketSystem marketSystem = UnityEngine.Object.FindObjectOfType<GameplaySystem>().MarketSystem;
                 ParkingController parking = market.parkingController;
                 int logStart = game.log.Count;
@@ -190,7 +186,7 @@ namespace Tests {
         [Fact]
         public void QueuedPeopleGoToTheOpenCheckoutWithTheShortestQueueWhileOneHasRoom() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
                 gameplay.Pause();
                 CheckoutSystem checkouts = UnityEngine.Object.FindObjectOfType<CheckoutSystem>();
@@ -224,7 +220,7 @@ namespace Tests {
         [Fact]
         public void TheSaveKeepsTheMarketAndTheStaticDataDecidesTheZones() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 UnityEngine.Object.FindObjectOfType<GameplaySystem>().Pause();
                 SaveSystem saveSystem = UnityEngine.Object.FindObjectOfType<SaveSystem>();
                 market.money = 1234.5;
@@ -262,7 +258,7 @@ namespace Tests {
         [Fact]
         public void OfflineEarningsFollowTheManagersWindowAndTheSlowestOfParkingAndCheckouts() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGame(game);
+                MarketModel market = game.EnterGame();
                 GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
                 gameplay.Pause();
                 MarketSystem marketSystem = gameplay.MarketSystem;
@@ -285,36 +281,11 @@ namespace Tests {
             }
         }
 
-        // the game scene's market, once the start has entered it
-        private static MarketModel EnterGame(BootedGame game) {
-            return WaitUntilEntered(game, 1);
-        }
-
-        // the market once the start has entered the game scene that many times (a restart enters it again)
-        private static MarketModel WaitUntilEntered(BootedGame game, int times) {
-            for(int i = 0; i < 120 && game.log.Count(line => line == GameEntered) < times; i++) {
-                game.Wait(1);
-            }
-            Assert.True(game.log.Count(line => line == GameEntered) >= times, "the game scene was not entered");
-            return UnityEngine.Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
-        }
-
         // a premium research of that level applied as PremiumResearchController applies it
         private static void ApplyPremiumResearch(ApplicatorBase applicator, PremiumResearchStaticModel.eResearchType type, string shop, int level, float bonusPerLevel) {
             Resolve<DiContainer>().Inject(applicator);
             applicator.Apply(new PremiumResearchDynamicModel { templateId = type.ToString(), level = level },
                 new PremiumResearchStaticModel { id = type.ToString(), type = type, shop = shop, bonus_per_level = bonusPerLevel });
-        }
-
-        // a binding of the game scene's container
-        private static T Resolve<T>() {
-            GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
-            foreach(SceneContext context in UnityEngine.Object.FindObjectsOfType<SceneContext>()) {
-                if(context.gameObject.scene == gameplay.gameObject.scene) {
-                    return context.Container.Resolve<T>();
-                }
-            }
-            throw new InvalidOperationException("no game scene container");
         }
     }
 }

@@ -19,19 +19,19 @@ using Zaltanix.Core.Game.Events;
 using UnityEngine;
 using Xunit;
 using Zenject;
+using static Tests.BootedGame;
 
 namespace Tests {
     // step E: money vans, VIP customers, boosters, premium research and video ads from the start, and the rules
     // they rest on (rewards, boost times, research multipliers, the server's answers)
     public class MarketFeaturesTests {
-        private const string GameEntered = "Kernel: scene Market - Game entered";
 
         [Fact]
         public void AMoneyVanParksAndATapClaimsItsMoney() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
-                MoneyVanView van = WaitFor(game, () => Gameplay.MoneyVanSystem.FindView(1), 300);
-                WaitFor(game, () => van.IsInteractable, 30);
+                MarketModel market = game.EnterGameAfterTutorials();
+                MoneyVanView van = game.WaitFor(() => Gameplay.MoneyVanSystem.FindView(1), 300);
+                game.WaitFor(() => van.IsInteractable, 30);
                 double expected = market.TotalProductionPerSecond * van.model.Multiplier * Resolve<PremiumResearchRuntimeModel>().moneyVanMultiplier;
                 double money = market.money;
 
@@ -47,7 +47,7 @@ namespace Tests {
         [Fact]
         public void WatchingTheVipVideoGivesTheGemsTheServerDrewOrTheMoney() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
+                MarketModel market = game.EnterGameAfterTutorials();
                 CarVIPController car = WaitForParkedVipCar(game);
                 UserModel player = Resolve<UserModel>("localplayer");
                 // paused, no customer pays meanwhile; the popup, the video and the reward still run
@@ -65,9 +65,9 @@ namespace Tests {
                 // the reward flies to its counter for a second
                 if(gemsReward) {
                     Assert.True(serverGems > 0);
-                    WaitFor(game, () => player.resources["gems"].Value == gems + serverGems, 5);
+                    game.WaitFor(() => player.resources["gems"].Value == gems + serverGems, 5);
                 } else {
-                    WaitFor(game, () => market.money > money, 5);
+                    game.WaitFor(() => market.money > money, 5);
                     Assert.Equal(money + moneyReward, market.money, 6);
                 }
                 Assert.True(Start.Tap("PauseButton"));
@@ -79,7 +79,7 @@ namespace Tests {
         [Fact]
         public void ClosingTheVipPopupWithoutTheVideoSendsTheCarAwayEmpty() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
+                MarketModel market = game.EnterGameAfterTutorials();
                 CarVIPController car = WaitForParkedVipCar(game);
                 int gems = Resolve<UserModel>("localplayer").resources["gems"].Value;
 
@@ -97,7 +97,7 @@ namespace Tests {
         [Fact]
         public void TheBusBoosterVideoBringsABusOfCustomersAndDismissingDropsTheOffer() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 BusBoosterSystem bus = Resolve<BusBoosterSystem>();
 
                 // the first offer is dismissed from its popup: the button goes, the next offer waits again
@@ -113,25 +113,25 @@ namespace Tests {
                 TapWhenShown(game, "BusBoosterButton", 300);
                 int booked = game.log.Count;
                 Assert.True(Start.Tap("WatchBoosterVideoButton"));
-                WaitFor(game, () => bus.IsBoosterActive, 5);
+                game.WaitFor(() => bus.IsBoosterActive, 5);
                 string consumed = game.log.Skip(booked).First(line => line.StartsWith("Reply /Boosters/Consume"));
                 int amount = (int)Newtonsoft.Json.Linq.JObject.Parse(consumed.Substring(consumed.IndexOf('{')))["amount"];
                 Assert.InRange(amount, 5, 10);
                 BusBoosterModel busModel = bus.FindModel("BUS_0");
                 Assert.Equal(amount, busModel.PeopleInsideCount);
-                WaitFor(game, () => !bus.IsBoosterActive, 300);
+                game.WaitFor(() => !bus.IsBoosterActive, 300);
             }
         }
 
         [Fact]
         public void TheShopsBoosterVideoMakesTheBuiltShopsWorkInstantlyForItsTime() {
             using(BootedGame game = new BootedGame()) {
-                MarketModel market = EnterGameAfterTutorials(game);
+                MarketModel market = game.EnterGameAfterTutorials();
                 GeneratorModel fruit = market.zones["FRUIT"];
 
                 TapWhenShown(game, "ShopsBoosterButton", 400);
                 Assert.True(Start.Tap("WatchBoosterVideoButton"));
-                WaitFor(game, () => fruit.IsBoosted, 5);
+                game.WaitFor(() => fruit.IsBoosted, 5);
                 Assert.False(market.zones["BAKERY"].IsBoosted, "a shop not built was boosted");
 
                 // SHOPS min_value: 30 s
@@ -145,7 +145,7 @@ namespace Tests {
         [Fact]
         public void BuyingAPremiumResearchSpendsGemsOnTheServerAndChangesTheMultiplierOfItsApplicator() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 UserModel player = Resolve<UserModel>("localplayer");
                 MarketGameDynamicModel dynamicModel = Resolve<MarketGameDynamicModel>("localplayer");
                 PremiumResearchRuntimeModel runtime = Resolve<PremiumResearchRuntimeModel>();
@@ -156,11 +156,13 @@ namespace Tests {
                 Assert.True(Start.Tap("EpicResearchButton"));
                 game.Wait(1);
                 Assert.True(Start.Tap("Upgrade_SHOP_SPEED_MULT"));
-                WaitFor(game, () => dynamicModel.GetPremiumResearch("SHOP_SPEED_MULT") != null, 5);
+                game.WaitFor(() => dynamicModel.GetPremiumResearch("SHOP_SPEED_MULT") != null, 5);
 
                 Assert.Equal(1, dynamicModel.GetPremiumResearch("SHOP_SPEED_MULT").level);
                 Assert.Equal(0, player.resources["gems"].Value);
                 Assert.Equal(0.8, runtime.GetSpeedMultiplier("FRUIT"), 6);
+                Assert.Contains("GameAnalytics.NewResourceEvent Sink gems 10 EPIC_CARDS SHOP_SPEED_MULT", game.log);
+                Assert.Contains("AppsFlyer.trackRichEvent af_spent_credits {af_price=10, af_content_type=EPIC_CARDS, af_content_id=SHOP_SPEED_MULT}", game.log);
 
                 // the next level costs 20 gems: its button takes no tap, and the server refuses it too
                 game.Wait(1);
@@ -177,7 +179,7 @@ namespace Tests {
         [Fact]
         public void EachPremiumResearchTypeGoesToItsApplicatorWhichTurnsLevelTimesBonusIntoItsValue() {
             using(BootedGame game = new BootedGame()) {
-                EnterGameAfterTutorials(game);
+                game.EnterGameAfterTutorials();
                 MarketGameDynamicModel dynamicModel = Resolve<MarketGameDynamicModel>("localplayer");
                 MarketGameStaticModel staticModel = Resolve<MarketGameStaticModel>();
                 PremiumResearchRuntimeModel runtime = Resolve<PremiumResearchRuntimeModel>();
@@ -213,7 +215,7 @@ namespace Tests {
         public void AVideoPlaysOneAtATimeAndAnswersWhetherItWasRewarded() {
             using(BootedGame game = new BootedGame()) {
                 VideoAdSystem videos = game.container.Resolve<VideoAdSystem>();
-                WaitFor(game, () => videos.IsVideoAvailable(), 10);
+                game.WaitFor(() => videos.IsVideoAvailable(), 10);
                 int started = 0;
                 game.container.Resolve<Zaltanix.Messaging.IMessageBus>().Subscribe<VideoPlaybackStartedEvent>(e => started = ((VideoPlaybackStartedEvent)e).videoCountTotal);
                 bool? first = null;
@@ -225,7 +227,7 @@ namespace Tests {
                 Assert.False(second);
                 Assert.Null(first);
                 Assert.Equal(1, started);
-                WaitFor(game, () => first.HasValue, 5);
+                game.WaitFor(() => first.HasValue, 5);
                 Assert.True(first);
                 Assert.False(videos.IsPlayingVideo);
                 Assert.Equal(1, videos.VideoCountToday);
@@ -238,54 +240,21 @@ namespace Tests {
         private static bool Answer(BootedGame game, CallBase call) {
             bool? ok = null;
             call.Call(reply => ok = true, reply => ok = false);
-            WaitFor(game, () => ok.HasValue, 10);
+            game.WaitFor(() => ok.HasValue, 10);
             return ok.Value;
         }
 
         // taps the button as soon as it shows (a hidden booster button takes no tap), then lets its popup open
         private static void TapWhenShown(BootedGame game, string button, float seconds) {
-            WaitFor(game, () => Start.Tap(button), seconds);
+            game.WaitFor(() => Start.Tap(button), seconds);
             game.Wait(1);
-        }
-
-        private static GameplaySystem Gameplay {
-            get { return UnityEngine.Object.FindObjectOfType<GameplaySystem>(); }
-        }
-
-        // the market once the game scene is entered, with the tutorials done (vans and VIP cars wait for them)
-        private static MarketModel EnterGameAfterTutorials(BootedGame game) {
-            WaitFor(game, () => game.log.Contains(GameEntered), 120);
-            foreach(ETutorial tutorial in Enum.GetValues(typeof(ETutorial))) {
-                Gameplay.TutorialSystem.Complete(tutorial);
-            }
-            Gameplay.TutorialSystem.Controller.FinishTutorial(Gameplay.TutorialSystem.Controller.CurrentTutorial);
-            Gameplay.TutorialSystem.UnlockInput();
-            return Gameplay.GetMarketModel();
         }
 
         private static CarVIPController WaitForParkedVipCar(BootedGame game) {
             VIPSystem vip = Resolve<VIPSystem>();
-            CarVIPController car = WaitFor(game, () => vip.IsVIPCar(vip.NewestVIPCarId) ? vip.FindCar(vip.NewestVIPCarId) : null, 300);
-            WaitFor(game, () => car.View.IsParkingFinished(), 60);
+            CarVIPController car = game.WaitFor(() => vip.IsVIPCar(vip.NewestVIPCarId) ? vip.FindCar(vip.NewestVIPCarId) : null, 300);
+            game.WaitFor(() => car.View.IsParkingFinished(), 60);
             return car;
-        }
-
-        private static T WaitFor<T>(BootedGame game, Func<T> value, float seconds) {
-            for(float waited = 0; waited < seconds; waited += 0.5f) {
-                T current = value();
-                if(current != null && !current.Equals(false)) {
-                    return current;
-                }
-                game.Wait(0.5f);
-            }
-            Assert.Fail("waited " + seconds + " s in vain");
-            return default(T);
-        }
-
-        // a binding of the game scene's container
-        private static T Resolve<T>(string id = null) {
-            DiContainer container = UnityEngine.Object.FindObjectsOfType<SceneContext>().First(context => context.gameObject.scene.name == "Market - Game").Container;
-            return id == null ? container.Resolve<T>() : container.ResolveId<T>(id);
         }
     }
 }

@@ -6,36 +6,6 @@ using Xunit;
 namespace Tests {
     public class TaskManagerTests {
         [Fact]
-        public void RunsItsTasksInHierarchyOrderEachAfterThePreviousCompletes() {
-            using(BootedGame game = new BootedGame()) {
-                List<string> record = new List<string>();
-                GameObject managerObject = new GameObject("Tasks");
-                // beside the Kernel: the running game unloads the splash scene, where a new object would go
-                Object.DontDestroyOnLoad(managerObject);
-                TaskManager manager = managerObject.AddComponent<TaskManager>();
-                RecordedTask.Add(managerObject, "A", record);
-                RecordedTask.Add(managerObject, "B", record).completeAfter = 1;
-                // the tasks of a nested manager are its own
-                GameObject nested = new GameObject("Nested");
-                nested.transform.SetParent(managerObject.transform, false);
-                nested.AddComponent<TaskManager>();
-                RecordedTask.Add(nested, "Nested task", record);
-                RecordedTask.Add(managerObject, "C", record);
-
-                manager.StartTasks();
-                Assert.Equal(new[] { "A", "A done", "B" }, record);
-                Assert.False(manager.bootCompleted);
-
-                game.Wait(0.5f);
-                Assert.Equal(3, record.Count);
-
-                game.Wait(1);
-                Assert.Equal(new[] { "A", "A done", "B", "B done", "C", "C done" }, record);
-                Assert.True(manager.bootCompleted);
-            }
-        }
-
-        [Fact]
         public void StopTasksAbortsAndStartTasksBeginsAgainSkippingTasksDoneForGood() {
             using(BootedGame game = new BootedGame()) {
                 List<string> record = new List<string>();

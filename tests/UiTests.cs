@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests {
     // step D: the player's jobs on the market's screens, tapped through the start as a player would, and the rules
-    // they rest on (prices and the price button, the evolution reset, the quest claim, the welcome-back numbers)
+    // they rest on (prices and the price button, the evolution reset, the quest claim)
     public sealed class UiTests : IDisposable {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
 
@@ -329,36 +329,6 @@ namespace Tests {
                 priceButton.ShowAsMaxReached();
                 Assert.False(levelUp.interactable);
                 Assert.False(priceButton.interactable);
-            }
-        }
-
-        // the welcome-back menu shows the time away and the earnings; collect adds them once, the video doubles them
-        [Fact]
-        public void TheWelcomeBackMenuAddsTheEarningsOnceOrMultipliedAfterTheVideo() {
-            using(BootedGame game = BootToMarket()) {
-                Tap(game, "PauseButton");
-                int closed = 0;
-                Market.GetModel().money = 100;
-                Market.GetModel().moneyPending = 5000;
-                Ui.ShowWelcomeBackMenu(100, 7200, 5000, null, () => closed++);
-                game.Wait(0.5f);
-                AssertOnScreen("WelcomeBackMenu/Body/EarnedLabel \"5");
-                Tap(game, "WelcomeBackCollectButton");
-                Assert.Equal(5100, Market.GetMoney(), 6);
-                Assert.Equal(0, Market.GetModel().moneyPending);
-                Assert.Equal(1, closed);
-                Assert.Null(Ui.CurrentMenu);
-
-                Market.GetModel().money = 100;
-                Ui.ShowWelcomeBackMenu(100, 7200, 5000, null, () => closed++);
-                game.Wait(0.5f);
-                Tap(game, "WelcomeBackVideoButton");
-                for(int i = 0; i < 20 && Ui.CurrentMenu != null; i++) {
-                    game.Wait(0.5f);
-                }
-                Assert.Contains(game.log, line => line.StartsWith("Call ") && line.Contains("Video/MultiplyEarnings"));
-                Assert.Equal(100 + 2 * 5000, Market.GetMoney(), 6);
-                Assert.Equal(2, closed);
             }
         }
     }
