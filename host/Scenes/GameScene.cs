@@ -30,8 +30,9 @@ namespace Host {
         public const string Name = "Market - Game";
         public const string DecorationsScene = "Market - Decoration";
         public const string EvolutionAnimationScene = "Market - Evolution Animation";
-        // the evolution cutscene's looks, one per evolution of the static data
-        private const int EvolutionLooks = 3;
+        // the evolutions of the market (the bundle's "evolutions", MarketGameStaticModel.EvolutionCounts): the
+        // evolution menu's levels, and the cutscene's looks, one each
+        internal const int Evolutions = 3;
 
         // adds this scene's builder, and those of the scenes the game loads by name; registers the game's prefabs
         public static void Register(Dictionary<string, Action> builders) {
@@ -182,7 +183,7 @@ namespace Host {
             Inspector.Set(controller, "_cityNameLabel", SceneObjects.AddChild(root, "CityNameLabel").AddComponent<TextMeshProUGUI>());
             Inspector.Set(controller, "_multiplierLabel", SceneObjects.AddChild(root, "MultiplierLabel").AddComponent<TextMeshProUGUI>());
             Inspector.Set(controller, "_openingLabel", SceneObjects.AddChild(root, "OpeningLabel").AddComponent<TextMeshPro>());
-            EvolutionAnimationController.EvolutionLevelVisuals[] visuals = new EvolutionAnimationController.EvolutionLevelVisuals[EvolutionLooks];
+            EvolutionAnimationController.EvolutionLevelVisuals[] visuals = new EvolutionAnimationController.EvolutionLevelVisuals[Evolutions];
             for(int level = 0; level < visuals.Length; level++) {
                 visuals[level] = new EvolutionAnimationController.EvolutionLevelVisuals {
                     Level = level,
