@@ -22,7 +22,7 @@ namespace DG.Tweening
             ease = Ease.Linear;
         }
 
-        internal override float LoopDuration
+        internal override float Duration
         {
             get { return _duration; }
         }
@@ -48,12 +48,10 @@ namespace DG.Tweening
         {
             TweenManager.Remove(tween);
             tween.parent = this;
-            if (tween.loops < 0)
-                tween.loops = 1;
 
             Add(new Item { start = atPosition, tween = tween });
-            if (atPosition + tween.TotalDuration > _duration)
-                _duration = atPosition + tween.TotalDuration;
+            if (atPosition + tween.Duration > _duration)
+                _duration = atPosition + tween.Duration;
         }
 
         internal void AppendTween(Tween tween)
@@ -88,24 +86,7 @@ namespace DG.Tweening
             _items.Insert(index, item);
         }
 
-        internal override void BeginLoop(int loopIndex)
-        {
-            if (loopIndex > 0)
-                OnRewind();
-        }
-
-        internal override void OnRewind()
-        {
-            for (int i = _items.Count - 1; i >= 0; i--)
-            {
-                Item item = _items[i];
-                item.callbackFired = false;
-                if (item.tween != null)
-                    item.tween.Rewind();
-            }
-        }
-
-        internal override void AdvanceLoop(float loopPosition, int loopIndex)
+        internal override void Advance(float position)
         {
             for (int i = 0; i < _items.Count; i++)
             {
@@ -113,7 +94,7 @@ namespace DG.Tweening
                     return;
 
                 Item item = _items[i];
-                if (item.start > loopPosition)
+                if (item.start > position)
                     break;
 
                 if (item.callback != null)
@@ -127,8 +108,8 @@ namespace DG.Tweening
                 }
                 else
                 {
-                    float local = loopPosition - item.start;
-                    float total = item.tween.TotalDuration;
+                    float local = position - item.start;
+                    float total = item.tween.Duration;
                     item.tween.suppressInnerCallbacks = suppressInnerCallbacks;
                     item.tween.Goto(local > total ? total : local);
                 }

@@ -8,7 +8,6 @@ namespace DG.Tweening
         /// <summary>Object the shortcut tweens (DOKill(target) kills it).</summary>
         public object target;
 
-        internal int loops = 1;
         internal Ease ease = Ease.OutQuad;
 
         internal TweenCallback onComplete;
@@ -21,27 +20,17 @@ namespace DG.Tweening
         internal bool suppressInnerCallbacks;
 
         private float _position;       // time since creation, on the tween's own clock
-        private int _completedLoops;
 
-        /// <summary>Length of one loop.</summary>
-        internal abstract float LoopDuration { get; }
-
-        /// <summary>Length of every loop (infinite loops count once).</summary>
-        internal float TotalDuration
-        {
-            get { return LoopDuration * (loops < 0 ? 1 : loops); }
-        }
+        /// <summary>Length of the tween.</summary>
+        internal abstract float Duration { get; }
 
         internal bool IsNested
         {
             get { return parent != null; }
         }
 
-        /// <summary>Applies the state at a position inside the current loop, going forward from the last one.</summary>
-        internal abstract void AdvanceLoop(float loopPosition, int loopIndex);
-
-        /// <summary>Starts a new loop: the next AdvanceLoop begins again from 0.</summary>
-        internal abstract void BeginLoop(int loopIndex);
+        /// <summary>Applies the state at a position, going forward from the last one.</summary>
+        internal abstract void Advance(float position);
 
         /// <summary>Called once when the tween first runs: tweeners read their start value.</summary>
         internal virtual void Startup()
@@ -77,29 +66,17 @@ namespace DG.Tweening
             if (isKilled || isComplete)
                 return;
 
-            float duration = LoopDuration;
-            int loopCount = duration <= 0f ? 1 : loops;   // -1: loops for ever
-
+            float duration = Duration;
             _position = position;
 
             if (!hasStarted)
             {
                 hasStarted = true;
                 Startup();
-                BeginLoop(0);
             }
 
-            bool reachesEnd = loopCount > 0 && position >= duration * loopCount;
-            int loopIndex = reachesEnd ? loopCount - 1 : (duration > 0f ? (int)(position / duration) : 0);
-
-            while (_completedLoops < loopIndex)
-            {
-                AdvanceLoop(duration, _completedLoops);
-                _completedLoops++;
-                BeginLoop(_completedLoops);
-            }
-
-            AdvanceLoop(reachesEnd ? duration : position - loopIndex * duration, loopIndex);
+            bool reachesEnd = position >= duration;
+            Advance(reachesEnd ? duration : position);
 
             if (reachesEnd && !isKilled)
             {
@@ -110,29 +87,13 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Back to the start of the first loop (a Sequence rewinds what it holds).</summary>
-        internal void Rewind()
-        {
-            _position = 0f;
-            _completedLoops = 0;
-            isComplete = false;
-            OnRewind();
-        }
-
-        internal virtual void OnRewind()
-        {
-        }
-
         internal void CompleteNow(bool withCallbacks)
         {
             if (isKilled || isComplete)
                 return;
 
-            if (loops < 0)
-                loops = _completedLoops + 1;
-
             suppressInnerCallbacks = !withCallbacks;
-            Goto(TotalDuration);
+            Goto(Duration);
             suppressInnerCallbacks = false;
         }
 

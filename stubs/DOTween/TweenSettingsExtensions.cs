@@ -55,7 +55,7 @@ namespace DG.Tweening
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
             if (s != null && callback != null && s.CanBeChanged(null))
-                s.InsertCallback(s.LoopDuration, callback);
+                s.InsertCallback(s.Duration, callback);
             return s;
         }
     }

@@ -8,21 +8,17 @@ namespace DG.Tweening
     {
         internal float duration;
 
-        internal override float LoopDuration
+        internal override float Duration
         {
             get { return duration; }
         }
 
-        internal override void BeginLoop(int loopIndex)
-        {
-        }
-
-        internal override void AdvanceLoop(float loopPosition, int loopIndex)
+        internal override void Advance(float position)
         {
             if (TargetIsGone)
                 return;
 
-            float t = duration > 0f ? loopPosition / duration : 1f;
+            float t = duration > 0f ? position / duration : 1f;
             Apply(EaseCurves.Evaluate(ease, t));
         }
 
