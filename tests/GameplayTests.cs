@@ -81,7 +81,7 @@ namespace Tests {
                 }
                 Assert.Contains(WelcomeBackShown, game.log);
                 Assert.Contains("WelcomeBackMenu/Body/TimeElapsedLabel \"1h\"", Start.Screen());
-                MarketModel market = UnityEngine.Object.FindObjectOfType<GameplaySystem>().GetMarketModel();
+                MarketModel market = Gameplay.GetMarketModel();
                 double pending = market.moneyPending;
                 Assert.True(pending > 0, "nothing was earned while away");
                 double moneyBefore = market.money;
@@ -98,7 +98,7 @@ namespace Tests {
         public void GeneratorsPriceAndProduceByLevelProductResearchAndPremiumResearch() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();
-                GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
+                GameplaySystem gameplay = Gameplay;
                 gameplay.Pause();
                 GeneratorModel fruit = market.zones["FRUIT"];
                 GeneratorStaticModel data = fruit.StaticModel;
@@ -157,7 +157,7 @@ namespace Tests {
         public void AsTheParkingGrowsEachCarKeepsAPlaceOfItsOwnAndLeavesThroughIt() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();
-                MarketSystem marketSystem = UnityEngine.Object.FindObjectOfType<GameplaySystem>().MarketSystem;
+                MarketSystem marketSystem = Gameplay.MarketSystem;
                 ParkingController parking = market.parkingController;
                 int logStart = game.log.Count;
                 market.money = 1e15;
@@ -187,7 +187,7 @@ namespace Tests {
         public void QueuedPeopleGoToTheOpenCheckoutWithTheShortestQueueWhileOneHasRoom() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();
-                GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
+                GameplaySystem gameplay = Gameplay;
                 gameplay.Pause();
                 CheckoutSystem checkouts = UnityEngine.Object.FindObjectOfType<CheckoutSystem>();
                 PeopleSystem people = Resolve<PeopleSystem>();
@@ -221,7 +221,7 @@ namespace Tests {
         public void TheSaveKeepsTheMarketAndTheStaticDataDecidesTheZones() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();
-                UnityEngine.Object.FindObjectOfType<GameplaySystem>().Pause();
+                Gameplay.Pause();
                 SaveSystem saveSystem = UnityEngine.Object.FindObjectOfType<SaveSystem>();
                 market.money = 1234.5;
                 market.customersServed = 7;
@@ -259,7 +259,7 @@ namespace Tests {
         public void OfflineEarningsFollowTheManagersWindowAndTheSlowestOfParkingAndCheckouts() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();
-                GameplaySystem gameplay = UnityEngine.Object.FindObjectOfType<GameplaySystem>();
+                GameplaySystem gameplay = Gameplay;
                 gameplay.Pause();
                 MarketSystem marketSystem = gameplay.MarketSystem;
                 GeneratorModel fruit = market.zones["FRUIT"];

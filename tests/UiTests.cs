@@ -90,7 +90,7 @@ namespace Tests {
         [Fact]
         public void ThePauseButtonStopsTheMarketAndStartsItAgain() {
             using(BootedGame game = BootToMarket()) {
-                GameplaySystem gameplay = Object.FindObjectOfType<GameplaySystem>();
+                GameplaySystem gameplay = BootedGame.Gameplay;
                 Tap(game, "PauseButton");
                 Assert.False(gameplay.IsRunning);
                 double money = Market.GetMoney();
