@@ -104,7 +104,7 @@ namespace Zaltanix.Core.Analytics
             success = AppsFlyerAnalytics.SendEvent(milestoneEvent) && success;
 
             milestoneEvent.HasBeenSentBefore = true;
-            return true;
+            return success;
         }
 
         public bool SendEventToFacebook(IEvent analyticsEvent)
