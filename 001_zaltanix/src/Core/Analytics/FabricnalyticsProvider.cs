@@ -165,6 +165,10 @@ namespace Zaltanix.Core.Analytics
                         values.Add("value", designEvent.Value);
                 }
             }
+            else if(value.HasValue)
+            {
+                values.Add("value", designEvent.Value);
+            }
 
             if(values != null)
                 Answers.LogCustom(eventId, values);
