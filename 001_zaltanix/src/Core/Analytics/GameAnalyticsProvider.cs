@@ -9,7 +9,7 @@ namespace Zaltanix.Core.Analytics
 {
     public sealed class GameAnalyticsProvider : IAnalyticsProvider 
     {
-        private static readonly Regex _regex = new Regex(@"[a-zA-Z]");
+        private static readonly Regex _regex = new Regex(@"^[a-zA-Z]+$");
         private static readonly Regex _cleanRegex = new Regex(@"[^a-zA-Z]");
 
         [Inject]
@@ -124,7 +124,7 @@ namespace Zaltanix.Core.Analytics
 
         private bool SendBusinessEvent(BusinessEvent businessEvent)
         {
-            int amount = UnityEngine.Mathf.FloorToInt(businessEvent.Price*100);
+            int amount = UnityEngine.Mathf.RoundToInt(businessEvent.Price*100);
 
             string formattedItemId = businessEvent.ItemId.Replace(" ", string.Empty);
             formattedItemId = formattedItemId.Replace("&", "And");
