@@ -130,6 +130,7 @@ namespace Zaltanix.IdleMarket.Behaviours
         {
             Stop();
             CurrentTargetPoint = new Vector3(point.x, transform.position.y, point.z);
+            HasFinishedLooking = false;
             _currentMode = EMode.Look;
         }
 
@@ -307,7 +308,7 @@ namespace Zaltanix.IdleMarket.Behaviours
                     }
                     
                     var direction = (CurrentTargetPoint - _body.position).normalized;
-                    RotateTowards(_body, direction, RotationSpeed);
+                    RotateTowards(_body, direction, RotationSpeed * deltaTime);
 
                     break;
                 }
