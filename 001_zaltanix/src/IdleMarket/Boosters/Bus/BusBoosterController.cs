@@ -94,7 +94,7 @@ namespace Zaltanix.IdleMarket.Boosters.Bus
 
         private void OnClientsSpawnFinished()
         {
-            LeaveMarket(OnLeaveMarketFinished);
+            LeaveMarket();
         }
 
 
@@ -106,7 +106,12 @@ namespace Zaltanix.IdleMarket.Boosters.Bus
         {
             Vector3[] path = BusSystem.CreatePathForBusExit();
 
-            View.MoveThroughPath(path, OnLeaveMarketFinished);
+            View.MoveThroughPath(path, () =>
+                {
+                    OnLeaveMarketFinished();
+                    onFinished?.Invoke();
+                }
+            );
         }
 
 
