@@ -335,7 +335,6 @@ namespace Zaltanix.IdleMarket.Cars
         {
             _animatorBinder.Animator.Play(PARKED_IN_VIP_ANIATION_STATE, 0, 1);
             _animatorBinder.Animator.SetBool("ParkedInVIP", true);
-            OnParkInFinished();
             _model.TravelPhase = Phase.ParkedInVipSlot;
         }
 
@@ -423,6 +422,7 @@ namespace Zaltanix.IdleMarket.Cars
 
         private void OnParkInVipFinished()
         {
+            _model.TravelPhase = Phase.ParkedInVipSlot;
             OnGoToVipSlotFinishedAction?.Invoke();
         }
 
@@ -464,8 +464,9 @@ namespace Zaltanix.IdleMarket.Cars
         {
             if (_onCompletePathFunction != null)
             {
-                _onCompletePathFunction();
+                Action onComplete = _onCompletePathFunction;
                 _onCompletePathFunction = null;
+                onComplete();
             }
         }
 
