@@ -59,6 +59,7 @@ namespace Zaltanix.IdleMarket.Evolution
             
             var director = GetComponent<PlayableDirector>();
             director.Play();
+            director.stopped -= OnDirectorAnimationFinished;
             director.stopped += OnDirectorAnimationFinished;
             
             // The lambda calls the onChangeVisuals parameter once _timeToChangeVisuals seconds
