@@ -188,7 +188,7 @@ namespace Zaltanix.IdleMarket.Market
 		{
 			// Level 0, meaning no shops built, is stored as level 1.
 			int levelToLoad = _model.shopsBuilded > 0 ? _model.shopsBuilded : 1;
-			string prefabPath = GetVisualPrefabPath(_model.evolution, _model.shopsBuilded);
+			string prefabPath = GetVisualPrefabPath(_model.evolution, levelToLoad);
 
 			bool wasAnyOtherMarketLoaded = _lastLevelLoaded != NO_LEVEL;
 			bool isSameLevel = _lastLevelLoaded == levelToLoad;
