@@ -13,7 +13,7 @@ namespace Zaltanix.IdleMarket.Model
             // NonLazy builds the models at install time rather than on first request.
             Container.BindAllInterfacesAndSelf<MarketGameStaticModel>().To<MarketGameStaticModel>().AsSingle().NonLazy();
             Container.BindAllInterfacesAndSelf<MarketGameDynamicModel>().WithId("localplayer").To<MarketGameDynamicModel>().AsSingle().NonLazy();
-            Container.BindAllInterfacesAndSelf<MarketGameDynamicModel>().To<MarketGameDynamicModel>().FromResolve();
+            Container.BindAllInterfacesAndSelf<MarketGameDynamicModel>().To<MarketGameDynamicModel>().FromResolve("localplayer");
 
             // The save system comes from the inspector field and must be assigned in the scene.
             Container.Bind<SaveSystem>().FromInstance(saveSystem).AsSingle();
