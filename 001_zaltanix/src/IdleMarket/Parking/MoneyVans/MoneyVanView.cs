@@ -89,6 +89,7 @@ namespace Zaltanix.IdleMarket.Parking.MoneyVans
             // Jumps to the last frame of ParkIn and runs the stored callback directly instead of
             // waiting for the binder's notification.
             _animatorBinder.Animator.Play("ParkIn", 0, 1f); // AnimationName, Layer, NormalizedTimeOffset
+            IsInteractable = true;
             OnParkInFinishedAction?.Invoke();
         }
 
