@@ -184,6 +184,33 @@ namespace Tests {
         }
 
         [Fact]
+        public void AnEvolutionFreesTheUndergroundPlacesOfTheCarsItSendsAway() {
+            using(BootedGame game = new BootedGame()) {
+                MarketModel market = game.EnterGameAfterTutorials();
+                MarketSystem marketSystem = Gameplay.MarketSystem;
+                ParkingController parking = market.parkingController;
+                market.money = 1e15;
+                for(int i = 0; i < 40; i++) {
+                    marketSystem.LevelUpGenerator("PARKING");
+                }
+                for(int i = 0; i < 9; i++) {
+                    marketSystem.BuyEmployeeToGenerator("PARKING");
+                }
+                game.WaitFor(() => parking.UndergroundAvailableSlotsCount < parking.UndergroundTotalSlotsCount, 300);
+
+                // the evolution starts the market again with a small parking; grown again, its underground is all free
+                int from = game.log.Count;
+                marketSystem.BuyEvolution();
+                game.WaitFor(() => game.log.Skip(from).Contains("Evolution finished"), 60);
+                Gameplay.GetMarketModel().money = 1e15;
+                for(int i = 0; i < 9; i++) {
+                    marketSystem.BuyEmployeeToGenerator("PARKING");
+                }
+                Assert.Equal(parking.UndergroundTotalSlotsCount, parking.UndergroundAvailableSlotsCount);
+            }
+        }
+
+        [Fact]
         public void QueuedPeopleGoToTheOpenCheckoutWithTheShortestQueueWhileOneHasRoom() {
             using(BootedGame game = new BootedGame()) {
                 MarketModel market = game.EnterGame();

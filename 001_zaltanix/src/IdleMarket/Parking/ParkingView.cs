@@ -335,6 +335,8 @@ namespace Zaltanix.IdleMarket.Parking
             base.Reset();
             _usedPositions = null;
             _reservedPositions = null;
+            _undergroundReserved = null;
+            _undergroundUsed = null;
         }
 
         public Transform[] SelectRandomOnFootExitPath()
@@ -397,7 +399,10 @@ namespace Zaltanix.IdleMarket.Parking
 
             _undergroundReserved[slotIndex] = false;
             _undergroundUsed[slotIndex] = false;
-            UndergroundLane.FreeSlot(slotIndex);
+            if (UndergroundLane != null)
+            {
+                UndergroundLane.FreeSlot(slotIndex);
+            }
             UsageDisplayer.Refresh();
             return true;
         }
