@@ -50,7 +50,7 @@ namespace Zaltanix.IdleMarket.People
 
         public bool IsMoving
         {
-            get => (bool)_animation.clip;
+            get => _animation != null && _animation.clip == _walkClip;
             // Assigns the clip as well as playing it. StopAll ensures walk and idle never play
             // together. Without an Animation component, nothing happens.
             set
@@ -109,9 +109,10 @@ namespace Zaltanix.IdleMarket.People
             // state.
             HasFinishedPath = true;
             IsMoving = false;
-            OnPathFinished?.Invoke(this);
-            // Cleared after the call, so the same callback does not fire again.
+            var onFinished = OnPathFinished;
+            // Cleared before the call, so the same callback does not fire again.
             OnPathFinished = null;
+            onFinished?.Invoke(this);
         }
 
         public void OnSegmentCompleted(Vector3 newDirection)
