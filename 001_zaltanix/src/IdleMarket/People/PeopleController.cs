@@ -102,6 +102,10 @@ namespace Zaltanix.IdleMarket.People
                      PeopleModel.eStatus.NONE,
                      new PeopleStateBase(_model,_view,_marketSystem)
                  },
+                  {
+                     PeopleModel.eStatus.PARKING,
+                     new PeopleStateParking(_model,_view,_marketSystem)
+                 },
                    {
                      PeopleModel.eStatus.VIP_PATH,
                      new PeopleStateMoveVIP(_model,_view,_marketSystem,_vipSystem)
