@@ -53,6 +53,8 @@ namespace Zaltanix.IdleMarket.People
                 var pController = new PeopleController(_marketSystem, m, pView, this, VIPSystem);
                 pController.Initialize();
                 _activePeople.Add(m.id, pController);
+                if (m.id >= IdCounter)
+                    IdCounter = m.id + 1;
             }
         }
 
