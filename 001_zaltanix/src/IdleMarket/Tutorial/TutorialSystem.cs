@@ -491,7 +491,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 		private static void UncompleteLocal(Tutorial tutorial)
 		{
 			Debug.Log("#Tutorial# Tutorial " + tutorial.Id + " as uncomplete.");
-			tutorial.LastCompletedStep = tutorial.LastCompletedStep - 1;
+			tutorial.LastCompletedStep = Math.Min(tutorial.LastCompletedStep, tutorial.Steps - 1);
 		}
 
 		private static void CompleteStepLocal(Tutorial tutorial, int step)
@@ -509,7 +509,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 
 		private static bool IsStepCompleted(Tutorial tutorial, int step)
 		{
-			return tutorial.LastCompletedStep > step;
+			return tutorial.LastCompletedStep >= step;
 		}
 
 		private static bool IsLastStep(Tutorial tutorial, int step)
