@@ -72,6 +72,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 		protected System.Action OnDialogLineDismissed;
 		protected System.Action OnDialogClosed;
 		private bool _isSubscribedToEvents;
+		private Sequence _hideUiPointerSequence;
 
 		protected void Start()
 		{
@@ -92,7 +93,7 @@ namespace Zaltanix.IdleMarket.Tutorial
 			if (IsPlaying(tutorial))
 			{
 				Debug.LogWarning("#Tutorial# Tutorial " + tutorial + " is already playing. Finishing it first.");
-				FinishTutorial(CurrentTutorial);
+				FinishTutorial(tutorial);
 			}
 
 			Debug.Log("#Tutorial# Starting controller of the tutorial " + tutorial);
@@ -285,13 +286,14 @@ namespace Zaltanix.IdleMarket.Tutorial
 
 		public void ShowUiPointer(GameObject element, Vector2 offset)
 		{
+			_hideUiPointerSequence?.Kill();
 			_pointer.gameObject.SetActive(true);
 			_pointer.ShowPointerOver(element, offset);
 		}
 
 		public void HideUiPointer()
 		{
-			DOTween.Sequence().SetId("UI").AppendCallback(() =>
+			_hideUiPointerSequence = DOTween.Sequence().SetId("UI").AppendCallback(() =>
 			{
 				_pointer.Hide();
 			}).AppendInterval(1).AppendCallback(()=>
