@@ -64,7 +64,8 @@ namespace Zaltanix.IdleMarket.UI.Buttons
             {
                 gameObject.SetActive(false);
             }
-            _timeLeftLabel.text = diff.ToDateTime().ToLongTimeString();
+            var span = System.TimeSpan.FromSeconds(diff);
+            _timeLeftLabel.text = span.Days > 0 ? span.ToString(@"d\d\ hh\:mm\:ss") : span.ToString(@"hh\:mm\:ss");
 
         }
     }
