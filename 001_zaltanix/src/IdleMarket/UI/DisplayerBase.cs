@@ -14,7 +14,7 @@ namespace Zaltanix.IdleMarket.UI
 		public void Initialize()
 		{
 			InitializeInternal();
-			SubscribeToEventsInternal();
+			SubscribeToEvents();
 		}
 
 		public void SubscribeToEvents()
