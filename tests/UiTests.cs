@@ -10,6 +10,7 @@ using Zaltanix.IdleMarket.Market;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.IdleMarket.UI;
 using Zaltanix.IdleMarket.UI.Buttons;
+using Zaltanix.IdleMarket.UI.Evolution;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -223,6 +224,21 @@ namespace Tests {
                 Assert.True(Market.GetMoney() < Market.GetEvolutionCost(1));
                 Assert.True(Ui.GetMainMenu().HasFocus);
                 Assert.Null(Ui.CurrentMenu);
+            }
+        }
+
+        [Fact]
+        public void TwoQuickTapsOnAnEvolutionArrowTurnOnePage() {
+            using(BootedGame game = BootToMarket()) {
+                Market.GetModel().money = Market.GetEvolutionCost(1) + 1;
+                Tap(game, "EvolutionButton");
+                EvolutionMenu menu = (EvolutionMenu)Ui.CurrentMenu;
+                Assert.Equal(1, menu.CurrentIndex);
+
+                Assert.True(Start.Tap("EvolutionLeftArrow"));
+                Start.Tap("EvolutionLeftArrow");
+                game.Wait(1);
+                Assert.Equal(0, menu.CurrentIndex);
             }
         }
 

@@ -122,6 +122,7 @@ namespace Zaltanix.IdleMarket.UI.Evolution
 
             // Stage 0 is the lowest, so there is nothing to the left of it.
             if (CurrentIndex - 1 < 0) return;
+            _isPaginating = true;
 
             var canvasGroup1 = _levelOverviewDisplayer.GetComponent<CanvasGroup>();
 
@@ -153,6 +154,7 @@ namespace Zaltanix.IdleMarket.UI.Evolution
 
             // No page exists past MaxEvolutionLevel.
             if (CurrentIndex + 1 > MarketSystem.MaxEvolutionLevel) return;
+            _isPaginating = true;
 
             var canvasGroup1 = _levelOverviewDisplayer.GetComponent<CanvasGroup>();
             var sequence = DOTween.Sequence();
