@@ -85,6 +85,12 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 }
             }
 
+            // With no built shop there is nothing to mark.
+            if (worst == null)
+            {
+                return;
+            }
+
             // With one built shop it is both best and worst, so it is shown as normal.
             if (worst == best)
             {
