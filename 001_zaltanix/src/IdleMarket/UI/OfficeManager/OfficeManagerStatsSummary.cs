@@ -189,7 +189,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
                 }
             }
 
-            return clientsInLineCount / (float) valid;
+            return valid > 0 ? clientsInLineCount / (float) valid : 0f;
         }
 
         private float CalculateWaitTimeInCashier()
@@ -201,7 +201,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
 
             foreach (var generatorModel in marketModel.zones.Values)
             {
-                if (generatorModel.isCheckout && generatorModel.IsBuilt)
+                if (generatorModel.isCheckout && generatorModel.IsBuilt && generatorModel.GetCurrentProduction() > 0)
                 {
                     // A checkout's wait is 60 divided by its current production. Production 20
                     // gives 3, which is already in the warning band.
@@ -214,7 +214,7 @@ namespace Zaltanix.IdleMarket.UI.OfficeManager
 
             // The result is the plain mean of each checkout's wait. It is not weighted by queue
             // length.
-            return cashierTime / valid;
+            return valid > 0 ? cashierTime / valid : 0f;
         }
 
         #endregion
