@@ -60,8 +60,8 @@ namespace Zaltanix.IdleMarket.UI
         public bool HasPopupVisible => CurrentPopup != null && CurrentPopup.IsVisible;
         public bool CanCloseCurrentPopup => CurrentPopup.CanBeClosedManually;
         /// <summary>
-        /// Becomes false for good once ShowQuantitiesPopup has run, because that method sets the
-        /// flag even when the show itself is refused.
+        /// Becomes false for good once ShowQuantitiesPopup has shown the popup. A refused show
+        /// leaves the flag unset.
         /// </summary>
         public bool CanShowQuantitiesPopup => !_quantitiesPopup.HasBeenShownBefore;
 
@@ -141,7 +141,8 @@ namespace Zaltanix.IdleMarket.UI
         public QuantitiesPopup ShowQuantitiesPopup()
         {
             ShowPopup(_quantitiesPopup, _defaultPopupInDuration);
-            _quantitiesPopup.HasBeenShownBefore = true;
+            if (CurrentPopup == _quantitiesPopup)
+                _quantitiesPopup.HasBeenShownBefore = true;
             return _quantitiesPopup;
         }
 
@@ -302,7 +303,12 @@ namespace Zaltanix.IdleMarket.UI
             sequence.Append(popup.Hide(duration));
             sequence.AppendCallback(() =>
             {
-                SelectSystem.Filter(Selection.SelectController.eType.NONE);
+                // The popup was shown again while animating out, so it must stay active.
+                if (CurrentPopup == popup)
+                    return;
+                // Selection stays disabled while another popup is open.
+                if (CurrentPopup == null)
+                    SelectSystem.Filter(Selection.SelectController.eType.NONE);
                 popup.gameObject.SetActive(false);
                 popup.Dispose();
             });
