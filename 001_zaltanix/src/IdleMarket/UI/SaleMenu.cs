@@ -175,12 +175,13 @@ namespace Zaltanix.IdleMarket.UI
                 return;
             }
 
-            // The result is not clamped at zero, so it turns negative once end_time has passed.
+            // The result is clamped at zero, so it stays at zero once end_time has passed.
             // For example, end_time 1000 and a server time of 400 give 600.
-            int timeLeft = _saleDynamicModel.end_time - _serverTimeController.GetServerTimestamp();
+            int timeLeft = Mathf.Max(0, _saleDynamicModel.end_time - _serverTimeController.GetServerTimestamp());
+            var span = System.TimeSpan.FromSeconds(timeLeft);
             _timeLeftLabel.text =
                 string.Format(Language.Get("UI_EXPIRES_IN", "UI"),
-                    timeLeft.ToDateTime().ToLongTimeString());
+                    span.Days > 0 ? span.ToString(@"d\d\ hh\:mm\:ss") : span.ToString(@"hh\:mm\:ss"));
         }
 
         private void SetResearches()
@@ -200,6 +201,7 @@ namespace Zaltanix.IdleMarket.UI
                     string cardId = _saleInfoStaticModel.card_ids[i];
                     int amount = _saleInfoStaticModel.card_amounts[i];
 
+                    epicResearchView.gameObject.SetActive(true);
                     epicResearchView.RefreshData(_gameStaticModel.GetResearch(cardId),amount);
                 }
                 else
