@@ -17,6 +17,7 @@ namespace Zaltanix.IdleMarket.UI.Widgets
         /// This coroutine restarts its time each time that ShowInfo() gets called.
         /// </summary>
         private Coroutine _waitAndHideCoroutine;
+        private Sequence _hideSequence;
 
         private const float DURATION = 0.2f;
         public RectTransform rectTransform;
@@ -33,6 +34,12 @@ namespace Zaltanix.IdleMarket.UI.Widgets
             {
                 StopCoroutine(_waitAndHideCoroutine);
                 _waitAndHideCoroutine = null;
+            }
+
+            if (_hideSequence != null)
+            {
+                _hideSequence.Kill();
+                _hideSequence = null;
             }
 
             Show();
@@ -69,7 +76,7 @@ namespace Zaltanix.IdleMarket.UI.Widgets
 
         public void Hide()
         {
-            DOTween.Sequence()
+            _hideSequence = DOTween.Sequence()
                 .SetId("UI")
                 .Append(DOTweenModuleUI.DOAnchorPosY(rectTransform, POSITION_Y, 0))
                 .Append(DOTweenModuleUI.DOFade(canvasGroup, 1f, 0f))
