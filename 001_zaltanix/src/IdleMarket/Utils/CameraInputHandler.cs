@@ -191,11 +191,11 @@ namespace Zaltanix.IdleMarket.Utils
 
             Vector3 delta = new Vector3(deltaPosition.x, 0, deltaPosition.y);
 
+            StartDrag(Vector3.zero);
+
             Drag(-delta * MovementSpeed * Time.deltaTime);
 
             _oldGesturePosition = currentGesturePosition;
-
-            StartDrag(Vector3.zero);
         }
 
         private void OnSwipe(Gesture gesture)
@@ -372,7 +372,7 @@ namespace Zaltanix.IdleMarket.Utils
 
         private void EndZoom()
         {
-            if (CanZoom == false)
+            if (CanZoom == false && IsZooming == false)
             {
                 return;
             }
@@ -421,6 +421,11 @@ namespace Zaltanix.IdleMarket.Utils
         private void Start()
         {
             Initialize();
+        }
+
+        private void OnDestroy()
+        {
+            UnSubscribeToEvents();
         }
 
         private void Update()
