@@ -86,8 +86,12 @@ namespace Zaltanix.IdleMarket.Utils
                 return;
             }
 
+#if UNITY_ANDROID
             ++AskCount;
             AskForAndroidReview(onFinished);
+#else
+            onFinished?.Invoke();
+#endif
         }
 
         private void OnGeneratorLeveledUp(IMessageBusEvent eventData)
