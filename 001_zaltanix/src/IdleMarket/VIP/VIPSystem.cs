@@ -245,11 +245,11 @@ namespace Zaltanix.IdleMarket.VIP
         {
             var client = FindPerson(id);
             if (client == null) return;
-            if (client.view == null) return;
 
             Debug.Log("Removing VIP person " + id);
             _persons.Remove(id);
 
+            if (client.view == null) return;
             _gameplayPool.unloadObject(client.view.gameObject);
         }
 
@@ -396,7 +396,7 @@ namespace Zaltanix.IdleMarket.VIP
             var cashProbability = vipTemplate.cashProbability;
 
             PeopleModel.RewardType type;
-            if (UnityEngine.Random.Range(0, 100) <= cashProbability)
+            if (UnityEngine.Random.Range(0, 100) < cashProbability)
             {
                 type = PeopleModel.RewardType.Money;
             }
