@@ -207,6 +207,9 @@ namespace Zaltanix.UnitWalk
                 // model walk
                 _model.Segments[i] = segment;
 
+                _lastPointInPath = segment.End;
+                _lastDirectionInPath = segment.Direction;
+
                 _model.CurrentWriterSegment = (_model.CurrentWriterSegment + 1) % 250;
             }
 
@@ -219,6 +222,9 @@ namespace Zaltanix.UnitWalk
             {
                 _seeker.CancelCurrentPathRequest();
             }
+
+            _pointFromName = "";
+            _pointToName = "";
 
             ResolvePath(pathPoints);
             StartWalk();
