@@ -17,6 +17,7 @@ namespace Zaltanix.Pathfinding
         private bool _segmentsCreated;
         private ABPath _calculatedPath;
         private UnitWalkModel _model = new UnitWalkModel();
+        private readonly Queue<UnitWalkSegment> _pendingSegments = new Queue<UnitWalkSegment>();
 
         private float _currentTime;
 
@@ -110,6 +111,7 @@ namespace Zaltanix.Pathfinding
                 _model.Segments[_i].StartTime = -1;
             }
             _segmentsCreated = true;
+            _pendingSegments.Clear();
             CurrentReadSegment = 0;
             CurrentWriterSegment = 0;
         }
@@ -121,6 +123,11 @@ namespace Zaltanix.Pathfinding
 
         public void AddNewSegment(double startTime, Vector3 from, Vector3 direction, Vector3 to)
         {
+            if (_pendingSegments.Count > 0 || _model.Segments[CurrentWriterSegment].StartTime != -1)
+            {
+                _pendingSegments.Enqueue(new UnitWalkSegment { StartTime = startTime, Start = from, Direction = direction, End = to, MaxTimeToReachEnd = (to - from).magnitude / speedForPath, Displacement = to - from });
+                return;
+            }
             _model.Segments[CurrentWriterSegment].StartTime = startTime;
             _model.Segments[CurrentWriterSegment].Start = from;
             _model.Segments[CurrentWriterSegment].Direction = direction;
@@ -138,9 +145,10 @@ namespace Zaltanix.Pathfinding
         public Vector3 GetPositionAt(double networkTime, Vector3 defaultPosition)
         {
             UnitWalkSegment nextSegment = GetNextSegment();
-            if (nextSegment != null && nextSegment.StartTime < networkTime)
+            while (nextSegment != null && nextSegment.StartTime < networkTime)
             {
                 InvalidateActualSegment();
+                nextSegment = GetNextSegment();
             }
             UnitWalkSegment currentSegment = GetCurrentSegment();
             if (currentSegment != null && networkTime > currentSegment.StartTime && (networkTime - currentSegment.StartTime) < currentSegment.MaxTimeToReachEnd * 2)
@@ -173,6 +181,11 @@ namespace Zaltanix.Pathfinding
         {
             _model.Segments[CurrentReadSegment].StartTime = -1;
             CurrentReadSegment = (CurrentReadSegment + 1) % UnitWalkModel.MAX_SEGMENTS;
+            if (_pendingSegments.Count > 0)
+            {
+                _model.Segments[CurrentWriterSegment] = _pendingSegments.Dequeue();
+                CurrentWriterSegment = (CurrentWriterSegment + 1) % UnitWalkModel.MAX_SEGMENTS;
+            }
         }
 
         public void ForceStopWalk()
