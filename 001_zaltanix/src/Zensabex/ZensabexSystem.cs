@@ -176,6 +176,8 @@ namespace Zaltanix.Zensabex
                     routineInfo.routineFinished = true;
                     routineInfo.callback?.Invoke(routineInfo.index);
                 }
+
+                request.Dispose();
             }
         }
 
