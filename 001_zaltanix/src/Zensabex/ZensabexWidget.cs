@@ -149,9 +149,11 @@ namespace Zaltanix.Zensabex
         public void OnWidgetClick()
         {
             if (_zensabexSystem != null)
+            {
                 _zensabexSystem.OnWidgetClick(_campaignID);
 
-            _zensabexSystem.LaunchMarketForGameID(_campaignID);
+                _zensabexSystem.LaunchMarketForGameID(_campaignID);
+            }
         }
         #endregion
     }
