@@ -15,7 +15,7 @@ namespace Zaltanix.Game.Scripts.Warehouses
         {
             foreach (var season in _seasonsWarehouse)
             {
-                if(season.Id.Contains(model.PrizesPrefix) && !model.HasReward(season))
+                if(season.Id.StartsWith(model.PrizesPrefix, System.StringComparison.Ordinal) && !model.HasReward(season))
                 {
                     model.AddReward(season);
                 }
