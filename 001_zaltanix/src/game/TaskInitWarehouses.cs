@@ -42,6 +42,7 @@ namespace zaltanix.game
             _itemWarehouse.Clear();
             _playerWarehouse.Clear();
             _arenasWarehouse.Clear();
+            _incrementalSalesWarehouse.Clear();
             _chestWarehouse.Clear();
 
             foreach (string buildingUid in _gameDynamicModel.Buildings)
