@@ -323,6 +323,7 @@ namespace zaltanix.game.ui
       }
 
       RefreshResources();
+      RefreshStats();
     }
 
     public void OnCollectResourcesButtonClick()
