@@ -142,6 +142,10 @@ namespace zaltanix.game.ui
 						ResetPosition();
 					}
 				}
+				else
+				{
+					ResetPosition();
+				}
 			}
 		}
 
