@@ -60,10 +60,14 @@ namespace zaltanix.kernel
 
                     yield return request.Send();
 
-                    PlayerPrefs.SetString(bundleModel.name, bundleModel.hash);
-
-                    if (request.isNetworkError)
+                    if (request.isNetworkError || request.isHttpError)
+                    {
                         splashScreen.downloadingText.text = "Error " + request.error;
+                        request.Dispose();
+                        continue;
+                    }
+
+                    PlayerPrefs.SetString(bundleModel.name, bundleModel.hash);
 
                     AssetBundle assetBundle = (request.downloadHandler as DownloadHandlerAssetBundle).assetBundle;
                     var names = assetBundle.GetAllAssetNames();
@@ -75,6 +79,7 @@ namespace zaltanix.kernel
                     }
 
                     assetBundle.Unload(false);
+                    request.Dispose();
                 }
             }
 
