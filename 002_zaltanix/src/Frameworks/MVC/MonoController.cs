@@ -23,7 +23,9 @@ namespace Zaltanix.Frameworks.MVC {
         }
 
         public override void Dispose() {
-            Destroy(this.View.gameObject);
+            if (this.View != null) {
+                Destroy(this.View.gameObject);
+            }
             this.View = null;
         }
 
@@ -41,6 +43,9 @@ namespace Zaltanix.Frameworks.MVC {
                 this.View.gameObject.SetActive(true);
 
 				this.View.gameObject.transform.SetParent(this.ViewParent);
+            } else if (this.View.transform.parent == null) {
+                this.View.gameObject.transform.SetParent(this.ViewParent);
+                this.View.gameObject.SetActive(true);
             }
 
             return this.View;
@@ -73,6 +78,10 @@ namespace Zaltanix.Frameworks.MVC {
 
         public override R Find(Func<T, bool> criteria)
         {
+            if (this.View == null || !criteria(this.View.Model))
+            {
+                return null;
+            }
             return this.View;
         }
     }
