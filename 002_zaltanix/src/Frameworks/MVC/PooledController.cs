@@ -94,6 +94,16 @@ namespace Zaltanix.Frameworks.MVC
 
         public void FreeAll()
         {
+            foreach (var pooled in Pool.pooledElements)
+            {
+                if (pooled.IsUsed)
+                {
+                    var view = pooled.SceneObject.GetComponent<R>();
+
+                    if (view != null) { view.Clean(); }
+                }
+            }
+
             Pool.FreeAll();
         }
 
