@@ -20,8 +20,8 @@ namespace Zaltanix.Lang
         public int CompareTo(EnumBaseType other)
         {
             if (other.IsNull())
-                return -1;
-            return other.Value - Value;
+                return 1;
+            return Value.CompareTo(other.Value);
         }
 
         public bool Equals(EnumBaseType other)
