@@ -94,6 +94,10 @@ namespace Zaltanix.RPG.Stats
                 }
                 modifiers.Remove(modifier);
             }
+            else
+            {
+                statBase.DeleteModifier(modifier);
+            }
         }
 
         public float GetBaseValue()
