@@ -73,6 +73,10 @@ namespace Zaltanix.RPG.Stats
                 }
                 modifiers.Remove(modifier);
             }
+            else
+            {
+                statBase.DeleteModifier(modifier);
+            }
         }
 
         #region IStat implementation
