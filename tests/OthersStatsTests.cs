@@ -64,6 +64,20 @@ namespace Tests {
         }
 
         [Fact]
+        public void ALockerRemovesAModifierItLeftUncorrectedAndTheMinLockerStopsAtItsMinimum() {
+            StatModifier hit = _modifiers.CreateSubModifier(StatType.HP, "hit", 30);
+            foreach(IStat locked in new IStat[] { new MaxAndMinStatLockerDecorator(new Stat(StatType.HP, 100)), new MaxStatLockerDecorator(new Stat(StatType.HP, 100)), new MinStatLockerDecorator(new Stat(StatType.HP, 100), 0) }) {
+                locked.AddModifier(hit);
+                locked.DeleteModifier(hit);
+                Assert.Equal(100f, locked.GetCurrentValue());
+            }
+
+            IStat floored = new MinStatLockerDecorator(new Stat(StatType.HP, 100), 20);
+            floored.AddModifier(_modifiers.CreateSubModifier(StatType.HP, "fall", 500));
+            Assert.Equal(20f, floored.GetCurrentValue());
+        }
+
+        [Fact]
         public void ALinkerAddsTheRatioOfTheLinkedStatTruncatedAndIsReappliedOnRebuilds() {
             Stat maxHp = new Stat(StatType.MAX_HP, 15);
             Stat hp = new Stat(StatType.HP, 100);

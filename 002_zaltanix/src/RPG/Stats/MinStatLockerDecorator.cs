@@ -33,7 +33,7 @@ namespace Zaltanix.RPG.Stats
             }
 
             var correctedModifier = modifier;
-            float clampedCurrentValue = statBase.GetCurrentValue() + absMinValue;
+            float clampedCurrentValue = statBase.GetCurrentValue() - minValue;
 
             if (modifier is AddStatModifier)
             {
@@ -79,6 +79,10 @@ namespace Zaltanix.RPG.Stats
                     statBase.DeleteModifier(mods[i]);
                 }
                 modifiers.Remove(modifier);
+            }
+            else
+            {
+                statBase.DeleteModifier(modifier);
             }
         }
 
