@@ -41,6 +41,19 @@ namespace Tests {
         }
 
         [Fact]
+        public void ClearingTheModifiedLayerRebuildsItAndACharacterModifierChangesTheBase() {
+            Stat hp = new Stat(StatType.HP, 100);
+            hp.AddModifier(_modifiers.CreateAddModifier(StatType.HP, "potion", 20));
+            hp.ClearModifiers(EStatValueType.Modified);
+            Assert.Equal(100f, hp.GetCurrentValue());
+
+            StatModifier training = _modifiers.CreateAddModifier(StatType.HP, "training", 5, false, EStatValueType.Character);
+            hp.AddModifier(training);
+            hp.DeleteModifier(training);
+            Assert.Equal(105f, hp.GetCurrentValue());
+        }
+
+        [Fact]
         public void TheMaxAndMinLockerKeepsTheStatBetweenZeroAndItsBase() {
             Stat hp = new Stat(StatType.HP, 100);
             IStat locked = new MaxAndMinStatLockerDecorator(hp);

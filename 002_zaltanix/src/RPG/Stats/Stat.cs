@@ -196,7 +196,7 @@ namespace Zaltanix.RPG.Stats
 
             // Permanent modifiers are not stored, so a rebuild of their layer does not replay them
             // and DeleteModifier ignores them.
-            if (!modifier.IsPermanent)
+            if (!modifier.IsPermanent && GetModifiers(modifier.valueType) != null)
                 GetModifiers(modifier.valueType).Add(modifier);
 
             CalculateValue(modifier.valueType);
@@ -219,7 +219,7 @@ namespace Zaltanix.RPG.Stats
 
             // Modifiers that are not stored are ignored. The effect is undone before the layer is
             // rebuilt without it.
-            if (modifierToDelete.Contains(modifier))
+            if (modifierToDelete != null && modifierToDelete.Contains(modifier))
             {
                 modifier.UnApplyFrom(this);
                 modifierToDelete.Remove(modifier);
@@ -230,7 +230,10 @@ namespace Zaltanix.RPG.Stats
         public void ClearModifiers(EStatValueType valueType)
         {
             GetModifiers(valueType).Clear();
-            CalculateValue(valueType);
+            if (valueType == EStatValueType.Modified)
+                CalculateModifiedValue();
+            else
+                CalculateValue(valueType);
         }
 
         public void ClearModifiers()
