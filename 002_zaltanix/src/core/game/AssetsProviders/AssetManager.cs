@@ -55,7 +55,10 @@ namespace Zaltanix.Core.Game.AssetsProviders {
 				return atlases;
 			}
 			foreach (string atlasName in settings.Atlases.BundleAtlasesNames) {
-				bundleProvider.ProvideResourceByName<SpriteAtlas>(atlasName, false, CleanType.MANUAL);
+				SpriteAtlas loadedAtlas = bundleProvider.ProvideResourceByName<SpriteAtlas>(atlasName, false, CleanType.MANUAL);
+				if (loadedAtlas != null) {
+					atlases.Add(loadedAtlas);
+				}
 			}
 			return atlases;
 		}
