@@ -41,6 +41,7 @@ namespace Zaltanix.Core.Game.AssetsProviders
 			{
 				UnloadResource(bundleName);
 			}
+			toCleanOnExitSceneBundles.Clear();
 		}
 
 		public override T ProvideResourceByName<T>(string resourceName, bool closeBundle, CleanType cleanType) {
@@ -84,6 +85,10 @@ namespace Zaltanix.Core.Game.AssetsProviders
 						openedBundles.Add(assetBundlePlayerPref, bundle);
 					}
 				}
+				else
+				{
+					bundle.bundle.Unload(false);
+				}
 			}
 			return loadedAsset;
 		}
@@ -104,6 +109,7 @@ namespace Zaltanix.Core.Game.AssetsProviders
 				AsyncOperation bundleRequestOperation = bundleRequest.Send();
 				do { } while (!bundleRequestOperation.isDone);
 				loadedBundle = DownloadHandlerAssetBundle.GetContent(bundleRequest);
+				bundleRequest.Dispose();
 				bundle = new BundleData()
 				{
 					bundle = loadedBundle,
@@ -119,7 +125,8 @@ namespace Zaltanix.Core.Game.AssetsProviders
 			{
 				name = name.Substring(0, name.IndexOf("(clone)"));
 			}
-			if (!openedBundles.ContainsKey(name))
+			string bundleName = openedBundles.ContainsKey(name) ? name : PlayerPrefs.GetString(name, "");
+			if (!openedBundles.ContainsKey(bundleName))
 			{
 				if (nextProvider == null)
 				{
@@ -127,12 +134,12 @@ namespace Zaltanix.Core.Game.AssetsProviders
 				}
 				return nextProvider.UnloadResource(name);
 			}
-			BundleData bundleData = openedBundles[name];
+			BundleData bundleData = openedBundles[bundleName];
 			bundleData.assetsCount--;
 			if (bundleData.assetsCount <= 0)
 			{
 				bundleData.bundle.Unload(true);
-				openedBundles.Remove(name);
+				openedBundles.Remove(bundleName);
 			}
 			return true;
 		}
