@@ -283,7 +283,7 @@ namespace Zaltanix.Core.Game.Base.System
                 var item = ranking.GetRankingItem(i);
 
                 var userIdMatched = item.id_user == userId;
-                var percentageMatched = (float) i / (ranking.GetRankingCount() - 1) * 100f <= reward.Percentage;
+                var percentageMatched = (ranking.GetRankingCount() > 1 ? (float) i / (ranking.GetRankingCount() - 1) * 100f : 0f) <= reward.Percentage;
 
                 if (!userIdMatched)
                 {
@@ -381,7 +381,7 @@ namespace Zaltanix.Core.Game.Base.System
         private static int CalculateEndTimeForMonthlySeason()
         {
             var date = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1);
-            var utcEndTimeDate = date.AddMonths(1).AddDays(-1);
+            var utcEndTimeDate = date.AddMonths(1);
 
             return utcEndTimeDate.ToTimestamp();
         }
