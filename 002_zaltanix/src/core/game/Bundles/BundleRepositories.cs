@@ -29,6 +29,9 @@ namespace Zaltanix.Core.Game.Bundles
 
         public bool UnloadRepository(string name)
         {
+            BundleRepository br;
+            if (bundles.TryGetValue(name, out br) && br != null)
+                br.FreeResources();
             return bundles.Remove(name);
         }
 
@@ -153,12 +156,12 @@ namespace Zaltanix.Core.Game.Bundles
 
         public GameObject GetResourceByName(string name)
         {
-            return assetBundle.Contains(name) ? assetBundle.LoadAsset(name) as GameObject : null;
+            return assetBundle != null && assetBundle.Contains(name) ? assetBundle.LoadAsset(name) as GameObject : null;
         }
 
         public T GetResourceByType<T>(string name) where T : UnityEngine.Object
         {
-            return assetBundle.Contains(name) ? assetBundle.LoadAsset<T>(name) : default(T);
+            return assetBundle != null && assetBundle.Contains(name) ? assetBundle.LoadAsset<T>(name) : default(T);
         }
 
         public T[] GetResourcesByType<T>() where T : UnityEngine.Object
@@ -178,7 +181,7 @@ namespace Zaltanix.Core.Game.Bundles
         {
             get
             {
-                return www != null ? www.downloadProgress : 0;
+                return www != null ? www.downloadProgress : (Initialized ? 1 : 0);
             }
         }
     }
