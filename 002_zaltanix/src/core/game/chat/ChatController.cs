@@ -137,6 +137,7 @@ namespace zaltanix.core.game.chat
 
         public void Disconnect()
         {
+            _reconnect = false;
             if(_chatClient != null)
                 _chatClient.Disconnect();
         }
@@ -463,6 +464,7 @@ namespace zaltanix.core.game.chat
             }
 
             List<IChatMessage> chatMessages = new List<IChatMessage>(messages.Length);
+            List<string> chatSenders = new List<string>(messages.Length);
             
             for (int i = 0; i < senders.Length; i++)
             {
@@ -471,6 +473,7 @@ namespace zaltanix.core.game.chat
                     string encodedMessage = (string) messages[i];
                     IChatMessage messageObject = DecodeMessage(encodedMessage);
                     chatMessages.Add(messageObject);
+                    chatSenders.Add(senders[i]);
                     AddMessageToHistory(channelName, encodedMessage, messageObject);
                 }
             }
@@ -481,7 +484,7 @@ namespace zaltanix.core.game.chat
             
             if (chatMessagesArray.Length > 0)
             {
-                _messageBus.Notify<ChatMessageReceivedEvent>(new ChatMessageReceivedEvent(channelName, senders, chatMessagesArray));
+                _messageBus.Notify<ChatMessageReceivedEvent>(new ChatMessageReceivedEvent(channelName, chatSenders.ToArray(), chatMessagesArray));
             }
         }
 
