@@ -128,7 +128,7 @@ namespace zaltanix.core.model.character
 
 		protected void EquipAllItems()
 		{
-			UnEquipItems(equipedItems);
+			UnEquipItems(equipedItems.ToArray());
 			
 			foreach (var inventory in inventories.Values)
 			{
