@@ -93,6 +93,7 @@ namespace zaltanix.corebase
 			config.Clear();
 			spins.Clear();
 			bundles.Clear();
+			arenas.Clear();
 			questGroups.Clear();
 			quests.Clear();
 			chests.Clear();
@@ -915,7 +916,7 @@ namespace zaltanix.corebase
 
 		private int FindFreeValidSlotForItem(Item item)
 		{
-			for (int i = 0; i < CategoriesAllowed.Length; i++)
+			for (int i = 0; i < Math.Min(Size, CategoriesAllowed.Length); i++)
 			{
 				if (IsValidSlot(i, item))
 				{
