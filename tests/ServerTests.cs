@@ -7,6 +7,7 @@ using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.quests;
 using zaltanix.coreserver.calls.progress;
 using zaltanix.coreserver.controllers;
+using zaltanix.coreserver.downloader;
 using Zaltanix.IdleMarket.Model;
 using Zaltanix.Kernel;
 using Zaltanix.Server.Engine.Events;
@@ -167,6 +168,19 @@ namespace Tests {
                 Assert.DoesNotContain("forged", staticData.Resources);
                 Assert.Contains("gems", staticData.Resources);
                 Assert.Equal(bundle, PlayerPrefs.GetString("gdf"));
+            }
+        }
+
+        [Fact]
+        public void ADownloadAnsweredNotFoundFailsWithItsCodeAndGivesNoText() {
+            using(BootedGame game = BootToSplashRefresh(NewPlayerPrefsFolder())) {
+                string text = null;
+                int failCode = 0;
+                game.container.Resolve<IGenericDownloader>().DownloadText(game.container.Resolve<CoreServerSettings>().S3URL + "missing", 1, 0, ok => text = ok, code => failCode = code);
+                game.Wait(0.5f);
+
+                Assert.Null(text);
+                Assert.Equal(404, failCode);
             }
         }
     }

@@ -27,19 +27,21 @@ namespace zaltanix.coreserver.downloader
 			{
 				UnityWebRequest web = UnityWebRequest.Get(url);
 				yield return web.Send();
-				if (web.isNetworkError)
+				if (web.isNetworkError || web.isHttpError)
 				{
 					UnityEngine.Debug.LogError("ERROR DOWNLOADING " + url + " Pending retries: " + retries);
 					if (--retries == 0 && onFail != null)
 					{
 						onFail((int)web.responseCode);
 					}
+					web.Dispose();
 					continue;
 				}
 				if (onOk != null)
 				{
 					onOk(web.downloadHandler.text);
 				}
+				web.Dispose();
 				break;
 			}
 		}
