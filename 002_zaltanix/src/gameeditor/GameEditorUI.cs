@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 using UnityEngine;
@@ -41,7 +42,7 @@ namespace zaltanix.gameeditor {
             GUILayout.BeginHorizontal ();
             GUILayout.Label (label);
             float r;
-            if (!float.TryParse(Regex.Replace(GUILayout.TextField(val.ToString("#.0######")), @"[^-0-9.]", ""), out r))
+            if (!float.TryParse(Regex.Replace(GUILayout.TextField(val.ToString("#.0######", CultureInfo.InvariantCulture)), @"[^-0-9.]", ""), NumberStyles.Float, CultureInfo.InvariantCulture, out r))
                 r = val;
             GUILayout.EndHorizontal ();
             return r;
