@@ -161,6 +161,24 @@ namespace Zaltanix.Kernel.Collections
             _info.Remove(item);
         }
 
-        public T this[int index] { get => _list[index]; set => _list[index] = value; }
+        public T this[int index]
+        {
+            get => _list[index];
+            set
+            {
+                T old = _list[index];
+                if (EqualityComparer<T>.Default.Equals(old, value))
+                {
+                    _list[index] = value;
+                    return;
+                }
+                if (Contains(value))
+                    throw new DuplicateItemException("Element " + value + " is already present in list.");
+
+                _list[index] = value;
+                _info.Remove(old);
+                _info.Add(value, new InfoNode { isPartial = true, lastUpdateTime = _timeProvider.Time });
+            }
+        }
 	}
 }
