@@ -41,6 +41,19 @@ namespace Tests {
         }
 
         [Fact]
+        public void ClearingTheModifiedLayerRebuildsItAndACharacterModifierChangesTheBase() {
+            Stat hp = new Stat(StatType.HP, 100);
+            hp.AddModifier(_modifiers.CreateAddModifier(StatType.HP, "potion", 20));
+            hp.ClearModifiers(EStatValueType.Modified);
+            Assert.Equal(100f, hp.GetCurrentValue());
+
+            StatModifier training = _modifiers.CreateAddModifier(StatType.HP, "training", 5, false, EStatValueType.Character);
+            hp.AddModifier(training);
+            hp.DeleteModifier(training);
+            Assert.Equal(105f, hp.GetCurrentValue());
+        }
+
+        [Fact]
         public void TheMaxAndMinLockerKeepsTheStatBetweenZeroAndItsBase() {
             Stat hp = new Stat(StatType.HP, 100);
             IStat locked = new MaxAndMinStatLockerDecorator(hp);
@@ -61,6 +74,20 @@ namespace Tests {
             capped.AddModifier(_modifiers.CreateSubModifier(StatType.HP, "hit", 4));
             capped.AddModifier(_modifiers.CreateMultModifier(StatType.HP, "double", 1));
             Assert.Equal(10f, capped.GetCurrentValue());
+        }
+
+        [Fact]
+        public void ALockerRemovesAModifierItLeftUncorrectedAndTheMinLockerStopsAtItsMinimum() {
+            StatModifier hit = _modifiers.CreateSubModifier(StatType.HP, "hit", 30);
+            foreach(IStat locked in new IStat[] { new MaxAndMinStatLockerDecorator(new Stat(StatType.HP, 100)), new MaxStatLockerDecorator(new Stat(StatType.HP, 100)), new MinStatLockerDecorator(new Stat(StatType.HP, 100), 0) }) {
+                locked.AddModifier(hit);
+                locked.DeleteModifier(hit);
+                Assert.Equal(100f, locked.GetCurrentValue());
+            }
+
+            IStat floored = new MinStatLockerDecorator(new Stat(StatType.HP, 100), 20);
+            floored.AddModifier(_modifiers.CreateSubModifier(StatType.HP, "fall", 500));
+            Assert.Equal(20f, floored.GetCurrentValue());
         }
 
         [Fact]
