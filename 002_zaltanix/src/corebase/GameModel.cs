@@ -565,10 +565,10 @@ namespace zaltanix.corebase
 			{
 				return false;
 			}
-			string text2 = asset.text;
-			if (_security.Md5(text2) == crc)
+			string resourcesText = asset.text;
+			if (_security.Md5(resourcesText) == crc)
 			{
-				if (this.SetAndSave(target, bundleName, crc, text2))
+				if (this.SetAndSave(target, bundleName, crc, resourcesText))
 				{
 					return true;
 				}
