@@ -28,14 +28,14 @@ namespace zaltanix.game.ui
 		[Inject]
 		protected kernel.Kernel kernel;
 
-		private bool _test1;
-		private int _test2;
-		private float _test3;
-		private string _test4;
-		private int _test5;
-		private bool _test5Open;
-		private string _test6;
-		private bool _test6Open;
+		private bool _toggle;
+		private int _intField;
+		private float _floatField;
+		private string _textField;
+		private int _listPickerInt;
+		private bool _listPickerIntOpen;
+		private string _listPickerStr;
+		private bool _listPickerStrOpen;
 
         private string[] _values = { "Value1", "Value2", "Value3" };
 
@@ -57,13 +57,13 @@ namespace zaltanix.game.ui
 
             _testScrollViewPos = Vector2.zero;
 
-            if (string.IsNullOrEmpty(_test6))
+            if (string.IsNullOrEmpty(_listPickerStr))
             {
-                _test6 = _values[0];
+                _listPickerStr = _values[0];
             }
 
-            _test5Open = false;
-            _test6Open = false;
+            _listPickerIntOpen = false;
+            _listPickerStrOpen = false;
             _collapsibleOpen = false;
         }
 
@@ -95,23 +95,23 @@ namespace zaltanix.game.ui
                 GameEditor.instance.PushMenu(TestUIGameEditorMenu2.instance.name);
             }
             GUILayout.BeginVertical("box");
-            _test1 = GameEditorUI.Toggle("Toggle", _test1);
+            _toggle = GameEditorUI.Toggle("Toggle", _toggle);
             GameEditorUI.SeparatorThin();
 
-            _test2 = GameEditorUI.IntField("IntField", _test2);
+            _intField = GameEditorUI.IntField("IntField", _intField);
             GameEditorUI.SeparatorMedium();
 
-            _test3 = GameEditorUI.FloatField("FloatField", _test3);
+            _floatField = GameEditorUI.FloatField("FloatField", _floatField);
             GameEditorUI.SeparatorWide();
 
-            _test4 = GameEditorUI.TextField("TextField", _test4);
+            _textField = GameEditorUI.TextField("TextField", _textField);
             GUILayout.EndVertical();
             
             _collapsibleOpen = GameEditorUI.StartCollapse("Collapsible", _collapsibleOpen);
             if (_collapsibleOpen)
             {
-                _test5 = GameEditorUI.ListPicker("ListPickerInt", _test5, _values, ref _test5Open);
-                _test6 = GameEditorUI.ListPicker("ListPickerStr", _test6, _values, ref _test6Open);
+                _listPickerInt = GameEditorUI.ListPicker("ListPickerInt", _listPickerInt, _values, ref _listPickerIntOpen);
+                _listPickerStr = GameEditorUI.ListPicker("ListPickerStr", _listPickerStr, _values, ref _listPickerStrOpen);
             }
             GameEditorUI.EndCollapse();
 
