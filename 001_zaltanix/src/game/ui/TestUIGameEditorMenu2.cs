@@ -22,7 +22,7 @@ namespace zaltanix.game.ui
 			private set { _instance = value; }
 		}
 
-        private string _test1;
+        private string _textField;
 
         //scroll
         private Vector2 _testScrollViewPos = new Vector2(0, 0);
@@ -56,7 +56,7 @@ namespace zaltanix.game.ui
             GameEditorSettings settings = GameEditor.instance.settings;
             //define scroll area
             _testScrollViewPos = GUILayout.BeginScrollView(_testScrollViewPos, GUILayout.Width(settings.menuWidth), GUILayout.Height(settings.menuHeight - 100f));
-            _test1 = GameEditorUI.TextField("IntField", _test1);
+            _textField = GameEditorUI.TextField("IntField", _textField);
 
             GameEditorUI.BackButton();
 
