@@ -186,7 +186,7 @@ namespace Zaltanix.UnitWalk
             _model.CurrentReadSegment = 0;
             _model.CurrentWriterSegment = 0;
         
-            for(int i = 0; i < 250; i++)
+            for(int i = 0; i < UnitWalkModel.MAX_SEGMENTS; i++)
             {
                 var segment = cacheModel.Segments[i];
 
@@ -210,7 +210,7 @@ namespace Zaltanix.UnitWalk
                 _lastPointInPath = segment.End;
                 _lastDirectionInPath = segment.Direction;
 
-                _model.CurrentWriterSegment = (_model.CurrentWriterSegment + 1) % 250;
+                _model.CurrentWriterSegment = (_model.CurrentWriterSegment + 1) % UnitWalkModel.MAX_SEGMENTS;
             }
 
             StartWalk();
@@ -309,7 +309,7 @@ namespace Zaltanix.UnitWalk
 
         void ResetSegments()
         {
-            for (var i = 0; i < 250; i++)
+            for (var i = 0; i < UnitWalkModel.MAX_SEGMENTS; i++)
             {
                 // We save some memory if the struct was never set
                 if (!_initialized)
@@ -344,7 +344,7 @@ namespace Zaltanix.UnitWalk
             double duration = _model.Segments[_model.CurrentWriterSegment].MaxTimeToReachEnd;
             _model.Segments[_model.CurrentWriterSegment].EndTime = startTime + duration;
 
-            _model.CurrentWriterSegment = ((_model.CurrentWriterSegment + 1) % 250);
+            _model.CurrentWriterSegment = ((_model.CurrentWriterSegment + 1) % UnitWalkModel.MAX_SEGMENTS);
 
             if (_model.CurrentWriterSegment == _model.CurrentReadSegment)
             {
@@ -365,11 +365,11 @@ namespace Zaltanix.UnitWalk
 
         UnitWalkSegment GetNextSegment()
         {
-            if (_model.Segments[(_model.CurrentReadSegment + 1) % 250].StartTime == -1)
+            if (_model.Segments[(_model.CurrentReadSegment + 1) % UnitWalkModel.MAX_SEGMENTS].StartTime == -1)
             {
                 return new UnitWalkSegment();
             }
-            return _model.Segments[(_model.CurrentReadSegment + 1) % 250];
+            return _model.Segments[(_model.CurrentReadSegment + 1) % UnitWalkModel.MAX_SEGMENTS];
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace Zaltanix.UnitWalk
             
             _model.Segments[_model.CurrentReadSegment].StartTime = -1;
             _model.Segments[_model.CurrentReadSegment].inUse = 0;
-            _model.CurrentReadSegment = (_model.CurrentReadSegment + 1) % 250;
+            _model.CurrentReadSegment = (_model.CurrentReadSegment + 1) % UnitWalkModel.MAX_SEGMENTS;
         }
 
         public void ForceStopWalk()
