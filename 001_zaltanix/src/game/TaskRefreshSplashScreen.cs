@@ -59,7 +59,7 @@ namespace zaltanix.game
             else
             {
                 var msg = "ERROR " + loginError.errorCode + "\n(" + loginError.result + ")";
-                if (loginError.errorCode == 4)
+                if (loginError.errorCode == ErrorCodes.ConnectionError)
                 {
                     msg = Language.Get("UI_CONNECTION_ERROR", "UI");
                 }
