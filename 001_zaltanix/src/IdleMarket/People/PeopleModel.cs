@@ -46,7 +46,7 @@ namespace Zaltanix.IdleMarket.People
             get
             {
                 if (car == null)
-                    return -2;
+                    return CarModel.NO_PARKING_SLOT_INDEX;
                 return car.Model.parkingSlotIndex;
             }
         }
