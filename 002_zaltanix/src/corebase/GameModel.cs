@@ -371,8 +371,7 @@ namespace zaltanix.corebase
 			int num = 0;
 			foreach (var current in this.resources.Values)
 			{
-				ResourceStaticModel templateResource_ = (ResourceStaticModel)current;
-				array[num] = templateResource_;
+				array[num] = current;
 				num++;
 			}
 			return array;
@@ -382,7 +381,7 @@ namespace zaltanix.corebase
 		{
 			foreach (var current in resources)
 			{
-				ResourceStaticModel staticModel = (ResourceStaticModel) current.Value;
+				ResourceStaticModel staticModel = current.Value;
 				if (staticModel.premium)
 				{
 					return staticModel.id;
