@@ -230,8 +230,7 @@ namespace zaltanix.chests
 
 		public TimeSpan GetOpenTimeLeft(ChestModel chestModel)
 		{
-			TimeSpan result = ((!chestModel.data.isOpening) ? new TimeSpan(0, 0, chestModel.template.time_to_open) : GetOpenTimeLeft(chestModel.data));
-			return result;
+			return (!chestModel.data.isOpening) ? new TimeSpan(0, 0, chestModel.template.time_to_open) : GetOpenTimeLeft(chestModel.data);
 		}
 
 		public int GetOpenInstantlyPriceQuantity(ChestDynamicModel chestModel, out TimeSpan timeLeft)
