@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Zaltanix.Kernel.Tasking {
 	public class MicroTaskFactory {
 		public static MicroTask CreateMicroTask(Action taskToRun, Action<object> taskOnError = null) {
-			return (MicroTask)PopulateTask(new MicroTask(), taskToRun, taskOnError);
+			return PopulateTask(new MicroTask(), taskToRun, taskOnError);
 		}
 
 		public static AsyncMicroTask CreateAsyncMicroTask(Action taskToRun, Action<object> taskOnError = null) {
