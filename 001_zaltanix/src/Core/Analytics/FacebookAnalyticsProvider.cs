@@ -206,7 +206,7 @@ namespace Zaltanix.Core.Analytics
 
             FB.LogAppEvent(
                 AppEventName.InitiatedCheckout,
-                (float)checkoutInitiatedEvent.price,
+                checkoutInitiatedEvent.price,
                 paramaters);
 
             return true;
