@@ -11,7 +11,7 @@ namespace Host {
     // GUI) and the register of its menus; the framework's menu stack (MenuController, MenuProvider and the container
     // its menus move into); the in-game purchases, the characters (their warehouse and factory) and the combat log
     public static partial class SplashScene {
-        static partial void OthersRoot(GameObject kernelRoot, SceneContext rootContext) {
+        static partial void EditorAndMenusRoot(GameObject kernelRoot, SceneContext rootContext) {
             GameObject gameEditor = SceneObjects.AddChild(kernelRoot, "GameEditor");
             gameEditor.AddComponent<GameEditor>().settings = Resources.Load<GameEditorSettings>("GameEditorSettings");
             gameEditor.AddComponent<GameEditorRegister>();

@@ -23,7 +23,7 @@ namespace Host {
         static partial void UiRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FeaturesRoot(GameObject kernelRoot, SceneContext rootContext);
         static partial void FrameworkRoot(GameObject kernelRoot, SceneContext rootContext);
-        static partial void OthersRoot(GameObject kernelRoot, SceneContext rootContext);
+        static partial void EditorAndMenusRoot(GameObject kernelRoot, SceneContext rootContext);
         // boot tasks between TaskInitLocale and TaskEnterInitialScene (SceneObjects.AddTask<T>(kernelRoot)):
         // TaskInitAnalytics, TaskInitVideoAds
         static partial void FeaturesBootTasks(GameObject kernelRoot);
@@ -88,7 +88,7 @@ namespace Host {
             UiRoot(kernelRoot, rootContext);
             FeaturesRoot(kernelRoot, rootContext);
             FrameworkRoot(kernelRoot, rootContext);
-            OthersRoot(kernelRoot, rootContext);
+            EditorAndMenusRoot(kernelRoot, rootContext);
         }
     }
 }
