@@ -9,11 +9,11 @@ using Xunit;
 namespace Tests {
     // the game editor, the debug overlay of the kernel root, through the start: its menu bar and menus are drawn with
     // the immediate-mode GUI, and `tap LABEL` presses their buttons
-    public sealed class OthersGameEditorTests : IDisposable {
+    public sealed class GameEditorTests : IDisposable {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
         private readonly BootedGame _game;
 
-        public OthersGameEditorTests() {
+        public GameEditorTests() {
             Directory.CreateDirectory(_folder);
             Environment.SetEnvironmentVariable(GameServer.Server.DataPathVariable, Path.Combine(_folder, "server"));
             _game = new BootedGame(Path.Combine(_folder, "player"));

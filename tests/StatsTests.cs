@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests {
     // the RPG stats of the characters: the layers of a stat with the modifiers, the lockers that keep a stat between 0
     // and its base, and the linkers that feed a stat from another one
-    public class OthersStatsTests {
+    public class StatsTests {
         private readonly StatModifierFactory _modifiers = new StatModifierFactory();
 
         [Fact]
