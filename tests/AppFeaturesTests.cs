@@ -169,7 +169,7 @@ namespace Tests {
                     "GameAnalytics.NewDesignEvent Server:Calls:Connection Error:_Video_ClaimPrize" }, game.log.Skip(from));
 
                 from = game.log.Count;
-                bus.Notify(new CallServerErrorEvent(call, 803, "{\"result\":2,\"errorCode\":803}"));
+                bus.Notify(new CallServerErrorEvent(call, GameServer.ErrorCode.InAppInvalidReceipt, "{\"result\":2,\"errorCode\":803}"));
                 Assert.Equal(new[] {
                     "#Assertion# Server call /Video/ClaimPrize failed with error InAppInvalidReceipt. (expected 0, got 803)",
                     "GameAnalytics.NewDesignEvent Server:Calls:Server Failure:VIDEO_CLAIMPRIZE:InAppInvalidReceipt" }, game.log.Skip(from));

@@ -56,7 +56,7 @@ namespace Tests {
             string body = parameters.ToString(Formatting.None);
             string hash = game.container.Resolve<CoreServerSettings>().serverHash;
             JObject reply = GameServer.Server.Answer(command, body, GameServer.Server.Md5(body + hash));
-            Assert.Equal(1, (int)reply["result"]);
+            Assert.Equal(GameServer.ErrorCode.ResultOK, (int)reply["result"]);
             return reply;
         }
 

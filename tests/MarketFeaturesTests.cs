@@ -170,7 +170,7 @@ namespace Tests {
                 CallLevelUpPremium levelUp = Resolve<CallLevelUpPremium>();
                 levelUp.templateId = "SHOP_SPEED_MULT";
                 Assert.False(Answer(game, levelUp));
-                Assert.Equal(802, levelUp.errorCode);
+                Assert.Equal(GameServer.ErrorCode.InGameInsufficientResources, levelUp.errorCode);
                 Assert.Equal(1, dynamicModel.GetPremiumResearch("SHOP_SPEED_MULT").level);
                 Assert.Equal(0.8, runtime.GetSpeedMultiplier("FRUIT"), 6);
             }
