@@ -4,7 +4,7 @@
 // How the Kernel outlives the splash scene, and how a restart boots again without a second Kernel:
 // - Boot loads the first scene of KernelSettings, "Splash" (build index 0, also the initial scene). Its builder
 //   (Scenes/SplashScene.cs) makes the kernel root when no Kernel exists yet: the GameObject "Kernel" with the root
-//   SceneContext (ContractNames "Kernel": KernelInstaller and the other areas' root installers), the Kernel with its
+//   SceneContext (ContractNames "Kernel": KernelInstaller and the other root installers), the Kernel with its
 //   boot tasks as children and the RestartManager with its restart tasks. The builder marks that root
 //   DontDestroyOnLoad, so it stays when TaskShowWelcomeBackMenu unloads build index 0 and when a Single load
 //   replaces the scenes; so does the root container. Each scene's objects get a SceneContext of their own whose
@@ -31,7 +31,7 @@ using Zaltanix.IdleMarket.UI;
 
 namespace Host {
     public static partial class Start {
-        // the game server stand-in, started by Boot and stopped by Quit (the server area's file)
+        // the game server stand-in, started by Boot and stopped by Quit (Start.Server.cs)
         static partial void StartGameServer();
         static partial void StopGameServer();
 
@@ -120,7 +120,7 @@ namespace Host {
         }
 
         // the immediate-mode GUI (the game editor's OnGUI menus): presses the button of that label if the last frame
-        // drew it; adds what the last frame drew to the screen (the others area's file)
+        // drew it; adds what the last frame drew to the screen (Start.Gui.cs)
         static partial void TapGui(string label, ref bool tapped);
         static partial void DescribeGui(StringBuilder screen);
 

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host {
-    // the features area's part of the start: the app going to the background, the input filter that the
+    // the part of the start with the app going to the background, the input filter that the
     // tutorial sets on the game's input module, the finger gestures that EasyTouch reports (swipe, pinch), and on
     // the screen where the world camera looks and which sounds play
     public static partial class Start {

@@ -7,7 +7,7 @@ using UnityEngine;
 using Zenject;
 
 namespace Host {
-    // the others area's part of the kernel root: the game editor (the debug overlay, drawn with the immediate-mode
+    // the part of the kernel root with the game editor (the debug overlay, drawn with the immediate-mode
     // GUI) and the register of its menus; the framework's menu stack (MenuController, MenuProvider and the container
     // its menus move into); the in-game purchases, the characters (their warehouse and factory) and the combat log
     public static partial class SplashScene {

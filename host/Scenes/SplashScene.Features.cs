@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 using Zenject;
 
 namespace Host {
-    // the features area's part of the kernel root: analytics, video ads, assertions, achievements, the input
+    // the part of the kernel root with analytics, video ads, assertions, achievements, the input
     // module and cross-promotion, and the boot tasks that start analytics and video ads
     public static partial class SplashScene {
         static partial void FeaturesRoot(GameObject kernelRoot, SceneContext rootContext) {

@@ -9,7 +9,7 @@ using UnityEngine;
 using Zenject;
 
 namespace Host {
-    // the framework area's part of the kernel root: the server features' systems (quests, chests, inbox,
+    // the part of the kernel root with the server features' systems (quests, chests, inbox,
     // friends, seasons, statistics, funnel, gacha spins, social sign-in), the warehouses the splash's
     // TaskInitWarehouses fills (items, inventories, players, arenas) and the remote push token request
     public static partial class SplashScene {

@@ -18,7 +18,7 @@ using UnityEngine;
 using Zenject;
 
 namespace Host {
-    // the server area's part of the splash scene: the game server's client, the static and dynamic data and
+    // the part of the splash scene with the game server's client, the static and dynamic data and
     // what the login fills (user, chat, ranking) in the root container; the web-call engine's stop in the restart
     // list; and the splash enter tasks from the login to the splash screen's refresh
     public static partial class SplashScene {

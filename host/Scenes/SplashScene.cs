@@ -10,8 +10,8 @@ namespace Host {
     // builds the splash scene "Splash" (build index 0, KernelSettings' initial scene): the first time, the kernel
     // root (kept with DontDestroyOnLoad, see Start.cs), then the scene's own objects.
     //
-    // Other areas add their parts in their own files (host/Scenes/SplashScene.<Area>.cs, `static partial class
-    // SplashScene`) by implementing the hooks below; an unimplemented hook adds nothing.
+    // The parts of the kernel root and of the splash scene lie in their own files (host/Scenes/SplashScene.<Part>.cs,
+    // `static partial class SplashScene`), which implement the hooks below; an unimplemented hook adds nothing.
     public static partial class SplashScene {
         public const string Name = "Splash";
         // the root SceneContext's contract: every scene's SceneContext names it as its parent
