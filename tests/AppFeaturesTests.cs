@@ -19,7 +19,7 @@ using Zenject;
 using static Tests.BootedGame;
 
 namespace Tests {
-    // step F: the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
+    // the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
     // cross-promotion from the start, and the rules of the tutorial and of the analytics of the server calls
     public class AppFeaturesTests {
 

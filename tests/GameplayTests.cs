@@ -22,7 +22,7 @@ using Zenject;
 using static Tests.BootedGame;
 
 namespace Tests {
-    // step C: the market runs from the start (cars, customers, shops, checkouts, money, saves, offline earnings) and
+    // the market runs from the start (cars, customers, shops, checkouts, money, saves, offline earnings) and
     // the rules it rests on (prices and production, the checkout queue, the save, the offline earnings)
     public class GameplayTests {
         private const string WelcomeBackShown = "#UI# Welcome back menu should and can be shown. Showing and waiting it to close.";

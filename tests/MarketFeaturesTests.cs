@@ -22,7 +22,7 @@ using Zenject;
 using static Tests.BootedGame;
 
 namespace Tests {
-    // step E: money vans, VIP customers, boosters, premium research and video ads from the start, and the rules
+    // money vans, VIP customers, boosters, premium research and video ads from the start, and the rules
     // they rest on (rewards, boost times, research multipliers, the server's answers)
     public class MarketFeaturesTests {
 

@@ -16,7 +16,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 namespace Tests {
-    // step D: the player's jobs on the market's screens, tapped through the start as a player would, and the rules
+    // the player's jobs on the market's screens, tapped through the start as a player would, and the rules
     // they rest on (prices and the price button, the evolution reset, the quest claim)
     public sealed class UiTests : IDisposable {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "zaltanix-tests", Guid.NewGuid().ToString("N"));
