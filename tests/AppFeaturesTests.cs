@@ -19,7 +19,7 @@ using Zenject;
 using static Tests.BootedGame;
 
 namespace Tests {
-    // step F: the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
+    // the tutorial, analytics, the app going to the background, notifications, review, audio, camera and
     // cross-promotion from the start, and the rules of the tutorial and of the analytics of the server calls
     public class AppFeaturesTests {
 
@@ -169,7 +169,7 @@ namespace Tests {
                     "GameAnalytics.NewDesignEvent Server:Calls:Connection Error:_Video_ClaimPrize" }, game.log.Skip(from));
 
                 from = game.log.Count;
-                bus.Notify(new CallServerErrorEvent(call, 803, "{\"result\":2,\"errorCode\":803}"));
+                bus.Notify(new CallServerErrorEvent(call, GameServer.ErrorCode.InAppInvalidReceipt, "{\"result\":2,\"errorCode\":803}"));
                 Assert.Equal(new[] {
                     "#Assertion# Server call /Video/ClaimPrize failed with error InAppInvalidReceipt. (expected 0, got 803)",
                     "GameAnalytics.NewDesignEvent Server:Calls:Server Failure:VIDEO_CLAIMPRIZE:InAppInvalidReceipt" }, game.log.Skip(from));

@@ -22,7 +22,7 @@ using Zenject;
 using static Tests.BootedGame;
 
 namespace Tests {
-    // step E: money vans, VIP customers, boosters, premium research and video ads from the start, and the rules
+    // money vans, VIP customers, boosters, premium research and video ads from the start, and the rules
     // they rest on (rewards, boost times, research multipliers, the server's answers)
     public class MarketFeaturesTests {
 
@@ -170,7 +170,7 @@ namespace Tests {
                 CallLevelUpPremium levelUp = Resolve<CallLevelUpPremium>();
                 levelUp.templateId = "SHOP_SPEED_MULT";
                 Assert.False(Answer(game, levelUp));
-                Assert.Equal(802, levelUp.errorCode);
+                Assert.Equal(GameServer.ErrorCode.InGameInsufficientResources, levelUp.errorCode);
                 Assert.Equal(1, dynamicModel.GetPremiumResearch("SHOP_SPEED_MULT").level);
                 Assert.Equal(0.8, runtime.GetSpeedMultiplier("FRUIT"), 6);
             }
