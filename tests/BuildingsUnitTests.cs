@@ -5,7 +5,7 @@ using zaltanix.buildings.test;
 using Xunit;
 
 namespace Tests {
-    // the haxe-generated building tests (002_zaltanix/src/buildings/test): each test... method of UnitTests after its
+    // the haxe-generated building tests (src/buildings/test): each test... method of UnitTests after its
     // setup, which reads Buildings/*.json as zaltanix/buildings/test/*.json from the working directory
     public class BuildingsUnitTests {
         public static IEnumerable<object[]> TestMethods() {
