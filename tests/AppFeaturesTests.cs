@@ -69,8 +69,11 @@ namespace Tests {
                 List<string> progressCalls = game.log.Skip(from).Where(line => line.Contains("/Progress/Set")).ToList();
                 Assert.Equal(new[] { "\"chapter\":\"UpgradeShop\",\"current_level\":2" }, progressCalls.Select(line => line.Substring(line.IndexOf("\"chapter\""), 41)));
 
-                // UpgradeCheckout's state machine: a hire at a shop is not its goal, the second checkout opened is
+                // UpgradeCheckout's state machine: a hire at a shop is not its goal, the second checkout opened is;
+                // completing UpgradeParking, which the start's sync left unstarted, sends each of its 2 steps once
+                from = game.log.Count;
                 tutorials.Complete(ETutorial.UpgradeParking);
+                Assert.Equal(new[] { "01", "02" }, game.log.Skip(from).Where(line => line.StartsWith("GameAnalytics.NewDesignEvent Tutorial:UpgradeParking:Steps:")).Select(line => line.Substring(line.Length - 2)));
                 tutorials.StartTutorial(ETutorial.UpgradeCheckout);
                 game.Wait(1);
                 market.money = 1e6;
