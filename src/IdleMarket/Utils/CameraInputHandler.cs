@@ -372,11 +372,6 @@ namespace Zaltanix.IdleMarket.Utils
 
         private void EndZoom()
         {
-            if (CanZoom == false && IsZooming == false)
-            {
-                return;
-            }
-
             if (IsZooming == false)
             {
                 return;
