@@ -277,7 +277,7 @@ namespace Tests {
 
         // each claim pays its own quest's reward once: BAKERY's gold; FRUIT_LEVEL_10's gems as the server counts
         // them and no money, though tapped twice at once (the server refuses the second, which pays nothing); the
-        // waiting popup's background holds the HUD meanwhile
+        // waiting popup's background holds the HUD meanwhile; a claim that fails keeps its quest
         [Fact]
         public void ClaimingAFinishedQuestPaysItsOwnRewardOnceAndARefusedClaimNothing() {
             using(BootedGame game = BootToMarket()) {
@@ -294,6 +294,8 @@ namespace Tests {
 
                 Tap(game, "QuestsButton");
                 AssertOnScreen("QuestsMenu/Body/QuestTitle \"QUEST_BUILD_BAKERY\"");
+                // a quest of the group that the static data lacks is passed over for the next one
+                game.container.ResolveId<MarketGameDynamicModel>("localplayer").GetQuestGroup(Zaltanix.IdleMarket.Quests.QuestConstants.GAME_QUEST_GROUP).quests.Insert(0, "QUEST_UNKNOWN");
                 Tap(game, "QuestClaimButton");
                 game.Wait(3);
 
@@ -319,6 +321,16 @@ namespace Tests {
                 Assert.Equal(money, Market.GetMoney(), 6);
                 Assert.Equal(gems + 5, user.resources["gems"].Value);
                 Assert.Contains("Error claiming quest reward", game.log);
+
+                // a claim that cannot reach the server keeps the finished quest, done, for a later claim
+                Market.AddToStatistic("ATTENDEDCUSTOMERS_FRUIT", 50);
+                Assert.Equal(1, Market.GetModel().currentQuest.progress);
+                GameServer.Server.Stop();
+                Tap(game, "QuestsButton");
+                Tap(game, "QuestClaimButton");
+                game.Wait(3);
+                Assert.Equal("QUEST_CUSTOMERS_FRUIT", Market.GetModel().currentQuest.currentQuestId);
+                Assert.Equal(1, Market.GetModel().currentQuest.progress);
             }
         }
 

@@ -128,7 +128,6 @@ namespace Zaltanix.IdleMarket.Quests
                 }, 
                 (rq) =>
                 {
-                    NextQuest();
                     OnCancel?.Invoke((CallQuestsClaim)rq);
                 });
         }
@@ -148,7 +147,7 @@ namespace Zaltanix.IdleMarket.Quests
             foreach (var questId in questGroup.quests)
             {
                 var quest = _questsWarehouse.Find(questId);
-                if (!quest.IsCompleted && !quest.IsClaimed)
+                if (quest != null && !quest.IsCompleted && !quest.IsClaimed)
                 {
                     StartQuest(quest);
                     UpdateQuestProgress();
