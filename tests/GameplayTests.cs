@@ -305,6 +305,12 @@ namespace Tests {
                 double tenHours = marketSystem.SimulateMarketProduction(1000, 1000 + 36000);
                 Assert.True(twoHours > hour * 1.5);
                 Assert.InRange(tenHours, 0, twoHours + 20 * fruit.GetCurrentProduction());
+
+                // a time that ends within the employee's next client finishes the current one, and the next goes on
+                EmployeeModel employee = fruit.shopEmployees[0];
+                employee.timeToEndProduction = (float)fruit.TimeToProduce / 2;
+                marketSystem.SimulateMarketProduction(1000, 1000 + (int)fruit.TimeToProduce);
+                Assert.InRange(employee.timeToEndProduction, 0, (float)fruit.TimeToProduce);
             }
         }
 

@@ -224,6 +224,12 @@ namespace Tests {
                 Assert.True(Market.GetMoney() < Market.GetEvolutionCost(1));
                 Assert.True(Ui.GetMainMenu().HasFocus);
                 Assert.Null(Ui.CurrentMenu);
+
+                // each evolution multiplies the production by its own level's multiplier
+                int from = game.log.Count;
+                Market.BuyEvolution();
+                game.WaitFor(() => game.log.Skip(from).Contains("Evolution finished"), 60);
+                Assert.Equal(Market.GetEvolutionMultiplier(1) * Market.GetEvolutionMultiplier(2), Market.GetModel().evolutionMultiplier);
             }
         }
 

@@ -143,7 +143,7 @@ namespace Zaltanix.IdleMarket.Market
             _model.evolutionMultiplier = 1;
             for (int i = 0; i < _model.evolution; i++)
             {
-                _model.evolutionMultiplier *= _marketStaticModel.GetMarketEvolutionFor(_model.evolution).multiplier;
+                _model.evolutionMultiplier *= _marketStaticModel.GetMarketEvolutionFor(i + 1).multiplier;
             }
 
             _questController.Init(this, GameDynamicModel);
@@ -740,6 +740,9 @@ namespace Zaltanix.IdleMarket.Market
                         float timeToProduceOneClient = (float)shop.TimeToProduce;
                         int clientsProducedInTimeLeft = Mathf.FloorToInt((timeToProduce - timeEleftUntilProductionEnds) /
                                                                          timeToProduceOneClient);
+                        // The client in production finishes when its time left runs out.
+                        if (timeEleftUntilProductionEnds > 0)
+                            clientsProducedInTimeLeft++;
                         if (clientsProducedInTimeLeft <= 0)
                         {
                             employee.timeToEndProduction -= timeToProduce;
