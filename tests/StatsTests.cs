@@ -74,6 +74,13 @@ namespace Tests {
             capped.AddModifier(_modifiers.CreateSubModifier(StatType.HP, "hit", 4));
             capped.AddModifier(_modifiers.CreateMultModifier(StatType.HP, "double", 1));
             Assert.Equal(10f, capped.GetCurrentValue());
+
+            // a percentage of the base, added to a hurt stat, stops at the base too
+            foreach(IStat healed in new IStat[] { new MaxStatLockerDecorator(new Stat(StatType.HP, 10)), new MaxAndMinStatLockerDecorator(new Stat(StatType.HP, 10)) }) {
+                healed.AddModifier(_modifiers.CreateSubModifier(StatType.HP, "hit", 4));
+                healed.AddModifier(_modifiers.Parse("%50", StatType.HP, false));
+                Assert.Equal(10f, healed.GetCurrentValue());
+            }
         }
 
         [Fact]

@@ -51,9 +51,10 @@ namespace Zaltanix.RPG.Stats
                         modifiers.Add(modifier, new List<StatModifier>() { correctedModifier });
                 }
             }
-            else if (modifier is MultiplyStatModifier)
+            else if (modifier is MultiplyStatModifier || modifier is PercentageStatModifier || modifier is RoundedPercentageStatModifier)
             {
-                var newModValue = statBase.GetCurrentValue() + statBase.GetCurrentValue() * modifier.GetValue();
+                float factor = modifier is MultiplyStatModifier ? modifier.GetValue() : modifier.GetValue() / 100;
+                var newModValue = statBase.GetCurrentValue() + statBase.GetBaseValue() * factor;
                 if (newModValue > statBase.GetBaseValue())
                 {
                     correctedModifier = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(),

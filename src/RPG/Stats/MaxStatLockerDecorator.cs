@@ -41,9 +41,10 @@ namespace Zaltanix.RPG.Stats
                         modifiers.Add(modifier, new List<StatModifier>() { correctedModifier });
                 }
             }
-            else if (modifier is MultiplyStatModifier)
+            else if (modifier is MultiplyStatModifier || modifier is PercentageStatModifier || modifier is RoundedPercentageStatModifier)
             {
-                if (statBase.GetCurrentValue() + statBase.GetCurrentValue() * modifier.GetValue() > statBase.GetBaseValue())
+                float factor = modifier is MultiplyStatModifier ? modifier.GetValue() : modifier.GetValue() / 100;
+                if (statBase.GetCurrentValue() + statBase.GetBaseValue() * factor > statBase.GetBaseValue())
                 {
                     correctedModifier = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(),
                                         modifier.IsPermanent, EStatValueType.Modified);
