@@ -307,7 +307,7 @@ namespace Zaltanix.Core.Game.Base.System
                 var item = ranking.GetRankingItem(i);
 
                 var userIdMatched = item.id_user == userId;
-                var eloMatched = item.ranking_score >= reward.MinElo && item.ranking_score < reward.MaxElo;
+                var eloMatched = item.ranking_score >= reward.MinElo && (reward.MaxElo <= 0 || item.ranking_score < reward.MaxElo);
 
                 if (!userIdMatched)
                 {
