@@ -188,7 +188,11 @@ namespace Zaltanix.Zensabex
                 return;
 
             string store = "";
+#if UNITY_IOS
+            store = data.model.store_ios;
+#else
             store = data.model.store_android;
+#endif
 
             if (!string.IsNullOrEmpty(store))
             {
